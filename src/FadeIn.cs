@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// Waits holdFor seconds, then fades every listed sprite from startingFade to endingFade.
+/// </summary>
+public class FadeIn : MonoBehaviour
+{
+    [SerializeField] private float fadeTime = 1;
+
+    [SerializeField] private float startingFade = 0.2f;
+    [SerializeField] private float endingFade = 1f;
+
+    [SerializeField] private float holdFor;
+
+    [SerializeField] private List<SpriteRenderer> spritesToFade;
+
+    private void Start()
+    {
+        Sequence sequence = DOTween.Sequence();
+        
+        sequence.AppendInterval(holdFor);
+
+        foreach (var sprt in spritesToFade)
+        {
+            // Each fade is joined onto the last appended step, which is the hold interval, so all
+            // sprites fade in parallel. From sets the starting alpha right away, so the sprites
+            // stay at startingFade during the hold.
+            sequence.Join(sprt.DOFade(endingFade, fadeTime).From(startingFade));
+        }
+
+        sequence.Play();
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class RegisterNewEnemy : MonoBehaviour
+{
+    EntityController entityController;
+
+    private void Awake()
+    {
+        entityController = gameObject.GetComponentPlugged<EntityController>();
+    }
+    void Start()
+    {
+        // In duel mode every entity registers with the duel spawner for its team, whatever that
+        // team is.
+        if (DuelProgressManager.IsGameModeDuel)
+        {
+            RegisterDuel();
+            return;
+        }
+        // Team 1 entities are never counted as wave enemies.
+        if (entityController.OriginalTeam == 1)
+        {
+            return;
+        }
+
+        CombatSpawner.Instance.AddEnemy(entityController);
+    }
+    void RegisterDuel()
+    {
+        //get opponent entity
+        var opponentEntity = DuelSpawnerHub.GetDuelSpawner(entityController.OriginalTeam);
+        opponentEntity.RegisterEntity(entityController.GetComponent<Health>());
+    }
+}

@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Activates only the effect list matching the current zone.
+/// </summary>
+public class SplitOnZone : EffectBase
+{
+    [SerializeField] private List<EffectBase> forestEffects = new List<EffectBase>();
+    [SerializeField] private List<EffectBase> frostEffects = new List<EffectBase>();
+    [SerializeField] private List<EffectBase> deepEffects = new List<EffectBase>();
+    [SerializeField] private List<EffectBase> koiEffects = new List<EffectBase>();
+    [SerializeField] private List<EffectBase> dreekEffects = new List<EffectBase>();
+    [SerializeField] private List<EffectBase> elseEffects = new List<EffectBase>();
+
+
+    public override void Activate(EntityController target, EntityController owner, GameObject activator = null)
+    {
+        switch (CombatManager.Instance.Zone.zoneId)
+        {
+            case ZoneId.Forest:forestEffects.ForEach(x => x.Activate(target, owner, activator));break;
+            case ZoneId.Frost: frostEffects.ForEach(x => x.Activate(target, owner, activator)); break;
+            case ZoneId.Deep: deepEffects.ForEach(x => x.Activate(target, owner, activator)); break;
+            case ZoneId.Koiland: koiEffects.ForEach(x => x.Activate(target, owner, activator)); break;
+            // Dreek has no case here, so in Dreek the else list runs and dreekEffects are never
+            // activated.
+            default: elseEffects.ForEach(x => x.Activate(target, owner, activator)); break;
+        }
+    }
+
+    /// <summary>
+    /// Attributes load into every list so whichever zone is active at activation is ready.
+    /// </summary>
+    public override void LoadAttributes(AttributeController attributeController)
+    {
+        forestEffects.ForEach(x => x.LoadAttributes(attributeController));
+        frostEffects.ForEach(x => x.LoadAttributes(attributeController));
+        deepEffects.ForEach(x => x.LoadAttributes(attributeController));
+        koiEffects.ForEach(x => x.LoadAttributes(attributeController));
+        dreekEffects.ForEach(x => x.LoadAttributes(attributeController));
+        elseEffects.ForEach(x => x.LoadAttributes(attributeController));
+    }
+}

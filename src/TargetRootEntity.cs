@@ -1,0 +1,36 @@
+using FM.Waypoints;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Runs its effects on the entity at the root of this hierarchy, found once in Awake.
+/// </summary>
+public class TargetRootEntity : BaseSkill
+{
+    [SerializeField] private List<EffectBase> effects;
+    AttributeController attributeController;
+    EntityController ownerEntity;
+    EntityController targetEntity;
+
+    private void Awake()
+    {
+        targetEntity = transform.root.GetComponent<EntityController>();
+        ownerEntity = gameObject.GetComponentPlugged<EntityController>();
+        attributeController = gameObject.GetComponentPlugged<AttributeController>();
+    }
+    public override bool TrySkill(out float cooldown)
+    {
+        cooldown = 0;
+        if (!targetEntity)
+        {
+            return false;
+        }
+        foreach (var effect in effects)
+        {
+            effect.LoadAttributes(attributeController);
+            effect.Activate(targetEntity, ownerEntity, gameObject);
+        }
+        OnSkillActivated?.Invoke();
+        return true;
+    }
+}
