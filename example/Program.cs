@@ -7,18 +7,14 @@ public static class Program
 {
     public static int Main()
     {
-        EntityController king = null, pet = null;
-        Engine.RegisterScene("Arena", () =>
-        {
-            king = new GameObject("King").AddComponent<EntityController>();
-            king.SetTeam(1);
-            pet = new GameObject("Pet").AddComponent<EntityController>();
-            pet.LinkTeam(king);
-        });
-        SceneManager.LoadScene("Arena");
-        Engine.Step(10);
-        king.SetTeam(2, false);
-        Debug.Log($"King team {king.Team}, pet team {pet.Team} (original {pet.OriginalTeam})");
+        var roster = Content.Roster();
+        var items = Content.Items();
+        Engine.RegisterScene("Title", () => Content.Managers(roster, items));
+        SceneManager.LoadScene("Title");
+        Engine.Step(5);
+        Debug.Log($"Duel progress loaded: turn {DuelProgressManager.CurrentTurn}/{DuelProgressManager.MaxTurns}, lives {DuelProgressManager.CurrentLives}");
+        Debug.Log($"Items: {string.Join(", ", ItemManager.Instance.itemList.ConvertAll(i => $"{i.Name} ({i.Rarity})"))}");
+        Debug.Log($"Heroes: {string.Join(", ", HeroDataManager.Instance.possibleHeroes.ConvertAll(h => h.Name))}");
         return Engine.Exceptions.Count == 0 ? 0 : 1;
     }
 }

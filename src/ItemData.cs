@@ -82,10 +82,11 @@ public class ItemData : MonoBehaviour
     {
         if (!attributeController || !refineController) return;
         Refine = (int)attributeController.GetAttribute("refine").Value;
-        // The stored refine level is replayed at startup. Each step calls RefineItem once.
+        // The stored refine level is replayed at startup. Each step calls RefineItem once, as a
+        // load, so the level itself is not raised again.
         for(int i = 0; i < Refine; i++)
         {
-            refineController.RefineItem();
+            refineController.RefineItem(true);
         }
     }
 

@@ -333,9 +333,9 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class ContextMenu : Attribute
     {
-        public ContextMenu(string itemName)
-        {
-        }
+        public ContextMenu(string itemName) => ItemName = itemName;
+
+        public string ItemName { get; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -375,6 +375,22 @@ namespace UnityEngine.Profiling
 }
 
 namespace UnityEngine.Assertions
+{
+    /// <summary>Marks the namespace, which the scripts import and do not use.</summary>
+    public static class NamespaceMarker
+    {
+    }
+}
+
+namespace DG.Tweening
+{
+    /// <summary>Marks the namespace, which the scripts import and do not use.</summary>
+    public static class NamespaceMarker
+    {
+    }
+}
+
+namespace FM.FloatingText
 {
     /// <summary>Marks the namespace, which the scripts import and do not use.</summary>
     public static class NamespaceMarker

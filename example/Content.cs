@@ -1,0 +1,77 @@
+// The host's part: the objects and prefabs that the engine would load from the game's scenes and
+// assets, built in code with their serialized fields set before they wake.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public static class Content
+{
+    /// <summary>A scene object whose serialized fields are set before Awake, as a loaded scene's are.</summary>
+    public static T Build<T>(string name, Action<T> configure = null) where T : Component
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        var component = go.AddComponent<T>();
+        configure?.Invoke(component);
+        go.SetActive(true);
+        return component;
+    }
+
+    /// <summary>The item prefabs, each loaded from its text in Resources/Items with the editor's LoadItem command.</summary>
+    public static List<ItemData> Items()
+    {
+        return Resources.LoadAll<TextAsset>("Items").Select(text =>
+        {
+            var prefab = Engine.CreatePrefab("Item " + text.name);
+            prefab.AddComponent<AttributeController>();
+            var item = prefab.AddComponent<ItemData>();
+            item.DataText = text;
+            Engine.RunContextMenu(item, "LoadItem");
+            prefab.AddComponent<RefineController>();
+            return item;
+        }).ToList();
+    }
+
+    /// <summary>A hero prefab: its definition, team and starting attributes.</summary>
+    public static HeroDataRework Hero(string id, string name, params (string key, float flat)[] stats)
+    {
+        var prefab = Engine.CreatePrefab(name);
+        var entity = prefab.AddComponent<EntityController>();
+        entity.Tags.Add(id);
+        var attributes = prefab.AddComponent<AttributeController>();
+        foreach (var (key, flat) in stats)
+            attributes.StartingValuesAdd(new AttKeyValue(key, new AttributeValue(flat, 0)));
+        var hero = prefab.AddComponent<HeroDataRework>();
+        hero.ID = id;
+        hero.Name = name;
+        return hero;
+    }
+
+    public static List<HeroDataRework> Roster() => new List<HeroDataRework>
+    {
+        Hero("king", "King", ("hp", 300), ("ad", 10)),
+        Hero("warrior", "Warrior", ("hp", 250), ("ad", 12), ("armor", 2)),
+        Hero("archer", "Archer", ("hp", 160), ("ad", 14)),
+        Hero("mage", "Mage", ("hp", 150), ("ap", 20)),
+        Hero("cleric", "Cleric", ("hp", 170), ("ap", 10)),
+    };
+
+    /// <summary>The persistent managers of the title scene, which every later scene keeps.</summary>
+    public static void Managers(List<HeroDataRework> roster, List<ItemData> items)
+    {
+        Build<WickedSaveManager>("WickedSaveManager");
+        Build<DuelProgressManager>("DuelProgressManager");
+        Build<PartyData>("PartyData");
+        Build<BagData>("BagData");
+        Build<ShopData>("ShopData");
+        Build<DuelPartyData>("DuelPartyData");
+        Build<ItemManager>("ItemManager", manager => manager.itemList = items);
+        Build<HeroDataManager>("HeroDataManager", manager =>
+        {
+            manager.allHeroPool = roster;
+            manager.heroes = new List<HeroDataRework>(roster);
+            manager.SetField("defaultHeroes", new List<HeroDataRework>(roster));
+        });
+    }
+}

@@ -1,0 +1,9 @@
+public enum ZoneId
+{
+    Noone,
+    Forest,
+    Frost,
+    Deep,
+    Koiland,
+    Dreek
+}
