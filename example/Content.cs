@@ -33,15 +33,36 @@ public static class Content
         }).ToList();
     }
 
-    /// <summary>A hero prefab: its definition, team and starting attributes.</summary>
-    public static HeroDataRework Hero(string id, string name, params (string key, float flat)[] stats)
+    /// <summary>A unit prefab: entity, starting attributes, health, buffs and visuals.</summary>
+    public static EntityController Unit(string name, params (string key, float flat)[] stats)
     {
         var prefab = Engine.CreatePrefab(name);
         var entity = prefab.AddComponent<EntityController>();
-        entity.Tags.Add(id);
         var attributes = prefab.AddComponent<AttributeController>();
         foreach (var (key, flat) in stats)
             attributes.StartingValuesAdd(new AttKeyValue(key, new AttributeValue(flat, 0)));
+        prefab.AddComponent<Health>();
+        prefab.AddComponent<BuffController>();
+        prefab.AddComponent<SkinController>().HeroSkinID = name;
+        var graphics = Engine.CreatePrefab("Graphics").AddComponent<GraphicsContainer>();
+        graphics.transform.SetParent(prefab.transform);
+        graphics.BodySpriteRenderer = graphics.gameObject.AddComponent<SpriteRenderer>();
+        return entity;
+    }
+
+    /// <summary>A live unit of a team at a position.</summary>
+    public static EntityController Spawn(EntityController prefab, int team, Vector2 position)
+    {
+        var unit = UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity);
+        unit.SetTeam(team);
+        return unit;
+    }
+
+    /// <summary>A hero prefab: a unit with its hero definition.</summary>
+    public static HeroDataRework Hero(string id, string name, params (string key, float flat)[] stats)
+    {
+        var prefab = Unit(name, stats).gameObject;
+        prefab.GetComponent<EntityController>().Tags.AddRange(new[] { id, "hero" });
         var hero = prefab.AddComponent<HeroDataRework>();
         hero.ID = id;
         hero.Name = name;

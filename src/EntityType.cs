@@ -1,7 +1,9 @@
 /// <summary>
-/// What kind of unit an entity is; targeters hit only Normal entities.
+/// What kind of unit an entity is: a Normal unit, or a Skill object such as a trap or scrap.
+/// Targeters hit only Normal entities.
 /// </summary>
 public enum EntityType
 {
-    Normal
+    Normal,
+    Skill
 }

@@ -22,8 +22,7 @@ public class SplitOnZone : EffectBase
             case ZoneId.Frost: frostEffects.ForEach(x => x.Activate(target, owner, activator)); break;
             case ZoneId.Deep: deepEffects.ForEach(x => x.Activate(target, owner, activator)); break;
             case ZoneId.Koiland: koiEffects.ForEach(x => x.Activate(target, owner, activator)); break;
-            // Dreek has no case here, so in Dreek the else list runs and dreekEffects are never
-            // activated.
+            case ZoneId.Dreek: dreekEffects.ForEach(x => x.Activate(target, owner, activator)); break;
             default: elseEffects.ForEach(x => x.Activate(target, owner, activator)); break;
         }
     }

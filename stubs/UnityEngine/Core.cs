@@ -279,6 +279,14 @@ namespace UnityEngine
         public float length => 0f;
     }
 
+    /// <summary>The stand-in engine plays no sound.</summary>
+    public class AudioSource : Behaviour
+    {
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
+        {
+        }
+    }
+
     public class Renderer : Component
     {
         public bool enabled = true;
@@ -375,14 +383,6 @@ namespace UnityEngine.Profiling
 }
 
 namespace UnityEngine.Assertions
-{
-    /// <summary>Marks the namespace, which the scripts import and do not use.</summary>
-    public static class NamespaceMarker
-    {
-    }
-}
-
-namespace DG.Tweening
 {
     /// <summary>Marks the namespace, which the scripts import and do not use.</summary>
     public static class NamespaceMarker

@@ -1,0 +1,8 @@
+public enum CombatDifficulties
+{
+    Normal1,
+    Normal2,
+    Normal3,
+    Elite,
+    Boss
+}

@@ -1,0 +1,6 @@
+public enum TargetType
+{
+    Enemy,
+    Ally,
+    All
+}
