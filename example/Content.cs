@@ -44,10 +44,33 @@ public static class Content
         prefab.AddComponent<Health>();
         prefab.AddComponent<BuffController>();
         prefab.AddComponent<SkinController>().HeroSkinID = name;
+        prefab.AddComponent<CircleCollider2D>();
+        prefab.AddComponent<MovementController>();
+        prefab.AddComponent<SkillController>();
         var graphics = Engine.CreatePrefab("Graphics").AddComponent<GraphicsContainer>();
         graphics.transform.SetParent(prefab.transform);
         graphics.BodySpriteRenderer = graphics.gameObject.AddComponent<SpriteRenderer>();
         return entity;
+    }
+
+    /// <summary>A projectile prefab: a trigger body that flies and hits through its targeter.</summary>
+    public static DummyProjectile Projectile(string name)
+    {
+        var prefab = Engine.CreatePrefab(name);
+        prefab.AddComponent<EntityController>().Type = EntityType.Skill;
+        prefab.AddComponent<SpriteRenderer>();
+        prefab.AddComponent<CircleCollider2D>().isTrigger = true;
+        prefab.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+        prefab.AddComponent<ProjectileExpirationTimer>();
+        return prefab.AddComponent<DummyProjectile>();
+    }
+
+    /// <summary>The scene's main camera over the arena.</summary>
+    public static Camera Camera()
+    {
+        var camera = new GameObject("Main Camera").AddComponent<Camera>();
+        camera.tag = "MainCamera";
+        return camera;
     }
 
     /// <summary>A live unit of a team at a position.</summary>

@@ -22,6 +22,10 @@ public class CombatSpawner : MonoBehaviour
     /// The arena's top-right corner; the arena is centred on the origin.
     /// </summary>
     public Vector2 ScreenBounds = new Vector2(8f, 4.5f);
+    /// <summary>
+    /// The top-right spawn point, inside the bounds; the other corners mirror it.
+    /// </summary>
+    public Vector2 SpawnOffset = new Vector2(6.5f, 3.5f);
 
     public Action OnEndWave;
     public Action OnCombatEnd;

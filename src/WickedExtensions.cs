@@ -8,7 +8,8 @@ using UnityEngine;
 public static class WickedExtensions
 {
     /// <summary>
-    /// The component on this object, or on the entity it is plugged into, up the parents.
+    /// The component on this object or up its parents, else anywhere on the entity it is plugged
+    /// into.
     /// </summary>
     public static T GetComponentPlugged<T>(this GameObject gameObject)
     {
@@ -17,7 +18,8 @@ public static class WickedExtensions
             if (current.TryGetComponent<T>(out var component))
                 return component;
         }
-        return default;
+        var entity = gameObject.GetComponentInParent<EntityController>();
+        return entity ? entity.GetComponentInChildren<T>(true) : default;
     }
 
     public static bool IsEmpty<T>(this IEnumerable<T> collection) => !collection.Any();

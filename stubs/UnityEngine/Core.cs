@@ -398,6 +398,14 @@ namespace FM.FloatingText
     }
 }
 
+namespace FM.Waypoints
+{
+    /// <summary>Marks the namespace, which the scripts import and do not use.</summary>
+    public static class NamespaceMarker
+    {
+    }
+}
+
 namespace Cinemachine
 {
     /// <summary>Marks the namespace, which the scripts import and do not use.</summary>
