@@ -1,5 +1,5 @@
 // Stand-in for the game engine's services: Time, Debug, Application, PlayerPrefs, Resources, assets (TextAsset, Sprite, Texture, AudioClip),
-// SpriteRenderer, the scripting attributes, and the empty namespaces the scripts import.
+// a silent AudioSource, SpriteRenderer, the scripting attributes, and the empty namespaces the scripts import.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -226,6 +226,10 @@ namespace UnityEngine
         {
         }
 
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain, bool linear) : this(width, height, format, mipChain)
+        {
+        }
+
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
         {
             this.width = width;
@@ -277,6 +281,16 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length => 0f;
+    }
+
+    /// <summary>Keeps the pitch it is given; the stand-in engine plays no sound.</summary>
+    public class AudioSource : Behaviour
+    {
+        public float pitch = 1f;
+
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+        }
     }
 
     public class Renderer : Component
