@@ -3,7 +3,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Content
 {
@@ -73,5 +75,66 @@ public static class Content
             manager.heroes = new List<HeroDataRework>(roster);
             manager.SetField("defaultHeroes", new List<HeroDataRework>(roster));
         });
+    }
+
+    /// <summary>The duel session the title scene keeps: Steam's manager, and the server link with its error popup under the managers.</summary>
+    public static DuelServerComs DuelOnline(string serverUrl)
+    {
+        Build<SteamManager>("SteamManager");
+        var popup = Build<KingMessage>("KingMessage", message =>
+        {
+            message.SetField("messageText", Child<TextMeshProUGUI>(message, "Text"));
+            foreach (string button in new[] { "buttonMenu", "buttonDiscord", "buttonContinue", "buttonLethal" })
+                message.SetField(button, Child<Button>(message, button).gameObject);
+        });
+        popup.gameObject.SetActive(false);
+        var coms = Build<DuelServerComs>("DuelServerComs", c => c.SetField("uriBase", serverUrl).SetField("kingMessage", popup));
+        coms.transform.SetParent(WickedSaveManager.Instance.transform);
+        popup.transform.SetParent(coms.transform);
+        return coms;
+    }
+
+    /// <summary>The main menu's duel entry: the scene changer, the duel button with its sound and the trophy shelf, each trophy layout hidden.</summary>
+    public static DuelMainMenuButton DuelMenu()
+    {
+        Build<LevelLoader>("LevelLoader");
+        Build<DuelTrophies>("Trophies", trophies =>
+        {
+            foreach (string medal in new[] { "gold", "silver", "bronze" })
+            {
+                var layout = Child<Image>(trophies, medal);
+                layout.gameObject.SetActive(false);
+                trophies.SetField(medal + "TrophyText", Child<TextMeshProUGUI>(layout, "Count"));
+            }
+        });
+        return Build<DuelMainMenuButton>("Duel Button", button => button.SetField("sceneName", "Duel First").SetField("audioClip", new AudioClip { name = "Duel" }));
+    }
+
+    /// <summary>The terms of service with their sign form, hidden until opened.</summary>
+    public static TermsOfService Terms()
+    {
+        var form = new GameObject("Sign Form");
+        form.SetActive(false);
+        return Build<TermsOfService>("TermsOfService", terms => terms.SetField("signForm", form));
+    }
+
+    /// <summary>A duel screen: the terms, the four party slots, the round label and the continue button (waiting for a first hero on the first screen).</summary>
+    public static DuelLogInContinue DuelScreen(bool firstScreen)
+    {
+        Terms();
+        var heroes = Enumerable.Range(0, 4).Select(i => Build<PartyHero>("Party Hero " + i)).ToArray();
+        Build<DuelLevelIndicator>("Level", level => level.SetField("textBox", Child<TextMeshProUGUI>(level, "Text")));
+        return Build<DuelLogInContinue>("Continue", button =>
+        {
+            var b = Child<Button>(button, "Button");
+            button.SetField("firstScreen", firstScreen).SetField("button", b).SetField("buttonText", Child<TextMeshProUGUI>(b, "Text")).SetField("heroes", heroes);
+        });
+    }
+
+    private static T Child<T>(Component parent, string name) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go.AddComponent<T>();
     }
 }

@@ -43,7 +43,7 @@ public class DuelServerComs : MonoBehaviour, IWickedSaveable {
     private List<ulong> steamDataReadyPlayers = new List<ulong>();
     public const string DiscordLink = "https://discord.example/duels";
 
-    private const string uriBase = "https://duel-api.example/KingDuel/Duel/";
+    [SerializeField] private string uriBase = "https://duel-api.example/KingDuel/Duel/";
     private const string uriLogin = "Login";
     private const string uriAdvance = "RunAdvance";
     private const string uriEnd = "RunEnd";
