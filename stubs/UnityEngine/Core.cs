@@ -226,6 +226,10 @@ namespace UnityEngine
         {
         }
 
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain, bool linear) : this(width, height, format, mipChain)
+        {
+        }
+
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
         {
             this.width = width;
