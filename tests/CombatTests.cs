@@ -282,7 +282,7 @@ public class BuffTests : World
         var goggled = Content.Spawn(prefab, 1, Vector2.zero);
         var plain = Content.Spawn(prefab, 1, Vector2.zero);
         var target = Content.Spawn(prefab, 2, Vector2.one);
-        Content.Build<GogglesController>("goggles", g => g.transform.SetParent(goggled.transform));
+        Content.Build<GogglesController>("goggles", g => g.transform.SetParent(goggled.transform, false));
         var probe = Probe.New();
         var giver = Probe.Make<GogglesBuffEffect>(("effects", new List<EffectBase> { probe }));
         giver.Activate(goggled, goggled);

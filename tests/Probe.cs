@@ -18,7 +18,7 @@ public class Probe : EffectBase
     public static T On<T>(Component parent, params (string field, object value)[] fields) where T : Component =>
         Content.Build<T>(typeof(T).Name, c =>
         {
-            if (parent) c.transform.SetParent(parent.transform);
+            if (parent) c.transform.SetParent(parent.transform, false);
             foreach (var (field, value) in fields) c.SetField(field, value);
         });
 

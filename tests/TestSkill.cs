@@ -22,7 +22,7 @@ public class TestSkill : BaseSkill
     {
         var skill = Content.Build<TestSkill>("skill", s =>
         {
-            s.transform.SetParent(unit.transform);
+            s.transform.SetParent(unit.transform, false);
             s.SetField("priority", priority);
             s.Cooldown = cooldown;
             s.enabled = enabled;
