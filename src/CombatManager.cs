@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -9,6 +12,7 @@ public class CombatManager : MonoBehaviour
 
     public ZoneData Zone;
     public CombatDifficulties Difficulty;
+    public List<StageNana> StageNanas = new List<StageNana>();
 
     private void Awake()
     {
@@ -16,4 +20,18 @@ public class CombatManager : MonoBehaviour
     }
 
     public static CombatManager GetInstance() => Instance;
+
+    /// <summary>
+    /// The nana prefabs of a zone, by their keys: "mn", "rn", "cn" and "tn".
+    /// </summary>
+    public IEnumerable<(string, EntityController)> GetStageNanasWithKey(ZoneId zone) =>
+        StageNanas.Where(x => x.Zone == zone).Select(x => (x.Key, x.Prefab));
+
+    [Serializable]
+    public class StageNana
+    {
+        public ZoneId Zone;
+        public string Key;
+        public EntityController Prefab;
+    }
 }

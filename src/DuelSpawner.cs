@@ -81,7 +81,7 @@ public class DuelSpawner : MonoBehaviour
                 break;
         }
 
-        if (EventSetter.Instance.DuelEvent == DuelEvent.Halloween)
+        if (EventSetter.Instance.DuelEvent == EventOptions.Halloween)
             nanaId = ZoneId.Halloween;
 
         var enemies = CombatManager.GetInstance().GetStageNanasWithKey(nanaId);

@@ -14,4 +14,5 @@ public class HeroDataRework : MonoBehaviour
     public Texture Icon;
     public Sprite Sprite;
     public ZoneId Zone;
+    public EntityController DuelPrefab;
 }

@@ -5,5 +5,6 @@ public enum ZoneId
     Frost,
     Deep,
     Koiland,
-    Dreek
+    Dreek,
+    Halloween
 }
