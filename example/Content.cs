@@ -49,9 +49,9 @@ public static class Content
         prefab.AddComponent<CircleCollider2D>();
         prefab.AddComponent<MovementController>();
         prefab.AddComponent<SkillController>();
-        var graphics = Engine.CreatePrefab("Graphics").AddComponent<GraphicsContainer>();
-        graphics.transform.SetParent(prefab.transform);
-        graphics.BodySpriteRenderer = graphics.gameObject.AddComponent<SpriteRenderer>();
+        var body = Engine.CreatePrefab("Body").AddComponent<SpriteRenderer>();
+        body.transform.SetParent(prefab.transform);
+        prefab.AddComponent<GraphicsContainer>().BodySpriteRenderer = body;
         return entity;
     }
 

@@ -12,6 +12,8 @@ public class AchievementManager : MonoBehaviour
     {
         Instance = this;
     }
+
+    public bool CheckIfCompleted(string achievementName) => AchievementsDataList.Exists(x => x.Name == achievementName && x.Progress > 0);
 }
 
 [Serializable]

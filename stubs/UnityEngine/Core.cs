@@ -283,12 +283,13 @@ namespace UnityEngine
         public float length => 0f;
     }
 
-    /// <summary>The stand-in engine plays no sound.</summary>
+    /// <summary>The stand-in engine plays no sound; it only notes what would play.</summary>
     public class AudioSource : Behaviour
     {
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
-        {
-        }
+        /// <summary>Host only: every clip played since the engine was reset, with its volume.</summary>
+        public static readonly List<(AudioClip clip, float volume)> Played = new List<(AudioClip, float)>();
+
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f) => Played.Add((clip, volume));
     }
 
     public class Renderer : Component
