@@ -18,9 +18,12 @@ public class AttributeController : MonoBehaviour
 
     public bool Initialized { get; private set; }
 
+    /// <summary>
+    /// From here on the store holds each attribute's total; before, it holds only what was added
+    /// on top of the starting values.
+    /// </summary>
     private void Awake()
     {
-        values.Clear();
         foreach (var startingValue in startingValues)
             values[startingValue.Key] = GetOrZero(startingValue.Key) + startingValue.Value;
         Initialized = true;
@@ -28,20 +31,16 @@ public class AttributeController : MonoBehaviour
 
     private AttributeValue GetOrZero(string key) => values.TryGetValue(key, out var value) ? value : new AttributeValue();
 
-    /// <summary>
-    /// Before initialization the value is read from the starting values alone.
-    /// </summary>
-    public AttributeValue GetAttribute(string key)
+    private AttributeValue Starting(string key)
     {
-        if (Initialized)
-            return new AttributeValue(GetOrZero(key));
-
         var total = new AttributeValue();
         foreach (var startingValue in startingValues)
             if (startingValue.Key == key)
                 total += startingValue.Value;
         return total;
     }
+
+    public AttributeValue GetAttribute(string key) => Initialized ? new AttributeValue(GetOrZero(key)) : Starting(key) + GetOrZero(key);
 
     public void AddAttributeValue(string key, AttributeValue value)
     {
@@ -61,7 +60,7 @@ public class AttributeController : MonoBehaviour
 
     public void SetAttribute(string key, AttributeValue value)
     {
-        values[key] = new AttributeValue(value);
+        values[key] = Initialized ? new AttributeValue(value) : value - Starting(key);
         OnAttributeChange?.Invoke(key);
     }
 

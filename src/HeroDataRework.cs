@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -15,4 +16,9 @@ public class HeroDataRework : MonoBehaviour
     public Sprite Sprite;
     public ZoneId Zone;
     public EntityController DuelPrefab;
+
+    /// <summary>
+    /// Raised when the player pets the hero.
+    /// </summary>
+    public Action OnPet;
 }

@@ -18,6 +18,7 @@ public class MutationAttributeOperator : MonoBehaviour, IEnterParty
 
     private void Awake()
     {
+        attributeController = gameObject.GetComponentPlugged<AttributeController>();
         if (!parentAttributeController)
         {
             var mutationSelection = gameObject.GetComponentPlugged<MutationSelectionController>();
@@ -33,7 +34,6 @@ public class MutationAttributeOperator : MonoBehaviour, IEnterParty
         {
             EnterParty(false);
         }
-        attributeController = gameObject.GetComponentPlugged<AttributeController>();
     }
     IEnumerator Start()
     {

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 /// <summary>
@@ -45,6 +46,13 @@ public abstract class World : IDisposable
         if (!(value is ICollection)) return value;
         var ctor = value.GetType().GetConstructors().FirstOrDefault(c => c.GetParameters().Length == 1 && c.GetParameters()[0].ParameterType.IsInstanceOfType(value));
         return ctor == null ? value : ctor.Invoke(new[] { value });
+    }
+
+    /// <summary>A unit prefab with no skill loop of its own, so its skills fire only when a test asks.</summary>
+    protected static EntityController Loopless(EntityController prefab)
+    {
+        Object.DestroyImmediate(prefab.GetComponent<SkillController>());
+        return prefab;
     }
 
     /// <summary>The title scene's persistent managers over the example's roster and items.</summary>

@@ -395,14 +395,6 @@ namespace UnityEngine.Assertions
     }
 }
 
-namespace FM.FloatingText
-{
-    /// <summary>Marks the namespace, which the scripts import and do not use.</summary>
-    public static class NamespaceMarker
-    {
-    }
-}
-
 namespace FM.Waypoints
 {
     /// <summary>Marks the namespace, which the scripts import and do not use.</summary>
