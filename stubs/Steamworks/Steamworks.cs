@@ -21,8 +21,10 @@ namespace Steamworks
         internal static readonly Dictionary<ulong, Person> People = new Dictionary<ulong, Person>();
         internal static readonly List<(int width, int height, byte[] rgba)> Images = new List<(int, int, byte[])>();
         internal static readonly List<object> Handlers = new List<object>();
+        internal static readonly List<(ulong call, Action<object> complete)> Completions = new List<(ulong, Action<object>)>();
         private static readonly Queue<Action> pending = new Queue<Action>();
         private static uint tickets;
+        private static ulong calls;
 
         /// <summary>Host only: starts the stand-in, signed in as this user; SteamManager.Initialized is true from now on.</summary>
         public static void Start(ulong steamId, string personaName)
@@ -42,6 +44,8 @@ namespace Steamworks
             Images.Clear();
             Handlers.Clear();
             pending.Clear();
+            Completions.Clear();
+            SteamUserStats.Reset();
         }
 
         /// <summary>Host only: a user Steam knows, with an avatar of width x height RGBA pixels, top row first (none when rgba is null).</summary>
@@ -67,6 +71,18 @@ namespace Steamworks
             before?.Invoke();
             foreach (Callback<T> handler in Handlers.OfType<Callback<T>>().ToList()) handler.Func(data);
         });
+
+        /// <summary>Starts a call whose result the call results set for it receive when callbacks run.</summary>
+        internal static SteamAPICall_t Call(object result)
+        {
+            var call = new SteamAPICall_t { m_SteamAPICall = ++calls };
+            pending.Enqueue(() =>
+            {
+                foreach (var (id, complete) in Completions.Where(c => c.call == call.m_SteamAPICall).ToList()) complete(result);
+                Completions.RemoveAll(c => c.call == call.m_SteamAPICall);
+            });
+            return call;
+        }
 
         /// <summary>A stand-in ticket: the user's 64-bit id, the ticket's number and the identity it is for.</summary>
         internal static byte[] MakeTicket(string identity) =>
