@@ -19,6 +19,11 @@ public class AchievementManager : MonoBehaviour
 
     public void KaijuCombinations(string combination) => KaijuCombinationsFound.Add(combination);
 
+    /// <summary>
+    /// Creative runs earn no achievements.
+    /// </summary>
+    public bool IsBlockedAchievements() => IsCreativeModeAux.IsCreativeMode;
+
     public bool CheckIfCompleted(string achievementName) => AchievementsDataList.Exists(x => x.Name == achievementName && x.Progress > 0);
 }
 

@@ -29,6 +29,10 @@ public class CombatSpawner : MonoBehaviour
 
     public Action OnEndWave;
     public Action OnCombatEnd;
+    /// <summary>
+    /// Raised when a combat ends; true for a victory.
+    /// </summary>
+    public static Action<bool> OnGameEnd;
 
     private void Awake()
     {

@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether a quest belongs to the standing set or to a seasonal event.
+/// </summary>
+public enum QuestEventType
+{
+    Standard,
+    Seasonal
+}
