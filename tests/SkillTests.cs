@@ -148,7 +148,7 @@ public class SkillKindTests : World
         var bard = Content.Spawn(prefab, 1, Vector2.zero);
         var skin = ScriptableObject.CreateInstance<SkinData>();
         skin.SetField("sfx", new List<SkinSFX> { new SkinSFX { ID = "note" } });
-        bard.GetComponent<SkinController>().SetField("skins", new List<SkinData> { skin });
+        bard.GetComponent<SkinController>().Skins = new List<SkinData> { skin };
         var enemy = Content.Spawn(prefab, 2, new Vector2(0.5f, 0));
         var probe = Probe.New();
         var spam = Probe.On<SpamSkill>(bard, ("DummyProjectilePrefab", Content.Projectile("note")), ("ProjectileEffects", new List<EffectBase> { probe }),
