@@ -75,6 +75,8 @@ namespace UnityEngine.UI
     {
         public int sortingOrder;
         public bool overrideSorting;
+        public RenderMode renderMode;
+        public Camera worldCamera;
 
         public static void ForceUpdateCanvases()
         {

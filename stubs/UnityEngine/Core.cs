@@ -425,3 +425,11 @@ namespace Sirenix.Serialization
     {
     }
 }
+
+namespace DataBaseClasses.ClassObjects
+{
+    /// <summary>Marks the namespace, which the scripts import and do not use.</summary>
+    public static class NamespaceMarker
+    {
+    }
+}

@@ -134,6 +134,8 @@ namespace UnityEngine
 
         public float aspect => (float)pixelWidth / pixelHeight;
 
+        public int scaledPixelHeight => pixelHeight;
+
         private Vector2 HalfSize => new Vector2(orthographicSize * aspect, orthographicSize);
 
         public Vector3 WorldToViewportPoint(Vector3 p)
