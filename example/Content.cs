@@ -175,6 +175,81 @@ public static class Content
         });
     }
 
+    /// <summary>The persistent input and tooltip managers: the controller's button art, the named colours, and the tooltip's canvas, formatter and cell prefabs.</summary>
+    public static TooltipManager Tooltips(params (string key, Color color)[] colors)
+    {
+        Build<InputManager>("InputManager", manager => manager.SetField("instanceControllerSprites", Sprites("xbox"))
+            .SetField("xboxSprites", Sprites("xbox")).SetField("playstationSprites", Sprites("playstation")));
+        Build<ColorManager>("ColorManager", manager => manager.SetField("colors", colors.Select(c => new ColorManager.NamedColor { Key = c.key, Color = c.color }).ToList()));
+        return Build<TooltipManager>("TooltipManager", tooltip =>
+        {
+            tooltip.canvas = tooltip.gameObject.AddComponent<Canvas>();
+            tooltip.formatter = tooltip.gameObject.AddComponent<TooltipTextFormatting>();
+            tooltip.moveContainer = Child<RectTransform>(tooltip, "Move").gameObject;
+            tooltip.listBase = Child<CanvasGroup>(tooltip.moveContainer.transform, "List").gameObject;
+            tooltip.listContainerPrefab = Engine.CreatePrefab("Column").AddComponent<TooltipColumnController>();
+            tooltip.tooltipPresetBase = Cell<TooltipCell>("Base");
+            tooltip.tooltipPresetSkill = Cell<TooltipCell>("Skill");
+            tooltip.tooltipPresetSkillLocked = Cell<TooltipCell>("Skill Locked");
+            tooltip.tooltipPresetBuff = Cell<TooltipCell>("Buff");
+            tooltip.tooltipPresetHero = Cell<TooltipCellHero>("Hero");
+            tooltip.tooltipPresetItem = Cell<TooltipCellHero>("Item");
+            tooltip.tooltipPresetPet = Cell<TooltipCellHero>("Pet");
+            tooltip.tooltipPresetPet.AddComponent<ChangeColorLocked>().SetField("graphics", tooltip.tooltipPresetPet.GetComponentsInChildren<Graphic>());
+        });
+    }
+
+    /// <summary>An end-of-combat hero panel at a party position: the portrait with its hero tooltips, the level, death and MVP marks, the three stat bars and three item slots.</summary>
+    public static EndCombatHudHero EndCombatHero(int index) => Build<EndCombatHudHero>("Hero Panel " + index, panel =>
+    {
+        var portrait = Child<Image>(panel, "Portrait");
+        portrait.gameObject.AddComponent<SimpleTooltipTriggerHeroRuntime>();
+        portrait.gameObject.AddComponent<RunHistoryHeroTooltip>();
+        panel.SetField("index", index).SetField("heroImage", portrait).SetField("backgroundHeroArt", Child<Image>(panel, "Background"))
+            .SetField("mvpIndicator", Child<Image>(panel, "MVP")).SetField("heroLevelIndicator", Child<Image>(panel, "Level"))
+            .SetField("deadFeedbbackX", Child<Image>(panel, "Dead")).SetField("heroLevelSprites", Sprites("level", 3));
+        panel.mvpSprite = Sprite.Blank("mvp");
+        panel.svpSprite = Sprite.Blank("svp");
+        foreach (string bar in new[] { "damageDelt", "damageTaken", "healTotal" })
+        {
+            var slider = Child<Slider>(panel, bar);
+            panel.SetField(bar + "Bar", slider).SetField(bar + "Text", Child<TextMeshProUGUI>(slider, "Text"));
+        }
+        var items = Child<RectTransform>(panel, "Items");
+        panel.SetField("slotItems", Enumerable.Range(0, 3).Select(i => Child<EndCombatHudHeroItem>(items, "Item " + i)
+            .SetField("index", i).SetField("itemImage", Child<Image>(items, "Icon " + i)).SetField("itemImageBg", Child<Image>(items, "Border " + i))
+            .SetField("refine", Child<TextMeshProUGUI>(items, "Refine " + i)).SetField("defaultItemSprite", Sprite.Blank("locked slot"))).ToArray());
+    });
+
+    /// <summary>The end-of-combat income list under its pivots, and the prefabs of its entries: an earned item, a hero that joined and a synergy's tokens.</summary>
+    public static (EndCombatHudIncomeControl control, GameObject item, GameObject hero, GameObject token) Income(int pivots)
+    {
+        var control = Build<EndCombatHudIncomeControl>("Income", c => c.SetField("pivots", Enumerable.Range(0, pivots).Select(i => Child<RectTransform>(c, "Pivot " + i).gameObject).ToList()));
+        var item = Entry<EndCombatHudItemIncome>("Item Income", e => e.SetField("itemName", Child<TextMeshProUGUI>(e, "Name"))
+            .SetField("itemImage", Child<Image>(e, "Icon")).SetField("itemImageBg", Child<Image>(e, "Border")));
+        var hero = Entry<EndCombatHudHeroIncome>("Hero Income", e => e.SetField("heroTextIncome", Child<TextMeshProUGUI>(e, "Name"))
+            .SetField("heroSprite", Child<Image>(e, "Icon")).SetField("heroTier", Child<Image>(e, "Tier")).SetField("tiers", Sprites("tier", 3).ToArray()));
+        var token = Entry<EndCombatHudTokenIncome>("Token Income", e => e.SetField("tokenTextIncome", Child<TextMeshProUGUI>(e, "Income"))
+            .SetField("tokenTextTotal", Child<TextMeshProUGUI>(e, "Total")).SetField("itemImage", Child<Image>(e, "Icon")));
+        return (control, item, hero, token);
+    }
+
+    private static GameObject Entry<T>(string name, Action<T> configure) where T : Component => Engine.CreatePrefab(name, prefab =>
+    {
+        prefab.AddComponent<RectTransform>();
+        configure(prefab.AddComponent<T>());
+    });
+
+    private static GameObject Cell<T>(string name) where T : TooltipCell => Engine.CreatePrefab(name, prefab =>
+    {
+        prefab.AddComponent<RectTransform>();
+        var cell = prefab.AddComponent<T>();
+        foreach (string text in cell is TooltipCellHero ? new[] { "title", "synergy", "description", "small", "status" } : new[] { "title", "synergy", "description", "small" })
+            cell.SetField(text, Child<TextMeshProUGUI>(cell, text));
+    });
+
+    private static List<Sprite> Sprites(string name, int count = 11) => Enumerable.Range(0, count).Select(i => Sprite.Blank(name + " " + i)).ToList();
+
     private static T Child<T>(Component parent, string name) where T : Component
     {
         var go = new GameObject(name);

@@ -16,4 +16,9 @@ public class CombatManager : MonoBehaviour
     }
 
     public static CombatManager GetInstance() => Instance;
+
+    /// <summary>
+    /// The kind of map node fought: 0 a normal combat, 1 an elite, 2 the boss.
+    /// </summary>
+    public int GetCombatNodeType() => Difficulty == CombatDifficulties.Boss ? 2 : Difficulty == CombatDifficulties.Elite ? 1 : 0;
 }

@@ -14,4 +14,33 @@ public class HeroDataRework : MonoBehaviour
     public Texture Icon;
     public Sprite Sprite;
     public ZoneId Zone;
+
+    [SerializeField] private int tokensPerLevel = 3;
+
+    private const int MaxLevel = 3;
+
+    /// <summary>
+    /// The portrait for a panel position at a level: the sprite override's, when the hero has one.
+    /// </summary>
+    public Sprite GetSprite(int variant, int level)
+    {
+        var spriteOverride = GetComponent<HeroSpriteOverride>();
+        return spriteOverride ? spriteOverride.GetSprite(variant, level) : Sprite;
+    }
+
+    /// <summary>
+    /// One token of XP; a full set of tokens raises the level. False at the top level, which takes
+    /// no more XP.
+    /// </summary>
+    public bool AddXP()
+    {
+        if (Level >= MaxLevel) return false;
+        Tokens++;
+        if (Tokens >= tokensPerLevel)
+        {
+            Tokens = 0;
+            Level++;
+        }
+        return true;
+    }
 }

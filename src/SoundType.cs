@@ -1,0 +1,16 @@
+namespace Data
+{
+    /// <summary>
+    /// The menu sounds.
+    /// </summary>
+    public enum SoundType
+    {
+        ButtonDefault,
+        ButtonSwap,
+        GUI__BUTTON_HOVER,
+        UIPopupOpen,
+        HOVER,
+        YES,
+        NO
+    }
+}

@@ -1,0 +1,17 @@
+using Lean.Localization;
+using UnityEngine;
+
+/// <summary>
+/// A synergy the heroes share, with its colour; its texts are the "synergyName_", "synergyDesc_"
+/// and "synergyFlavor_" phrases of its name.
+/// </summary>
+public class SynergyData : MonoBehaviour
+{
+    public string Name;
+    public Color Color;
+
+    public string GetTranslatedName()
+    {
+        return LeanLocalization.GetTranslationText("synergyName_" + Name, "", Name, true);
+    }
+}
