@@ -418,3 +418,4 @@ namespace Sirenix.Serialization
     {
     }
 }
+
