@@ -112,7 +112,12 @@ public static class Content
         Build<BagData>("BagData");
         Build<ShopData>("ShopData");
         Build<DuelPartyData>("DuelPartyData");
-        Build<ItemManager>("ItemManager", manager => manager.itemList = items);
+        Build<ItemManager>("ItemManager", manager =>
+        {
+            manager.itemList = items;
+            manager.rarityBorders = Sprites("border", 7).ToArray();
+            manager.rarityColor = Enumerable.Repeat(Color.white, 7).ToArray();
+        });
         Build<HeroDataManager>("HeroDataManager", manager =>
         {
             manager.allHeroPool = roster;
@@ -171,6 +176,7 @@ public static class Content
         return Build<DuelLogInContinue>("Continue", button =>
         {
             var b = Child<Button>(button, "Button");
+            b.onClick.AddListener(() => LevelLoader.Instance.GoToScene("Duel Combat"));
             button.SetField("firstScreen", firstScreen).SetField("button", b).SetField("buttonText", Child<TextMeshProUGUI>(b, "Text")).SetField("heroes", heroes);
         });
     }

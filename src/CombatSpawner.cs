@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -27,6 +29,11 @@ public class CombatSpawner : MonoBehaviour
     /// </summary>
     public Vector2 SpawnOffset = new Vector2(6.5f, 3.5f);
 
+    [SerializeField] private string nextRoundScene = "Duel Shop";
+    [SerializeField] private string runEndScene = "Title";
+    [SerializeField] private float endDelay = 2f;
+
+    public Action OnCombatStart;
     public Action OnEndWave;
     public Action OnCombatEnd;
     /// <summary>
@@ -34,9 +41,45 @@ public class CombatSpawner : MonoBehaviour
     /// </summary>
     public static Action<bool> OnGameEnd;
 
+    private readonly List<EntityController> enemies = new List<EntityController>();
+    private bool ended;
+
     private void Awake()
     {
         Instance = this;
+    }
+
+    public void AddEnemy(EntityController enemy) => enemies.Add(enemy);
+
+    public void DuelWin() => EndDuel(true);
+
+    public void DuelLose() => EndDuel(false);
+
+    /// <summary>
+    /// Ends the round once: records it, advances the run, reports a finished run to the server,
+    /// saves, and goes on to the next round's scene or, when the run is over, the run's end.
+    /// </summary>
+    private void EndDuel(bool victory)
+    {
+        if (ended) return;
+        ended = true;
+        OnGameEnd?.Invoke(victory);
+        OnEndWave?.Invoke();
+        OnCombatEnd?.Invoke();
+        DuelHistoryManager.Instance.AddRun(victory);
+        bool runOver = victory
+            ? DuelProgressManager.Instance.TurnVictory()
+            : DuelProgressManager.Instance.TurnDefeat() != DuelProgressManager.LossTypes.Alive;
+        StartCoroutine(FinishRound(victory, runOver));
+    }
+
+    private IEnumerator FinishRound(bool victory, bool runOver)
+    {
+        if (runOver)
+            yield return DuelServerComs.Instance.EndRun(victory);
+        WickedSaveManager.Instance.SaveAll();
+        yield return new WaitForSeconds(endDelay);
+        LevelLoader.Instance.GoToScene(runOver ? runEndScene : nextRoundScene);
     }
 
     public bool IsOnScreen(Vector2 position) =>

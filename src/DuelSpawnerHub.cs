@@ -49,12 +49,12 @@ public class DuelSpawnerHub : MonoBehaviour
             case 4:
             case 7:
                 SetUpNanaRound();
-                yield return DuelServerComs.Instance.PrepareRoundPvE();
+                yield return DuelServerComs.Instance.PrepareRoundPvP();
                 if (!DuelServerComs.Instance.PrepareRoundSuccess)
                     yield break;
                 break;
             default:
-                yield return DuelServerComs.Instance.PrepareRoundPvP();
+                yield return DuelServerComs.Instance.PrepareRoundPvE();
                 if (!DuelServerComs.Instance.PrepareRoundSuccess)
                     yield break;
                 break;

@@ -26,18 +26,18 @@ public abstract class DuelWorld : World
     protected DuelWorld() => SteamAPI.Start(Me, "Player " + Me);
 
     /// <summary>The title scene with the duel session, once Steam's callbacks are registered.</summary>
-    protected static DuelServerComs Online()
+    protected static DuelServerComs Online(List<HeroDataRework> roster = null)
     {
-        TitleScene();
+        TitleScene(roster);
         var coms = Content.DuelOnline(Server);
         Engine.Step(3);
         return coms;
     }
 
     /// <summary>Logs in through the sign form, as a first start does.</summary>
-    protected static DuelServerComs SignedIn()
+    protected static DuelServerComs SignedIn(List<HeroDataRework> roster = null)
     {
-        var coms = Online();
+        var coms = Online(roster);
         Content.Terms();
         var done = Begin(coms, coms.Login());
         TermsOfService.Instance.SetSigned(true);

@@ -56,9 +56,9 @@ public abstract class World : IDisposable
     }
 
     /// <summary>The title scene's persistent managers over the example's roster and items.</summary>
-    protected static (List<HeroDataRework> roster, List<ItemData> items) TitleScene()
+    protected static (List<HeroDataRework> roster, List<ItemData> items) TitleScene(List<HeroDataRework> heroes = null)
     {
-        var roster = Content.Roster();
+        var roster = heroes ?? Content.Roster();
         var items = Content.Items();
         Content.Managers(roster, items);
         Engine.Step(5);

@@ -102,6 +102,17 @@ public static class DuelServer
         context.Response.Close();
     }
 
+    /// <summary>Host only: a party another player sent for a turn, as if that player had played it.</summary>
+    public static void SeedParty(int turn, string playerId, JObject party)
+    {
+        lock (gate)
+        {
+            if (!parties.TryGetValue(turn, out var held))
+                parties[turn] = held = new List<(string, JObject)>();
+            held.Add((playerId, party));
+        }
+    }
+
     private static JObject Error(int statusCode, string error) => new JObject { { "statusCode", statusCode }, { "error", error } };
 
     private static Player PlayerOf(string id) => players.TryGetValue(id, out var player) ? player : players[id] = new Player();
