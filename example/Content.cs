@@ -234,6 +234,26 @@ public static class Content
         return (control, item, hero, token);
     }
 
+    /// <summary>The duel leaderboard: ten rows and the player's own row, hidden until filled, each with its avatar, name, points, rank, background and victory count.</summary>
+    public static LeaderboardController Leaderboard()
+    {
+        var rows = Enumerable.Range(0, 11).Select(i => Build<LeaderboardCell>("Row " + i, cell =>
+        {
+            cell.SetField("playerIcon", Child<RawImage>(cell, "Avatar")).SetField("playerBackground", Child<Image>(cell, "Background")).SetField("kingFaceTexture", new Texture2D(1, 1))
+                .SetField("backgroundPlayer", Sprite.Blank("player row")).SetField("backgroundEnemy", Sprite.Blank("row"));
+            foreach (string text in new[] { "playerName", "playerPoints", "playerRank" })
+                cell.SetField(text, Child<TextMeshProUGUI>(cell, text));
+            var victories = Child<LeaderboardCellVictories>(cell, "Victories");
+            victories.SetField("leaderboardCell", cell).SetField("textDisplay", Child<TextMeshProUGUI>(victories, "Count"));
+        })).ToList();
+        rows.ForEach(row => row.gameObject.SetActive(false));
+        return Build<LeaderboardController>("Leaderboard", board => board.SetField("cells", rows.Take(10).ToList()).SetField("playerSoloCell", rows[10]));
+    }
+
+    /// <summary>A duel player's Steam name and avatar, the player's or the opponent's; the king's while there is none.</summary>
+    public static DuelPlayerDisplay PlayerDisplay(bool isOpponent) => Build<DuelPlayerDisplay>(isOpponent ? "Opponent" : "Player", display => display.SetField("isOpponent", isOpponent)
+        .SetField("playerIcon", Child<RawImage>(display, "Avatar")).SetField("playerName", Child<TextMeshProUGUI>(display, "Name")).SetField("kingFace", new Texture2D(1, 1)).SetField("kingName", "King"));
+
     private static GameObject Entry<T>(string name, Action<T> configure) where T : Component => Engine.CreatePrefab(name, prefab =>
     {
         prefab.AddComponent<RectTransform>();

@@ -82,6 +82,7 @@ namespace UnityEngine.EventSystems
         public GameObject pointerEnter;
         public GameObject pointerDrag;
         public GameObject pointerPress;
+        public bool dragging;
         public InputButton button;
 
         public enum InputButton
