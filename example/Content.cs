@@ -87,7 +87,9 @@ public static class Content
     public static HeroDataRework Hero(string id, string name, params (string key, float flat)[] stats)
     {
         var prefab = Unit(name, stats).gameObject;
-        prefab.GetComponent<EntityController>().Tags.AddRange(new[] { id, "hero" });
+        var entity = prefab.GetComponent<EntityController>();
+        entity.Tags.AddRange(new[] { id, "hero" });
+        entity.Team = entity.OriginalTeam = CombatSpawner.Teams.Allies;
         var hero = prefab.AddComponent<HeroDataRework>();
         hero.ID = id;
         hero.Name = name;
