@@ -199,6 +199,38 @@ public static class Content
         });
     }
 
+    /// <summary>The controller cursor with four hint rows, each a button icon over its text.</summary>
+    public static CursorController Cursor() => Build<CursorController>("Cursor", cursor =>
+    {
+        cursor.gameObject.AddComponent<ControllerCursorSelector>();
+        var icons = Enumerable.Range(0, 4).Select(i => Child<Image>(cursor, "Hint " + i)).ToList();
+        cursor.SetField("icons", icons).SetField("texts", icons.Select(icon => Child<TextMeshProUGUI>(icon, "Text")).ToList());
+    });
+
+    /// <summary>The shop's token pile with its tokens, each marked while picked, the four party slots with their direction keys hidden, the shopkeeper and the shrine.</summary>
+    public static (ShopTokenPanel panel, PartyHero[] slots) TokenShop(int tokens)
+    {
+        Build<ShopData>("ShopData");
+        Build<ShopkeeperController>("Shopkeeper");
+        Build<ShrineController>("Shrine");
+        var panel = Build<ShopTokenPanel>("Tokens");
+        for (var i = 0; i < tokens; i++)
+        {
+            var token = Child<Button>(panel, "Token " + i);
+            var marker = Child<Image>(token, "Picked").gameObject;
+            marker.SetActive(false);
+            token.gameObject.AddComponent<ShopTokenDisplay>().SetField("pickedMarker", marker);
+        }
+        var slots = Enumerable.Range(0, 4).Select(i => Build<PartyHero>("Party Hero " + i, slot =>
+        {
+            var key = Child<Image>(slot, "Key").gameObject;
+            key.SetActive(false);
+            slot.Index = i;
+            slot.SetField("hotkeyObject", key);
+        })).ToArray();
+        return (panel, slots);
+    }
+
     /// <summary>An end-of-combat hero panel at a party position: the portrait with its hero tooltips, the level, death and MVP marks, the three stat bars and three item slots.</summary>
     public static EndCombatHudHero EndCombatHero(int index) => Build<EndCombatHudHero>("Hero Panel " + index, panel =>
     {

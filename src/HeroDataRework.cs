@@ -26,6 +26,8 @@ public class HeroDataRework : MonoBehaviour
 
     private const int MaxLevel = 3;
 
+    public bool IsMaxLevel => Level >= MaxLevel;
+
     /// <summary>
     /// The portrait for a panel position at a level: the sprite override's, when the hero has one.
     /// </summary>
