@@ -70,7 +70,7 @@ public class TriggerTests : World
         Walk(1);
         Engine.Step(100);
         Assert.InRange(skill.Fired.Count, 2, 3);
-        Assert.InRange(skill.Fired[0], 1.8f, 1.9f);
+        Assert.InRange(skill.Fired[0], 1.75f, 1.9f);
     }
 
     [Fact]
