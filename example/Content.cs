@@ -188,6 +188,7 @@ public static class Content
     {
         Build<InputManager>("InputManager", manager => manager.SetField("instanceControllerSprites", Sprites("xbox"))
             .SetField("xboxSprites", Sprites("xbox")).SetField("playstationSprites", Sprites("playstation")));
+        Build<AudioMenuOpener>("AudioMenuOpener");
         Build<ColorManager>("ColorManager", manager => manager.SetField("colors", colors.Select(c => new ColorManager.NamedColor { Key = c.key, Color = c.color }).ToList()));
         return Build<TooltipManager>("TooltipManager", tooltip =>
         {

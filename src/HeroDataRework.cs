@@ -15,6 +15,7 @@ public class HeroDataRework : MonoBehaviour
     public Texture Icon;
     public Sprite Sprite;
     public ZoneId Zone;
+    public List<SynergyData> HeroSynergies = new List<SynergyData>();
     public EntityController DuelPrefab;
 
     /// <summary>

@@ -9,6 +9,7 @@ public class SynergyData : MonoBehaviour
 {
     public string Name;
     public Color Color;
+    public Sprite Sprite;
 
     public string GetTranslatedName()
     {

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The heroes the shop offers, drawn from the run's hero pool.
+/// </summary>
+public class ShopSellerHeroes : MonoBehaviour
+{
+    [SerializeField] private int offerCount = 3;
+
+    public List<HeroDataRework> Offers = new List<HeroDataRework>();
+
+    /// <summary>
+    /// Draws the first shop's offers anew from the heroes the pool now allows.
+    /// </summary>
+    public void FirstShop()
+    {
+        Offers = HeroDataManager.Instance.heroes.Where(x => x.ID != "king").OrderBy(_ => Random.value).Take(offerCount).ToList();
+    }
+}
