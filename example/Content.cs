@@ -260,6 +260,39 @@ public static class Content
     public static DuelPlayerDisplay PlayerDisplay(bool isOpponent) => Build<DuelPlayerDisplay>(isOpponent ? "Opponent" : "Player", display => display.SetField("isOpponent", isOpponent)
         .SetField("playerIcon", Child<RawImage>(display, "Avatar")).SetField("playerName", Child<TextMeshProUGUI>(display, "Name")).SetField("kingFace", new Texture2D(1, 1)).SetField("kingName", "King"));
 
+    /// <summary>The party-slot shop: the menu sounds, its tooltip, the picture that follows a drag, the slots with their level displays, and a card for each hero on sale.</summary>
+    public static (UI.ShopWindow shop, List<SlotContainer> slots, List<HeroDisplay> cards) SlotShop(string[] positions, params Heroes.Hero[] heroes)
+    {
+        Build<AudioMenuOpener>("Menu Sounds");
+        var tooltip = Build<ShopTooltip>("Shop Tooltip", t =>
+        {
+            t.gameObject.AddComponent<RectTransform>();
+            t.SetField("colorHighlight", Color.white).SetField("colorFaded", Color.gray);
+            foreach (string text in new[] { "title", "synergies", "description", "small" })
+                t.SetField(text, Child<TextMeshProUGUI>(t, text));
+        });
+        var dragger = Build<DraggerContainer>("Dragger", d => d.SetField("image", Child<Image>(d, "Image")));
+        dragger.gameObject.SetActive(false);
+        var shop = Build<UI.ShopWindow>("Shop", s => s.SetField("tooltip", tooltip).SetField("dragger", dragger));
+        var slots = positions.Select(position => Build<SlotContainer>(position, slot =>
+        {
+            var level = Child<SlotLevel>(slot, "Level").SetField("rankImage", Child<Image>(slot, "Rank"))
+                .SetField("rankImages", Sprites("rank", 3).ToArray()).SetField("tokensText", Child<TextMeshProUGUI>(slot, "Tokens"));
+            level.gameObject.SetActive(false);
+            slot.PositionName = position;
+            slot.SetField("heroImage", Child<Image>(slot, "Hero")).SetField("defaultSprite", Sprite.Blank("empty slot")).SetField("levelUpFX", Engine.CreatePrefab("Level Up"))
+                .SetField("shop", shop).SetField("slotLevel", level);
+        })).ToList();
+        var cards = heroes.Select(hero =>
+        {
+            var card = Build<HeroDisplay>(hero.Name, c => c.SetField("costText", Child<TextMeshProUGUI>(c, "Cost")).SetField("icon", Child<Image>(c, "Icon"))
+                .SetField("lockerObject", Child<RectTransform>(c, "Lock").gameObject).SetField("nameText", Child<TextMeshProUGUI>(c, "Name")));
+            card.Initialize(hero, shop);
+            return card;
+        }).ToList();
+        return (shop, slots, cards);
+    }
+
     private static GameObject Entry<T>(string name, Action<T> configure) where T : Component => Engine.CreatePrefab(name, prefab =>
     {
         prefab.AddComponent<RectTransform>();

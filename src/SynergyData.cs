@@ -10,6 +10,10 @@ public class SynergyData : MonoBehaviour
     public string Name;
     public Color Color;
 
+    public string EffectDescription => LeanLocalization.GetTranslationText("synergyDesc_" + Name, "", "", true);
+    public string EffectDescriptionExtended => LeanLocalization.GetTranslationText("synergyDesc_" + Name + "_Ext", "", EffectDescription, true);
+    public string FlavorText => LeanLocalization.GetTranslationText("synergyFlavor_" + Name, "", "", true);
+
     public string GetTranslatedName()
     {
         return LeanLocalization.GetTranslationText("synergyName_" + Name, "", Name, true);

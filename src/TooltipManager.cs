@@ -218,7 +218,7 @@ public class TooltipManager : MonoBehaviour
 		this.ClearTexts();
 	}
 
-	public void SetUp(string title, string synergy, string description, string small, float extraSize = 0f)
+	public void SetUp(string title, string synergy, string description = "", string small = "", float extraSize = 0f)
 	{
 		this.BasicSetup();
 		TooltipColumnController tooltipColumnController = UnityEngine.Object.Instantiate<TooltipColumnController>(this.listContainerPrefab, this.listBase.transform.position, Quaternion.identity, this.listBase.transform);

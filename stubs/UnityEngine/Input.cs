@@ -1,10 +1,39 @@
-// Stand-in for the engine's legacy input (the mouse position), the cursor, the canvas render modes and RectTransformUtility's screen mappings.
+// Stand-in for the engine's legacy input (the mouse position and the keys held), the cursor, the canvas render modes and RectTransformUtility's screen mappings.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public static class Input
     {
         /// <summary>The mouse in screen pixels; host only: the setter moves it.</summary>
         public static Vector3 mousePosition { get; set; }
+
+        private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        private static readonly Dictionary<KeyCode, int> releasedFrame = new Dictionary<KeyCode, int>();
+
+        public static bool GetKey(KeyCode key) => held.Contains(key);
+
+        /// <summary>True during the frame after the release, as a release that came in between frames.</summary>
+        public static bool GetKeyUp(KeyCode key) => releasedFrame.TryGetValue(key, out int frame) && frame == Time.frameCount;
+
+        /// <summary>Host only: a key goes down or comes up.</summary>
+        public static void SetKey(KeyCode key, bool down)
+        {
+            if (down) held.Add(key);
+            else if (held.Remove(key)) releasedFrame[key] = Time.frameCount;
+        }
+
+        internal static void Reset()
+        {
+            mousePosition = Vector3.zero;
+            held.Clear();
+            releasedFrame.Clear();
+        }
+    }
+
+    public enum KeyCode
+    {
+        Space
     }
 
     public static class Cursor

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+namespace UI
+{
+    /// <summary>
+    /// The party-slot shop: heroes bought by dragging their cards onto the slots, paid from the
+    /// shop's gold, and slots swapped by dragging one onto another.
+    /// </summary>
+    public class ShopWindow : MonoBehaviour
+    {
+        [SerializeField] private ShopTooltip tooltip;
+        [SerializeField] private DraggerContainer dragger;
+
+        public ShopTooltip Tooltip => tooltip;
+        public DraggerContainer Dragger => dragger;
+
+        /// <summary>
+        /// Puts the card's hero in the slot and marks the card sold; false when the gold is short.
+        /// </summary>
+        public bool Buy(HeroDisplay heroDisplay, SlotContainer slot)
+        {
+            var hero = heroDisplay.MyHero;
+            if (ShopData.Instance.Gold < hero.Cost)
+                return false;
+
+            ShopData.Instance.Gold -= hero.Cost;
+            slot.SetHero(hero);
+            heroDisplay.SetSold();
+            return true;
+        }
+
+        public void Swap(SlotContainer from, SlotContainer to)
+        {
+            // Each slot takes a copy, so the two never share one HeroData.
+            to.Swap(from.Swap(new HeroData(to.HeroData)));
+        }
+    }
+}
