@@ -11,6 +11,10 @@ public class SynergyData : MonoBehaviour
     public Color Color;
     public Sprite Sprite;
 
+    public string EffectDescription => LeanLocalization.GetTranslationText("synergyDesc_" + Name, "", "", true);
+    public string EffectDescriptionExtended => LeanLocalization.GetTranslationText("synergyDesc_" + Name + "_Ext", "", EffectDescription, true);
+    public string FlavorText => LeanLocalization.GetTranslationText("synergyFlavor_" + Name, "", "", true);
+
     public string GetTranslatedName()
     {
         return LeanLocalization.GetTranslationText("synergyName_" + Name, "", Name, true);
