@@ -344,10 +344,11 @@ public static class Content
 
     private static List<Sprite> Sprites(string name, int count = 11) => Enumerable.Range(0, count).Select(i => Sprite.Blank(name + " " + i)).ToList();
 
-    private static T Child<T>(Component parent, string name) where T : Component
+    /// <summary>A child object of a scene object, carrying one component.</summary>
+    public static T Child<T>(Component parent, string name) where T : Component
     {
         var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
+        go.transform.SetParent(parent.transform, false);
         return go.AddComponent<T>();
     }
 }

@@ -62,12 +62,6 @@ public static class DuelContent
         return new CombatManager.StageNana { Zone = ZoneId.Forest, Key = n.Item1, Prefab = nana };
     }).ToList();
 
-    private static T Child<T>(Component parent, string name) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go.AddComponent<T>();
-    }
 
     /// <summary>
     /// The duel combat scene: the arena and its managers, both spawners with the hub, the loading
@@ -83,17 +77,17 @@ public static class DuelContent
         Content.Build<DuelHistoryManager>("DuelHistoryManager");
         Content.Build<ArenaSwapper>("Arena", arena =>
         {
-            arena.SetField("backgroundRenderer", Child<SpriteRenderer>(arena, "Background")).SetField("foregroundRenderer", Child<SpriteRenderer>(arena, "Foreground"));
-            var zone = Child<Transform>(arena, "Forest Props").gameObject;
+            arena.SetField("backgroundRenderer", Content.Child<SpriteRenderer>(arena, "Background")).SetField("foregroundRenderer", Content.Child<SpriteRenderer>(arena, "Foreground"));
+            var zone = Content.Child<Transform>(arena, "Forest Props").gameObject;
             zone.SetActive(false);
             arena.SetField("backgroundsList", new List<Sprite> { Sprite.Blank("forest back") }).SetField("foregroundsList", new List<Sprite> { Sprite.Blank("forest front") })
                 .SetField("zoneSpecificObjects", new List<GameObject> { zone });
         });
         Content.Build<LoadingScreenController>("Loading Screen", loading =>
         {
-            var hero = Child<Image>(loading, "Hero Art");
-            loading.SetField("loadingText", Child<TextMeshProUGUI>(loading, "Loading")).SetField("countdownText", Child<TextMeshProUGUI>(loading, "Countdown"))
-                .SetField("background", Child<Image>(loading, "Background")).SetField("heroRoatingAnimation", hero.gameObject.AddComponent<HeroRoatingAnimation>().SetField("hero", hero));
+            var hero = Content.Child<Image>(loading, "Hero Art");
+            loading.SetField("loadingText", Content.Child<TextMeshProUGUI>(loading, "Loading")).SetField("countdownText", Content.Child<TextMeshProUGUI>(loading, "Countdown"))
+                .SetField("background", Content.Child<Image>(loading, "Background")).SetField("heroRoatingAnimation", hero.gameObject.AddComponent<HeroRoatingAnimation>().SetField("hero", hero));
         });
         var player = Content.Build<DuelSpawner>("Player Spawner", s => s.transform.position = new Vector3(-3, 0));
         var enemy = Content.Build<DuelSpawner>("Enemy Spawner", s => s.SetField("team", CombatSpawner.Teams.Enemies).transform.position = new Vector3(3, 0));
@@ -121,18 +115,18 @@ public static class DuelContent
             slot = go.AddComponent<MatchSlotController>();
             slot.SlotPlayerHeroes = Enumerable.Range(1, 4).Select(i => Content.EndCombatHero(i)).ToList();
             slot.SlotEnemyHeroes = Enumerable.Range(1, 4).Select(i => Content.EndCombatHero(i)).ToList();
-            slot.RoundText = Child<TextMeshProUGUI>(slot, "Round");
-            slot.DateText = Child<TextMeshProUGUI>(slot, "Date");
-            slot.CrownImage = Child<Image>(slot, "Crown");
+            slot.RoundText = Content.Child<TextMeshProUGUI>(slot, "Round");
+            slot.DateText = Content.Child<TextMeshProUGUI>(slot, "Date");
+            slot.CrownImage = Content.Child<Image>(slot, "Crown");
             foreach (var hero in slot.SlotPlayerHeroes.Concat(slot.SlotEnemyHeroes)) hero.transform.SetParent(go.transform, false);
         });
         return Content.Build<DuelHistoryOverlayController>("History Overlay", overlay =>
         {
-            var panel = Child<RectTransform>(overlay, "Panel");
+            var panel = Content.Child<RectTransform>(overlay, "Panel");
             panel.gameObject.SetActive(false);
-            overlay.SetField("panel", panel.gameObject).SetField("matchSlot", slot).SetField("slotList", Child<RectTransform>(panel, "Slots"))
-                .SetField("pageText", Child<TextMeshProUGUI>(panel, "Page")).SetField("btnNext", Child<Button>(panel, "Next").gameObject)
-                .SetField("btnPrev", Child<Button>(panel, "Previous").gameObject).SetField("itemsPerPage", 3);
+            overlay.SetField("panel", panel.gameObject).SetField("matchSlot", slot).SetField("slotList", Content.Child<RectTransform>(panel, "Slots"))
+                .SetField("pageText", Content.Child<TextMeshProUGUI>(panel, "Page")).SetField("btnNext", Content.Child<Button>(panel, "Next").gameObject)
+                .SetField("btnPrev", Content.Child<Button>(panel, "Previous").gameObject).SetField("itemsPerPage", 3);
         });
     }
 }

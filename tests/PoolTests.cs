@@ -7,12 +7,6 @@ using Xunit;
 
 public class PoolTests : World
 {
-    private static T Child<T>(Component parent, string name) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go.AddComponent<T>();
-    }
 
     private static SynergyData Synergy(string name) => new GameObject(name).AddComponent<SynergyData>().SetField("Name", name);
 
@@ -24,16 +18,16 @@ public class PoolTests : World
         Content.Build<ShopSellerHeroes>("Shop");
         var cell = Engine.CreatePrefab("Cell", go => Content.Build<HeroCellPool>("Cell", c =>
         {
-            foreach (string image in new[] { "icon", "bg", "selectedPointer", "selectedButton", "synergyIcon", "synergyIcon2" }) c.SetField(image, Child<Image>(c, image));
-            c.SetField("synergyTooltip", Child<SynergyTooltip>(c, "tip")).SetField("synergyTooltip2", Child<SynergyTooltip>(c, "tip2"));
+            foreach (string image in new[] { "icon", "bg", "selectedPointer", "selectedButton", "synergyIcon", "synergyIcon2" }) c.SetField(image, Content.Child<Image>(c, image));
+            c.SetField("synergyTooltip", Content.Child<SynergyTooltip>(c, "tip")).SetField("synergyTooltip2", Content.Child<SynergyTooltip>(c, "tip2"));
             c.gameObject.AddComponent<Selectable>();
         }).transform.SetParent(go.transform, false));
         return Content.Build<HeroPool>("Hero Pool", pool =>
         {
             pool.gameObject.AddComponent<ConnectSelectables>();
-            pool.SetField("heroCell", cell).SetField("scrollRect", Child<ScrollRect>(pool, "Scroll")).SetField("cellsPanel", Child<RectTransform>(pool, "Cells").gameObject)
-                .SetField("continueButton", Child<Button>(pool, "Continue"));
-            pool.title = Child<TextMeshProUGUI>(pool, "Title");
+            pool.SetField("heroCell", cell).SetField("scrollRect", Content.Child<ScrollRect>(pool, "Scroll")).SetField("cellsPanel", Content.Child<RectTransform>(pool, "Cells").gameObject)
+                .SetField("continueButton", Content.Child<Button>(pool, "Continue"));
+            pool.title = Content.Child<TextMeshProUGUI>(pool, "Title");
         });
     }
 
@@ -84,7 +78,7 @@ public class PoolTests : World
         skins[2].Unlocked = true;
         SkinManager.EquipSkin(skins[2]);
         var cell = Engine.CreatePrefab("Skin Cell", go => Content.Build<SkinCellPool>("Skin Cell", c =>
-            c.SetField("skinImage", Child<Image>(c, "Image")).SetField("equippedMark", Child<Transform>(c, "Equipped").gameObject).SetField("selectedMark", Child<Transform>(c, "Selected").gameObject)).transform.SetParent(go.transform, false))
+            c.SetField("skinImage", Content.Child<Image>(c, "Image")).SetField("equippedMark", Content.Child<Transform>(c, "Equipped").gameObject).SetField("selectedMark", Content.Child<Transform>(c, "Selected").gameObject)).transform.SetParent(go.transform, false))
             .GetComponentInChildren<SkinCellPool>(true);
         var buy = new GameObject("Buy");
         var shop = Content.Build<SkinPool>("Skins", p => p.SetField("skinCellRef", cell).SetField("cellsPanel", new GameObject("Cells")).SetField("skinName", new GameObject().AddComponent<TextMeshProUGUI>())
@@ -114,8 +108,8 @@ public class PoolTests : World
         QuestManager.ActiveQuests.AddRange(new[] { quest, done });
         var cell = Engine.CreatePrefab("Quest Cell", go => Content.Build<QuestDisplayCell>("Quest Cell", c =>
         {
-            foreach (string text in new[] { "questPromptText", "rewardText", "progressCounterText" }) c.SetField(text, Child<TextMeshProUGUI>(c, text));
-            c.SetField("progressBar", Child<Slider>(c, "Bar"));
+            foreach (string text in new[] { "questPromptText", "rewardText", "progressCounterText" }) c.SetField(text, Content.Child<TextMeshProUGUI>(c, text));
+            c.SetField("progressBar", Content.Child<Slider>(c, "Bar"));
         }).transform.SetParent(go.transform, false)).GetComponentInChildren<QuestDisplayCell>(true);
         Content.Build<QuestDisplay>("Quests", d => d.SetField("displayCellRef", cell).SetField("cellsPanel", new GameObject("Panel")));
         var texts = Object.FindObjectsOfType<QuestDisplayCell>().Select(c => ((TMP_Text)Engine.GetField(c, "progressCounterText")).text).ToList();
