@@ -47,6 +47,21 @@ public class PartyHero : MonoBehaviour
     }
 
     /// <summary>
+    /// Puts a bought hero in the empty slot and in the party at the slot's place, tells the hero's
+    /// parts that it joined and raises OnBuyHero; a full slot refuses.
+    /// </summary>
+    public bool ReceiveHero(HeroDataRework hero)
+    {
+        if (HeroDataL) return false;
+        HeroDataL = hero;
+        PartyData.Instance.HeroesRework[Index] = hero;
+        foreach (var part in hero.GetComponents<IEnterParty>())
+            part.EnterParty(false);
+        OnBuyHero?.Invoke(hero);
+        return true;
+    }
+
+    /// <summary>
     /// Takes what is dropped on the slot: a token the hero can receive is spent on one XP.
     /// fromMouse tells a mouse drag from the controller; the hero takes it the same either way.
     /// </summary>

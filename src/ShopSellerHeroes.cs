@@ -11,6 +11,21 @@ public class ShopSellerHeroes : MonoBehaviour
 
     public List<HeroDataRework> Offers = new List<HeroDataRework>();
 
+    private void Start()
+    {
+        FirstShop();
+    }
+
+    /// <summary>
+    /// Buys an offer into a party slot; false when it is no offer or the slot refuses it.
+    /// </summary>
+    public bool Buy(HeroDataRework offer, PartyHero slot)
+    {
+        if (!Offers.Contains(offer) || !slot.ReceiveHero(offer)) return false;
+        Offers.Remove(offer);
+        return true;
+    }
+
     /// <summary>
     /// Draws the first shop's offers anew from the heroes the pool now allows.
     /// </summary>

@@ -39,7 +39,8 @@ public class HideTests : World
         var enabler = Content.Build<ShopPlayButtonEnabler>("play", e => e.SetField("playButton", new GameObject("button").AddComponent<Button>()).SetField("heroes", new[] { hero }));
         var hint = Probe.Make<HideIfHeroBuyedFirstShop>(("enabler", enabler));
         hint.gameObject.SetActive(false);
-        hero.OnBuyHero?.Invoke(null);
+        Content.Build<PartyData>("party");
+        hero.ReceiveHero(Content.Hero("mage", "Mage"));
         hint.gameObject.SetActive(true);
         Assert.False(hint.gameObject.activeSelf);
 

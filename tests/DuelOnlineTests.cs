@@ -317,9 +317,27 @@ public class DuelMenuTests : DuelWorld
         Engine.Step();
         Assert.False(button.interactable);
 
-        ((PartyHero[])Engine.GetField(screen, "heroes"))[2].OnBuyHero(HeroDataManager.Instance.allHeroPool[1]);
+        var shop = UnityEngine.Object.FindObjectOfType<ShopSellerHeroes>();
+        shop.Buy(shop.Offers[0], ((PartyHero[])Engine.GetField(screen, "heroes"))[2]);
         Assert.True(button.interactable);
         Assert.Equal("Continue", ((TMPro.TMP_Text)Engine.GetField(screen, "buttonText")).text);
+    }
+
+    [Fact]
+    public void ABoughtOfferJoinsThePartyAtItsSlotAndAFullSlotRefusesAnother()
+    {
+        Online();
+        var slots = (PartyHero[])Engine.GetField(Content.DuelScreen(true), "heroes");
+        Engine.Step();
+        var shop = UnityEngine.Object.FindObjectOfType<ShopSellerHeroes>();
+        var bought = shop.Offers[0];
+        bool? isLoad = null;
+        bought.gameObject.AddComponent<TooltipAttributeOperator>().OnEnterParty += load => isLoad = load;
+
+        Assert.True(shop.Buy(bought, slots[2]));
+        Assert.False(shop.Buy(shop.Offers[0], slots[2]));
+        Assert.Equal(new[] { null, null, bought, null }, PartyData.Instance.HeroesRework);
+        Assert.Equal((bought, false, 2), (slots[2].HeroDataL, isLoad, shop.Offers.Count));
     }
 
     [Fact]
