@@ -53,10 +53,15 @@ public static class Program
         Debug.Log($"Duel login: {DuelServerComs.State}, season {DuelServerComs.CurrentSeason}, arena {DuelServerComs.CurrentArena}, trophies {DuelServerComs.TrophyGold}/{DuelServerComs.TrophySilver}/{DuelServerComs.TrophyBronze}");
         var button = (UnityEngine.UI.Button)Engine.GetField(continueButton, "button");
         Debug.Log($"Continue enabled before a hero is bought: {button.interactable}");
-        // The shop's part: the heroes the player buys join the party.
-        PartyData.Instance.HeroesRework = new System.Collections.Generic.List<HeroDataRework> { roster[1], roster[2], roster[3], null };
-        ((PartyHero[])Engine.GetField(continueButton, "heroes"))[0].OnBuyHero?.Invoke(roster[1]);
-        Debug.Log($"Continue enabled after buying {roster[1].Name}: {button.interactable}");
+        // The player buys three of the shop's offers into the first three party slots.
+        var shop = UnityEngine.Object.FindObjectOfType<ShopSellerHeroes>();
+        var slots = (PartyHero[])Engine.GetField(continueButton, "heroes");
+        Debug.Log($"Offers: {string.Join(", ", shop.Offers.Select(h => h.Name))}");
+        for (int i = 0; i < 3; i++)
+        {
+            var offer = shop.Offers[0];
+            Debug.Log($"Buying {offer.Name} into party slot {slots[i].Index}: {shop.Buy(offer, slots[i])}; Continue enabled: {button.interactable}");
+        }
 
         for (int round = 0; round < DuelProgressManager.MaxTurns && SceneManager.GetActiveScene().name != "Title"; round++)
         {
