@@ -61,10 +61,12 @@ public class TooltipTextFormatting : MonoBehaviour
     /// <summary>
     /// The hero's name (untranslated, as the key of its "heroName_", "heroDesc_" and "heroFlavor_"
     /// phrases), its level (none in the shop, where it is not bought yet), its description
-    /// (extended with Shift) and the shift hint (the flavour with Shift).
+    /// (extended with Shift) and the shift hint (the flavour with Shift). No hero gives empty texts.
     /// </summary>
     public (string, string)[] SetHeroRework(HeroDataRework heroData, bool isShop)
     {
+        if (!heroData)
+            return new (string, string)[4];
         var attributes = heroData.GetComponent<AttributeController>();
         var level = isShop ? "" : "Lvl " + heroData.Level;
         var description = ParseAttributeValue(ShiftPair("heroDesc_" + heroData.Name), attributes, 0);

@@ -97,6 +97,15 @@ public class DuelRunTests : DuelWorld
         slot.OnPointerExit(null);
         Assert.False(TooltipManager.TooltipActive);
     }
+
+    [Fact]
+    public void HoveringAnEmptySlotShowsAnEmptyTooltip()
+    {
+        Ready(4, roster[1]);
+        Object.FindObjectOfType<DuelHeroTooltips>().OnPointerEnter(null);
+        Assert.True(TooltipManager.TooltipActive);
+        Assert.Equal(new[] { "" }, TooltipTests.Shown());
+    }
 }
 
 public class DuelHistoryTests : World
