@@ -31,11 +31,13 @@ public class TooltipCellHero : TooltipCell
     }
 
     /// <summary>
-    /// The item's bonuses: "+10" for a flat part, "+15%" for a multiplier.
+    /// The item's bonuses: "+10" for a flat part, "+15%" for a multiplier; none without an item.
     /// </summary>
     public void SetupStatusValues(ItemData item)
     {
         statusValues.Clear();
+        if (!item)
+            return;
         foreach (var effect in item.itemEffects)
         {
             var icon = TooltipManager.Instance.GetStatIcon(effect.Attribute.Key);

@@ -66,6 +66,17 @@ public class PoolTests : World
     }
 
     [Fact]
+    public void ALockedHeroTellsHowToUnlockIt()
+    {
+        var (roster, _) = TitleScene();
+        var ninja = Content.Hero("ninja", "Ninja");
+        HeroDataManager.Instance.lockedHeroes.Add(ninja);
+        var pool = Screen(roster.Append(ninja).ToList(), (Synergy("Cold"), Synergy("Tough")));
+        pool.cells.Single(c => c.lockedHero).OnPointerEnter(null);
+        Assert.Equal("This hero is locked|Complete challenges to unlock this hero.", TooltipTests.Shown().Single());
+    }
+
+    [Fact]
     public void SkinShopListsVisibleSkinsWithTheEquippedOneAndBuysEquipsAndUnequips()
     {
         var (roster, _) = TitleScene();
