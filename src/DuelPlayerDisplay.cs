@@ -127,7 +127,7 @@ public class DuelPlayerDisplay : MonoBehaviour
         string totalString = Encoding.ASCII.GetString(byteList.ToArray());
 
         // Details read as "key=value" entries separated by '@'. Only "nick" and "icon" are used,
-        // as hero IDs; other keys are ignored.
+        // as hero indexes; other keys are ignored.
         string[] wordList = totalString.Split('@', System.StringSplitOptions.None);
         foreach (string word in wordList)
         {
@@ -136,10 +136,10 @@ public class DuelPlayerDisplay : MonoBehaviour
             switch (dataPair[0])
             {
                 case "nick":
-                    overrideNick = HeroDataManager.Instance.GetHeroByID(dataPair[1]).Name;
+                    overrideNick = HeroDataManager.Instance.GetHeroByIndex(dataPair[1].ParseDeafult(0)).Name;
                     break;
                 case "icon":
-                    overrideIcon = HeroDataManager.Instance.GetHeroByID(dataPair[1]).Icon;
+                    overrideIcon = HeroDataManager.Instance.GetHeroByIndex(dataPair[1].ParseDeafult(0)).Icon;
                     break;
             }
         }

@@ -105,7 +105,7 @@ public class LeaderboardTests : DuelWorld
         Assert.Equal(Color.red, ((Texture2D)avatar.texture).GetPixel(0, 0));
 
         SteamAPI.AddUser(Me, "Me", 1, 1, new byte[] { 0, 255, 0, 255 });
-        SteamUserStats.SetLeaderboard("currentLeaderboard", (900, 10, Details("nick=mage@icon=mage")));
+        SteamUserStats.SetLeaderboard("currentLeaderboard", (900, 10, Details("nick=3@icon=3")));
         DuelPartyData.Instance.LoadEnemyParty(new JObject { { "playerId", "900" } }, 1);
         var medium = avatar.texture;
         Assert.Equal(Color.green, ((Texture2D)medium).GetPixel(0, 0));
