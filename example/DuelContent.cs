@@ -53,8 +53,8 @@ public static class DuelContent
         return roster;
     }
 
-    /// <summary>The forest's nanas under their keys: melee "mn" and ranged "rn".</summary>
-    public static List<CombatManager.StageNana> Nanas() => new[] { ("mn", false), ("rn", true) }.Select(n =>
+    /// <summary>The forest's nanas under their keys: melee "mn", ranged "rn" and, from turn 7, the third "tn".</summary>
+    public static List<CombatManager.StageNana> Nanas() => new[] { ("mn", false), ("rn", true), ("tn", false) }.Select(n =>
     {
         var nana = Content.Unit("Nana " + n.Item1, ("hp", 60), ("ad", 4));
         nana.Tags.Add("nana");
@@ -79,9 +79,13 @@ public static class DuelContent
         {
             arena.SetField("backgroundRenderer", Content.Child<SpriteRenderer>(arena, "Background")).SetField("foregroundRenderer", Content.Child<SpriteRenderer>(arena, "Foreground"));
             var zone = Content.Child<Transform>(arena, "Forest Props").gameObject;
+            var finalZone = Content.Child<Transform>(arena, "Forest Final Props").gameObject;
             zone.SetActive(false);
+            finalZone.SetActive(false);
             arena.SetField("backgroundsList", new List<Sprite> { Sprite.Blank("forest back") }).SetField("foregroundsList", new List<Sprite> { Sprite.Blank("forest front") })
                 .SetField("zoneSpecificObjects", new List<GameObject> { zone });
+            arena.SetField("backgroundsFinalList", new List<Sprite> { Sprite.Blank("forest final back") }).SetField("foregroundsFinalList", new List<Sprite> { Sprite.Blank("forest final front") })
+                .SetField("zoneSpecificFinalObjects", new List<GameObject> { finalZone });
         });
         Content.Build<LoadingScreenController>("Loading Screen", loading =>
         {

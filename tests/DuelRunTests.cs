@@ -54,6 +54,7 @@ public class DuelRunTests : DuelWorld
         Assert.True((bool)DuelServer.Received.Last(r => r.call == "RunEnd" && (string)r.body["steamID"] == Me.ToString()).body["result"]);
         Assert.Equal((1, 2), (DuelProgressManager.CurrentTurn, DuelProgressManager.CurrentLives));
         Assert.True(DuelServerComs.RankingPointsServer > 0);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
