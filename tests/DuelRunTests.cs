@@ -54,6 +54,7 @@ public class DuelRunTests : DuelWorld
         Assert.True((bool)DuelServer.Received.Last(r => r.call == "RunEnd" && (string)r.body["steamID"] == Me.ToString()).body["result"]);
         Assert.Equal((1, 2), (DuelProgressManager.CurrentTurn, DuelProgressManager.CurrentLives));
         Assert.True(DuelServerComs.RankingPointsServer > 0);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -96,6 +97,15 @@ public class DuelRunTests : DuelWorld
         Assert.Same(DuelSpawnerHub.GetDuelSpawner(true).GetSpawnedHeroAtPosition(0).GetComponent<AttributeController>(), slot.GetAttributeController);
         slot.OnPointerExit(null);
         Assert.False(TooltipManager.TooltipActive);
+    }
+
+    [Fact]
+    public void HoveringAnEmptySlotShowsAnEmptyTooltip()
+    {
+        Ready(4, roster[1]);
+        Object.FindObjectOfType<DuelHeroTooltips>().OnPointerEnter(null);
+        Assert.True(TooltipManager.TooltipActive);
+        Assert.Equal(new[] { "" }, TooltipTests.Shown());
     }
 }
 
