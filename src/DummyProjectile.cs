@@ -48,7 +48,7 @@ public class DummyProjectile : MonoBehaviour, IProjectileEntity
 
         // Once outside the viewport, the targeter is asked with a null collider. If it accepts,
         // the projectile dies without target-coloured particles.
-        if (targeter.CheckHit(null, Entity, this))
+        if (targeter.CheckHit(null, projectileOwner, this))
         {
             FeedbackParticles(null);
             Die();
@@ -57,7 +57,7 @@ public class DummyProjectile : MonoBehaviour, IProjectileEntity
 
     protected void OnTriggerEnter2D(Collider2D other)
     {
-        if (targeter.CheckHit(other, Entity, this))
+        if (targeter.CheckHit(other, projectileOwner, this))
         {
             FeedbackParticles(other.GetComponent<EntityController>());
             Die();
@@ -70,7 +70,7 @@ public class DummyProjectile : MonoBehaviour, IProjectileEntity
     /// </summary>
     protected void OnTriggerStay2D(Collider2D other)
     {
-        if (targeter.CheckHit(other, Entity, this))
+        if (targeter.CheckHit(other, projectileOwner, this))
         {
             FeedbackParticles(other.GetComponent<EntityController>());
             Die();
@@ -152,7 +152,7 @@ public class DummyProjectile : MonoBehaviour, IProjectileEntity
 
     public void HitSomething(Collider2D other)
     {
-        if (!targeter.CheckHit(other, Entity, this))
+        if (!targeter.CheckHit(other, projectileOwner, this))
         {
             return;
         }

@@ -186,6 +186,17 @@ public class ProjectileTests : World
     }
 
     [Fact]
+    public void AllyShotPassesItsShooterAndHitsTheAlly()
+    {
+        var owner = Content.Spawn(prefab, 1, Vector2.zero);
+        var ally = Content.Spawn(prefab, 1, new Vector2(3, 0));
+        var probe = Probe.New();
+        Fire(owner).Launch(ally, owner, new List<EffectBase> { probe }, null, new SingleTargeter { TargetType = TargetType.Ally });
+        Engine.Step(30);
+        Assert.Equal((ally, owner), probe.Hits.Single());
+    }
+
+    [Fact]
     public void TaggedTargeterHitsOnlyTaggedUnitsAndKeepsGoing()
     {
         var owner = Content.Spawn(prefab, 1, Vector2.zero);
