@@ -3,11 +3,13 @@ using UnityEngine;
 
 /// <summary>
 /// A skill that its entity's SkillController runs. An enabled skill registers itself when it starts
-/// and leaves the loop when destroyed; a disabled one runs only when another part calls TrySkill.
+/// and leaves the loop when destroyed; a disabled one, or one kept out of the loop, runs only when
+/// another part calls TrySkill.
 /// </summary>
 public abstract class BaseSkill : MonoBehaviour
 {
     [SerializeField] private int priority;
+    [SerializeField] private bool inSkillLoop = true;
 
     public Action OnSkillActivated;
 
@@ -22,6 +24,7 @@ public abstract class BaseSkill : MonoBehaviour
 
     protected virtual void Start()
     {
+        if (!inSkillLoop) return;
         skillController = gameObject.GetComponentPlugged<SkillController>();
         if (skillController) skillController.RegisterSkill(this);
     }

@@ -57,6 +57,16 @@ public class SkillLoopTests : World
         Assert.Single(high.Fired);
         Assert.NotEmpty(low.Fired);
     }
+
+    [Fact]
+    public void TurtleOutOfTheLoopTransformsOnlyWhenItsCooldownSkillCastsIt()
+    {
+        var shellStart = TestSkill.On(unit, enabled: false);
+        var turtle = Probe.On<TurtleTransform>(unit, ("originalMove", new GameObject("walk")), ("turtleMove", new GameObject("shell")), ("startSkill", shellStart), ("inSkillLoop", false));
+        Probe.On<InternalCooldownSkill>(unit, ("skill", turtle), ("interCooldown", 5f));
+        Engine.Step(100);
+        Assert.Single(shellStart.Fired);
+    }
 }
 
 public class SkillKindTests : World
