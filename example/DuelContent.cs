@@ -53,8 +53,8 @@ public static class DuelContent
         return roster;
     }
 
-    /// <summary>The forest's nanas under their keys: melee "mn" and ranged "rn".</summary>
-    public static List<CombatManager.StageNana> Nanas() => new[] { ("mn", false), ("rn", true) }.Select(n =>
+    /// <summary>The forest's nanas under their keys: melee "mn", ranged "rn", and "tn" that the turn-7 wave adds.</summary>
+    public static List<CombatManager.StageNana> Nanas() => new[] { ("mn", false), ("rn", true), ("tn", false) }.Select(n =>
     {
         var nana = Content.Unit("Nana " + n.Item1, ("hp", 60), ("ad", 4));
         nana.Tags.Add("nana");

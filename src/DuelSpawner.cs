@@ -47,6 +47,12 @@ public class DuelSpawner : MonoBehaviour
                 noneSpawned = false;
         }
 
+        // Once every item has added its party stats, each spawned hero receives its side's list.
+        var partyStats = team == (int)CombatSpawner.Teams.Allies ? DuelPartyData.Instance.PlayerPartyStats : DuelPartyData.Instance.EnemyPartyStats;
+        foreach (var hero in spawnedHeroesList)
+            if (hero)
+                partyStats.ForEach(hero.GetComponent<AttributeController>().AddAttributeValue);
+
         if (noneSpawned)
         {
             StartCoroutine(WickedExtensions.Wait1Frame(() =>

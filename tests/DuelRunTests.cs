@@ -29,7 +29,8 @@ public class DuelRunTests : DuelWorld
     public void PvpRoundSpawnsTheServersPartyWithItemsAndLevelsFightsAndRecordsTheResult()
     {
         roster[1].Level = 2;
-        Ready(2, roster[1]);
+        Ready(2, roster[1], roster[2]);
+        roster[1].Items.Add(ItemManager.Instance.itemList.Single(i => i.Name == "War Banner"));
         var card = new DuelHeroCard { ID = "mage", Level = 2, Items = new List<string> { ItemManager.Instance.itemList.Single(i => i.Name == "Iron Sword").ID } };
         DuelServer.SeedParty(2, "rival" + Me, new JObject { { "back", card.Serialize() } });
         Assert.True(Engine.StepUntil(() => DuelSpawnerHub.GetDuelSpawner(false).GetSpawnedHeroAtPosition(2), 300));
@@ -37,7 +38,9 @@ public class DuelRunTests : DuelWorld
         var mage = DuelSpawnerHub.GetDuelSpawner(false).GetSpawnedHeroAtPosition(2);
         var stats = mage.GetComponent<AttributeController>();
         Assert.True(Vector3.Distance(new Vector3(4.5f, 0), mage.transform.position) < 0.1f);
-        Assert.Equal((2, 2f, 225f, 10f), (mage.Team, stats.GetAttribute("armor").Value, mage.GetComponent<Health>().MaxHealth, stats.GetAttribute("ad").Value));
+        Assert.Equal((2, -1f, 225f, 7f), (mage.Team, stats.GetAttribute("armor").Value, mage.GetComponent<Health>().MaxHealth, stats.GetAttribute("ad").Value));
+        var player = DuelSpawnerHub.GetDuelSpawner(true);
+        Assert.Equal((375f + 20, 240f + 20), (player.GetSpawnedHeroAtPosition(0).GetComponent<Health>().MaxHealth, player.GetSpawnedHeroAtPosition(1).GetComponent<Health>().MaxHealth));
         Assert.Contains("back", mage.Tags);
 
         Assert.True(Engine.StepUntil(() => SceneManager.GetActiveScene().name == "Duel Shop", 20000));
