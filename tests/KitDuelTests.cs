@@ -70,6 +70,26 @@ public class KitDuelTests : World
     }
 
     [Fact]
+    public void SpoonHoldersThatThePartySpawnsShareOneHook()
+    {
+        (roster, _) = TitleScene();
+        var plugin = Engine.CreatePrefab("cooldown icon").AddComponent<CooldownIndicatorBuffPluggin>();
+        foreach (var hero in new[] { roster[1], roster[2] })
+        {
+            var spoon = Engine.CreatePrefab("spoon");
+            spoon.AddComponent<VessDirtySpoon>().SetField("externalCooldown", spoon.AddComponent<CooldownLegoSkill>()).SetField("cooldownPlugin", plugin);
+            spoon.transform.SetParent(hero.transform, false);
+        }
+        Content.Spawn(roster[0].GetComponent<EntityController>(), 1, Vector2.zero).gameObject.AddComponent<KingController>();
+        PartyData.Instance.HeroesRework = new List<HeroDataRework> { roster[1], roster[2], null, null };
+        Content.Build<PartyController>("Party");
+        Engine.Step();
+        var (warrior, archer) = (PartyController.Instance.PartyPairingList[0].Item3.GetComponent<Health>(), PartyController.Instance.PartyPairingList[1].Item3.GetComponent<Health>());
+        warrior.TakeDamage(new DamagePayload(100, null));
+        Assert.Equal((250f - 48f, 160f - 50f), (warrior.CurrentHealth, archer.CurrentHealth));
+    }
+
+    [Fact]
     public void PartnerSkillTargetsTheOppositeSlotOrTheKing()
     {
         var spawner = Arena("warrior", "archer", "mage");
