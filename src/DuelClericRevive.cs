@@ -31,12 +31,12 @@ public class DuelClericRevive : MonoBehaviour {
         attributeController = gameObject.GetComponentPlugged<AttributeController>();
         graphicsContainer = gameObject.GetComponentPlugged<GraphicsContainer>();
         castingBar = gameObject.GetComponentPlugged<CastingBar>();
-        // The spawner is chosen by original side so the revived hero returns to the side it died
-        // on.
-        duelSpawner = DuelSpawnerHub.GetDuelSpawner(entityController.OriginalTeam);
     }
 
     private void Start() {
+        // The spawner is chosen by original side so the revived hero returns to the side it died
+        // on.
+        duelSpawner = DuelSpawnerHub.GetDuelSpawner(entityController.OriginalTeam);
         usedRes = false;
         // Checks right away in case an ally died before this unit existed, since no death event
         // will fire for it.

@@ -23,10 +23,14 @@ public class KitDuelTests : World
         return player;
     }
 
-    [Fact]
-    public void ClericRevivesAFallenAllyOnceAfterItsCast()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void ClericRevivesAFallenAllyOnceAfterItsCastOnItsOwnSide(bool player)
     {
-        var spawner = Arena("cleric", "warrior");
+        Arena("cleric", "warrior");
+        if (!player) DuelPartyData.Instance.EnemyHeroes = DuelPartyData.Instance.PlayerHeroes;
+        var spawner = DuelSpawnerHub.GetDuelSpawner(player);
         var cleric = roster.Single(h => h.ID == "cleric").gameObject;
         Engine.CreatePrefab("revive").AddComponent<DuelClericRevive>().SetField("resDelay", 1f).transform.SetParent(cleric.transform, false);
         Engine.CreatePrefab("bar").AddComponent<CastingBar>().transform.SetParent(cleric.transform, false);
