@@ -23,10 +23,14 @@ public class KitDuelTests : World
         return player;
     }
 
-    [Fact]
-    public void ClericRevivesAFallenAllyOnceAfterItsCast()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void ClericRevivesAFallenAllyOnceAfterItsCastOnItsOwnSide(bool player)
     {
-        var spawner = Arena("cleric", "warrior");
+        Arena("cleric", "warrior");
+        if (!player) DuelPartyData.Instance.EnemyHeroes = DuelPartyData.Instance.PlayerHeroes;
+        var spawner = DuelSpawnerHub.GetDuelSpawner(player);
         var cleric = roster.Single(h => h.ID == "cleric").gameObject;
         Engine.CreatePrefab("revive").AddComponent<DuelClericRevive>().SetField("resDelay", 1f).transform.SetParent(cleric.transform, false);
         Engine.CreatePrefab("bar").AddComponent<CastingBar>().transform.SetParent(cleric.transform, false);
@@ -67,6 +71,26 @@ public class KitDuelTests : World
         Assert.Equal((375f - 48f, 240f - 50f, 225f - 50f), (warrior.CurrentHealth, archer.CurrentHealth, mage.CurrentHealth));
         Engine.Step(160);
         Assert.Equal((375f, 240f, 225f), (warrior.CurrentHealth, archer.CurrentHealth, mage.CurrentHealth));
+    }
+
+    [Fact]
+    public void SpoonHoldersThatThePartySpawnsShareOneHook()
+    {
+        (roster, _) = TitleScene();
+        var plugin = Engine.CreatePrefab("cooldown icon").AddComponent<CooldownIndicatorBuffPluggin>();
+        foreach (var hero in new[] { roster[1], roster[2] })
+        {
+            var spoon = Engine.CreatePrefab("spoon");
+            spoon.AddComponent<VessDirtySpoon>().SetField("externalCooldown", spoon.AddComponent<CooldownLegoSkill>()).SetField("cooldownPlugin", plugin);
+            spoon.transform.SetParent(hero.transform, false);
+        }
+        Content.Spawn(roster[0].GetComponent<EntityController>(), 1, Vector2.zero).gameObject.AddComponent<KingController>();
+        PartyData.Instance.HeroesRework = new List<HeroDataRework> { roster[1], roster[2], null, null };
+        Content.Build<PartyController>("Party");
+        Engine.Step();
+        var (warrior, archer) = (PartyController.Instance.PartyPairingList[0].Item3.GetComponent<Health>(), PartyController.Instance.PartyPairingList[1].Item3.GetComponent<Health>());
+        warrior.TakeDamage(new DamagePayload(100, null));
+        Assert.Equal((250f - 48f, 160f - 50f), (warrior.CurrentHealth, archer.CurrentHealth));
     }
 
     [Fact]

@@ -57,6 +57,16 @@ public class SkillLoopTests : World
         Assert.Single(high.Fired);
         Assert.NotEmpty(low.Fired);
     }
+
+    [Fact]
+    public void TurtleOutOfTheLoopTransformsOnlyWhenItsCooldownSkillCastsIt()
+    {
+        var shellStart = TestSkill.On(unit, enabled: false);
+        var turtle = Probe.On<TurtleTransform>(unit, ("originalMove", new GameObject("walk")), ("turtleMove", new GameObject("shell")), ("startSkill", shellStart), ("inSkillLoop", false));
+        Probe.On<InternalCooldownSkill>(unit, ("skill", turtle), ("interCooldown", 5f));
+        Engine.Step(100);
+        Assert.Single(shellStart.Fired);
+    }
 }
 
 public class SkillKindTests : World
@@ -183,6 +193,17 @@ public class ProjectileTests : World
         Assert.Equal((first, owner), probe.Hits.Single());
         Assert.Equal(2, shot ? 0 : 2);
         Assert.Equal(first, shot.TargetEntity);
+    }
+
+    [Fact]
+    public void AllyShotPassesItsShooterAndHitsTheAlly()
+    {
+        var owner = Content.Spawn(prefab, 1, Vector2.zero);
+        var ally = Content.Spawn(prefab, 1, new Vector2(3, 0));
+        var probe = Probe.New();
+        Fire(owner).Launch(ally, owner, new List<EffectBase> { probe }, null, new SingleTargeter { TargetType = TargetType.Ally });
+        Engine.Step(30);
+        Assert.Equal((ally, owner), probe.Hits.Single());
     }
 
     [Fact]
