@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -11,9 +12,50 @@ public class ProgressManager : MonoBehaviour
     [SerializeField]
     private List<HeroDataRework> mvpList = new List<HeroDataRework>();
 
+    private readonly Dictionary<HeroDataRework, float> damageDealt = new Dictionary<HeroDataRework, float>();
+
     private void Awake()
     {
         Instance = this;
+    }
+
+    private void Start()
+    {
+        CombatSpawner.Instance.OnCombatStart += TallyDamage;
+    }
+
+    private void OnEnable()
+    {
+        CombatSpawner.OnGameEnd += OnGameEnd;
+    }
+
+    private void OnDisable()
+    {
+        CombatSpawner.OnGameEnd -= OnGameEnd;
+    }
+
+    /// <summary>
+    /// Each of the player's heroes in the arena, by its party slot, tallies the damage it deals.
+    /// </summary>
+    private void TallyDamage()
+    {
+        damageDealt.Clear();
+        foreach (var health in FindObjectsOfType<Health>())
+        {
+            var entity = health.GetComponent<EntityController>();
+            if (!health.IsHero || entity.Team != CombatSpawner.Teams.Allies) continue;
+            var hero = PartyData.Instance.HeroesRework[entity.GetPartyDataPosition()];
+            damageDealt[hero] = 0;
+            health.OnBeforeCausingDamageTrigger += payload => damageDealt[hero] += Mathf.Max(0, payload.Value);
+        }
+    }
+
+    /// <summary>
+    /// The heroes of the combat, most damage first.
+    /// </summary>
+    private void OnGameEnd(bool victory)
+    {
+        mvpList = damageDealt.OrderByDescending(x => x.Value).Select(x => x.Key).ToList();
     }
 
     public IEnumerable<HeroDataRework> GetMVPList() => mvpList;

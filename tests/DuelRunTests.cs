@@ -57,6 +57,28 @@ public class DuelRunTests : DuelWorld
     }
 
     [Fact]
+    public void TheRoundsHeroesMostDamageFirstGetOneXpEachRewardAndTwoOnAnEliteNode()
+    {
+        roster[3].GetComponent<AttributeController>().StartingValuesAdd(new AttKeyValue("dmg", new AttributeValue(100, 0)));
+        Ready(1, roster[1], roster[3]);
+        Content.Build<ProgressManager>("ProgressManager");
+        var token = Content.Build<EndCombatToken>("EndCombatToken");
+        Assert.True(Engine.StepUntil(() => ProgressManager.Instance.GetMVPList().Any(), 20000));
+        var (a, b) = (roster[3], roster[1]);
+        Assert.Equal(new[] { a, b }, ProgressManager.Instance.GetMVPList());
+
+        token.RewardMVP();
+        Assert.Equal((1, 0), (a.Tokens, b.Tokens));
+        Probe.Make<CombatManager>(("Difficulty", CombatDifficulties.Elite));
+        token.RewardMVP();
+        Assert.Equal((2, 1), (a.Tokens, b.Tokens));
+        a.Level = 3;
+        Probe.Make<CombatManager>(("Difficulty", CombatDifficulties.Boss));
+        token.RewardMVP(true);
+        Assert.Equal((3, 2, 2, 0), (a.Level, a.Tokens, b.Level, b.Tokens));
+    }
+
+    [Fact]
     public void NanaRoundSpawnsItsColumnsWithBonusesFromTheArenasZoneOrTheEvent()
     {
         Ready(4, roster[1]);

@@ -145,23 +145,4 @@ public class EndCombatTests : World
         Engine.Step();
         Assert.Equal("<color=#00FF00>- Fire -</color>|Use it to level up a <color=#00FF00>Fire</color> hero.", TooltipTests.Shown().Single());
     }
-
-    [Fact]
-    public void MvpsGetOneXpEachRewardAndTwoRewardsOnAnEliteNode()
-    {
-        var (a, b) = (Content.Hero("a", "A"), Content.Hero("b", "B"));
-        Probe.Make<ProgressManager>(("mvpList", new List<HeroDataRework> { a, b }));
-        var token = Content.Build<EndCombatToken>("EndCombatToken");
-
-        token.RewardMVP();
-        Assert.Equal((1, 0), (a.Tokens, b.Tokens));
-        Probe.Make<CombatManager>(("Difficulty", CombatDifficulties.Elite));
-        token.RewardMVP();
-        Assert.Equal((2, 1), (a.Tokens, b.Tokens));
-
-        a.Level = 3;
-        Probe.Make<CombatManager>(("Difficulty", CombatDifficulties.Boss));
-        token.RewardMVP(true);
-        Assert.Equal((3, 2, 2, 0), (a.Level, a.Tokens, b.Level, b.Tokens));
-    }
 }
