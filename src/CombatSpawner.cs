@@ -75,6 +75,8 @@ public class CombatSpawner : MonoBehaviour
 
     private IEnumerator FinishRound(bool victory, bool runOver)
     {
+        // A frame later, once the last death has been told to the quests.
+        yield return null;
         if (runOver)
             yield return DuelServerComs.Instance.EndRun(victory);
         WickedSaveManager.Instance.SaveAll();

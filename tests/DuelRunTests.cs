@@ -79,6 +79,18 @@ public class DuelRunTests : DuelWorld
     }
 
     [Fact]
+    public void TheRoundsLastKillIsInTheSaveThatTheNextScenesQuestsLoad()
+    {
+        Ready(1, roster[1]);
+        Content.Build<QuestManager>("Quests");
+        Engine.RegisterScene("Duel Shop", () => Content.Build<QuestManager>("Quests"));
+        QuestManager.ActiveQuests.Add(QuestFactory.Create(new QuestSave { QuestType = QuestType.Elimination, TotalProgress = 3, ValidatorData = new List<QuestValidatorSave> { new QuestValidatorSave(0, new List<string> { "nana" }) } }));
+        Assert.True(Engine.StepUntil(() => SceneManager.GetActiveScene().name == "Duel Shop", 20000));
+        Engine.Step(3);
+        Assert.Equal(2, QuestManager.ActiveQuests.Single().CurrentProgress);
+    }
+
+    [Fact]
     public void NanaRoundSpawnsItsColumnsWithBonusesFromTheArenasZoneOrTheEvent()
     {
         Ready(4, roster[1]);
