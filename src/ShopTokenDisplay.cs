@@ -1,10 +1,11 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
 /// A synergy token in the shop's token panel, which can be picked up to give away.
 /// </summary>
-public class ShopTokenDisplay : MonoBehaviour
+public class ShopTokenDisplay : MonoBehaviour, ISubmitHandler
 {
     /// <summary>
     /// Shown while the token is picked.
@@ -26,5 +27,14 @@ public class ShopTokenDisplay : MonoBehaviour
     public void Unpick()
     {
         pickedMarker.SetActive(false);
+    }
+
+    /// <summary>
+    /// Submitted with the controller, the token is picked and takes the controller's input.
+    /// </summary>
+    public void OnSubmit(BaseEventData eventData)
+    {
+        if (!InputManager.IsMouseActive)
+            InputManager.AddState(new TokenOptionInputState(gameObject) { Cursor = CursorController.Instance });
     }
 }

@@ -126,7 +126,7 @@ public class SelectorTests : World
         GameObject Pick()
         {
             var top = panel.GetTopMost();
-            InputManager.AddState(new TokenOptionInputState(top) { Cursor = cursor });
+            top.GetComponent<ShopTokenDisplay>().OnSubmit(new BaseEventData(EventSystem.current));
             return top;
         }
 

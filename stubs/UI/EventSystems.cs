@@ -1,4 +1,4 @@
-// Stand-in for the game engine's UnityEngine.EventSystems: pointer, drag, drop and select handler interfaces, event data and the current EventSystem.
+// Stand-in for the game engine's UnityEngine.EventSystems: pointer, drag, drop, select and submit handler interfaces, event data and the current EventSystem.
 using System.Linq;
 
 namespace UnityEngine.EventSystems
@@ -60,6 +60,11 @@ namespace UnityEngine.EventSystems
     public interface IDeselectHandler : IEventSystemHandler
     {
         void OnDeselect(BaseEventData eventData);
+    }
+
+    public interface ISubmitHandler : IEventSystemHandler
+    {
+        void OnSubmit(BaseEventData eventData);
     }
 
     public class BaseEventData
