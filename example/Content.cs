@@ -308,7 +308,9 @@ public static class Content
         });
         var dragger = Build<DraggerContainer>("Dragger", d => d.SetField("image", Child<Image>(d, "Image")));
         dragger.gameObject.SetActive(false);
-        var shop = Build<UI.ShopWindow>("Shop", s => s.SetField("tooltip", tooltip).SetField("dragger", dragger));
+        var cards = heroes.Select(hero => Build<HeroDisplay>(hero.Name, c => c.SetField("costText", Child<TextMeshProUGUI>(c, "Cost")).SetField("icon", Child<Image>(c, "Icon"))
+            .SetField("lockerObject", Child<RectTransform>(c, "Lock").gameObject).SetField("nameText", Child<TextMeshProUGUI>(c, "Name")))).ToList();
+        var shop = Build<UI.ShopWindow>("Shop", s => s.SetField("tooltip", tooltip).SetField("dragger", dragger).SetField("cards", cards).SetField("heroes", heroes.ToList()));
         var slots = positions.Select(position => Build<SlotContainer>(position, slot =>
         {
             var level = Child<SlotLevel>(slot, "Level").SetField("rankImage", Child<Image>(slot, "Rank"))
@@ -318,13 +320,6 @@ public static class Content
             slot.SetField("heroImage", Child<Image>(slot, "Hero")).SetField("defaultSprite", Sprite.Blank("empty slot")).SetField("levelUpFX", Engine.CreatePrefab("Level Up"))
                 .SetField("shop", shop).SetField("slotLevel", level);
         })).ToList();
-        var cards = heroes.Select(hero =>
-        {
-            var card = Build<HeroDisplay>(hero.Name, c => c.SetField("costText", Child<TextMeshProUGUI>(c, "Cost")).SetField("icon", Child<Image>(c, "Icon"))
-                .SetField("lockerObject", Child<RectTransform>(c, "Lock").gameObject).SetField("nameText", Child<TextMeshProUGUI>(c, "Name")));
-            card.Initialize(hero, shop);
-            return card;
-        }).ToList();
         return (shop, slots, cards);
     }
 

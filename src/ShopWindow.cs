@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Heroes;
 using UnityEngine;
 
 namespace UI
@@ -10,9 +12,20 @@ namespace UI
     {
         [SerializeField] private ShopTooltip tooltip;
         [SerializeField] private DraggerContainer dragger;
+        [SerializeField] private List<HeroDisplay> cards = new List<HeroDisplay>();
+        [SerializeField] private List<Hero> heroes = new List<Hero>();
 
         public ShopTooltip Tooltip => tooltip;
         public DraggerContainer Dragger => dragger;
+
+        /// <summary>
+        /// Each card shows its hero on sale, bought through this window.
+        /// </summary>
+        private void Start()
+        {
+            for (int i = 0; i < cards.Count; i++)
+                cards[i].Initialize(heroes[i], this);
+        }
 
         /// <summary>
         /// Puts the card's hero in the slot and marks the card sold; false when the gold is short.
