@@ -16,6 +16,6 @@ public class ShopSellerHeroes : MonoBehaviour
     /// </summary>
     public void FirstShop()
     {
-        Offers = HeroDataManager.Instance.heroes.Where(x => x.ID != "king").OrderBy(_ => Random.value).Take(offerCount).ToList();
+        Offers = HeroDataManager.Instance.possibleHeroes.Except(HeroDataManager.Instance.lockedHeroes).Where(x => x.ID != "king").OrderBy(_ => Random.value).Take(offerCount).ToList();
     }
 }

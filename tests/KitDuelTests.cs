@@ -108,7 +108,7 @@ public class KitDuelTests : World
         Assert.Equal(new[] { presets[6], presets[2] }, column.Presets);
 
         DuelProgressManager.SetGameMode(true);
-        pet.OnPet();
+        pet.OnPointerClick(null);
         Assert.Equal(new[] { presets[6], presets[7], presets[1] }, column.Presets);
     }
 }

@@ -46,6 +46,11 @@ public class PoolTests : World
         Assert.Equal((false, true), (pool.cells[0].selected, pool.cells[1].selected));
         Assert.EndsWith("(4/4)", pool.title.text);
         Assert.Equal(3, Object.FindObjectOfType<ShopSellerHeroes>().Offers.Count);
+        Assert.DoesNotContain(pool.cells[0].data, Object.FindObjectOfType<ShopSellerHeroes>().Offers);
+        var gold = SkinTests.Skin("archer", 1, 0, ("", Sprite.Blank("gold archer"), null));
+        roster[2].GetComponent<SkinController>().Skins.Add(gold);
+        SkinManager.EquipSkin(gold);
+        Assert.Equal("gold archer", ((Image)Engine.GetField(pool.cells[3], "icon")).sprite.name);
         pool.gameObject.SetActive(false);
         Assert.True(PlayerPrefs.HasKey("removedHero" + pool.cells[0].data.ID));
         Assert.False(PlayerPrefs.HasKey("removedHeroDuel" + pool.cells[0].data.ID));

@@ -4,7 +4,7 @@ using Xunit;
 
 public class SkinTests : World
 {
-    private static SkinData Skin(string hero, int index, int cost, params (string id, Sprite sprite, Sprite enemy)[] sprites)
+    internal static SkinData Skin(string hero, int index, int cost, params (string id, Sprite sprite, Sprite enemy)[] sprites)
     {
         var skin = ScriptableObject.CreateInstance<SkinData>();
         skin.HeroID = hero;
