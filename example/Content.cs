@@ -169,11 +169,11 @@ public static class Content
         return Build<TermsOfService>("TermsOfService", terms => terms.SetField("signForm", form));
     }
 
-    /// <summary>A duel screen: the terms, the four party slots in their places, the round label and the continue button (waiting for a first hero on the first screen, which has the shop's offers).</summary>
+    /// <summary>A duel screen: the terms, the shop's offers, the four party slots in their places, the round label and the continue button (waiting for a first hero on the first screen).</summary>
     public static DuelLogInContinue DuelScreen(bool firstScreen)
     {
         Terms();
-        if (firstScreen) Build<ShopSellerHeroes>("Shop Heroes");
+        Build<ShopSellerHeroes>("Shop Heroes");
         var heroes = Enumerable.Range(0, 4).Select(i => Build<PartyHero>("Party Hero " + i, slot => slot.Index = i)).ToArray();
         Build<DuelLevelIndicator>("Level", level => level.SetField("textBox", Child<TextMeshProUGUI>(level, "Text")));
         return Build<DuelLogInContinue>("Continue", button =>

@@ -53,7 +53,7 @@ public static class Program
         Debug.Log($"Duel login: {DuelServerComs.State}, season {DuelServerComs.CurrentSeason}, arena {DuelServerComs.CurrentArena}, trophies {DuelServerComs.TrophyGold}/{DuelServerComs.TrophySilver}/{DuelServerComs.TrophyBronze}");
         var button = (UnityEngine.UI.Button)Engine.GetField(continueButton, "button");
         Debug.Log($"Continue enabled before a hero is bought: {button.interactable}");
-        // The player buys three of the shop's offers into the first three party slots.
+        // The player buys three of the shop's offers into the first three party slots (a run resumed from the save, too: the party is not saved).
         var shop = UnityEngine.Object.FindObjectOfType<ShopSellerHeroes>();
         var slots = (PartyHero[])Engine.GetField(continueButton, "heroes");
         Debug.Log($"Offers: {string.Join(", ", shop.Offers.Select(h => h.Name))}");
