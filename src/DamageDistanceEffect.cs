@@ -52,8 +52,8 @@ public class DamageDistanceEffect : EffectBase
 
         // Example with ap 20: base 10 + 20*50/100 = 20, extra 30 + 20*150/100 = 60, so 50 at half
         // falloff before dmg.
-        var damage = damageBase + (adModifier * scaleBase / 100);
-        damage += difference * (damageExtra + (adModifier * scaleExtra / 100));
+        var damage = damageBase + (adModifier.Value * scaleBase / 100);
+        damage += difference * (damageExtra + (adModifier.Value * scaleExtra / 100));
         damage += damageModifier;
 
         target.GetComponent<Health>()?.TakeDamage(new DamagePayload(damage, owner));

@@ -24,6 +24,13 @@ public class DamageTests : World
 
         Assert.Equal(20f, near.GetComponent<Health>().CurrentHealth);
         Assert.Equal(55f, half.GetComponent<Health>().CurrentHealth);
+
+        // A handicapped owner's ap (20, -30 %) scales by its value, 14: 10 + 7 + 30 + 21 = 68.
+        owner.GetComponent<AttributeController>().AddAttributeValue("ap", new AttributeValue(0, -30));
+        effect.LoadAttributes(owner.GetComponent<AttributeController>());
+        var target = Content.Spawn(prefab, 2, new Vector2(1, 0));
+        effect.Activate(target, owner);
+        Assert.Equal(32f, target.GetComponent<Health>().CurrentHealth);
     }
 
     [Fact]
