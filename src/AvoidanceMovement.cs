@@ -87,7 +87,7 @@ public class AvoidanceMovement : MovementOperator
 		// The sign flips both the facing direction and the look target, so the fighter walks away
 		// from the target while it is moving in reverse.
 		movementController.Rotate((float)(moveInReverse ? (-1) : 1) * Extensions.DirectionTo(myTransform.position, targetPos));
-		graphicsContainer?.LookAt((float)(moveInReverse ? (-1) : 1) * targetPos);
+		graphicsContainer?.LookAt(myTransform.position + (float)(moveInReverse ? (-1) : 1) * (targetPos - myTransform.position));
 		movementController.Move(myTransform.right);
 		// If the point 1.5 units ahead is off screen, a dash is started unless the 3 second
 		// cooldown is still running.
@@ -191,6 +191,7 @@ public class AvoidanceMovement : MovementOperator
 	private IEnumerator MaxTimer()
 	{
 		yield return new WaitForSeconds(5f);
+		StopCoroutine(runawayRef);
 		runningAway = false;
 	}
 }

@@ -45,6 +45,7 @@ public class CastOnStillLego : MonoBehaviour {
 
 	// Event subbers n' unsubbers
 	private void OnEnable() {
+		if (scalesWithHaste) attributeController.OnAttributeChange += HasteChanges;
 		if (cooldownLego) cooldownLego.OnCooldownReset += StartCasting;
 		
 		// Movement restarts the wait only for team 1 outside duel mode.
@@ -70,7 +71,6 @@ public class CastOnStillLego : MonoBehaviour {
 		yield return null;
 		if (scalesWithHaste) {
 			hasteValue = attributeController.GetAttribute("cdr");
-			attributeController.OnAttributeChange += HasteChanges;
 		}
 		
 		StartCasting();
@@ -128,6 +128,7 @@ public class CastOnStillLego : MonoBehaviour {
 		if(castingRoutineRef != null) StopCoroutine(castingRoutineRef);
 		canCast = false;
 		if(useCastingBar) castingBar.SetValue(0);
+		RemoveSlow();
 	}
 	
 	/// <summary>

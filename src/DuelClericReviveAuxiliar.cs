@@ -34,6 +34,8 @@ public class DuelClericReviveAuxiliar : MonoBehaviour {
     }
 
     private void OnEnable() {
+        // A duplicate that is being destroyed subscribes to nothing.
+        if (instance != this) return;
         CombatSpawner.OnGameEnd += Clear;
         playerSpawner.OnUnitDeath += HeroDeath;
         enemySpawner.OnUnitDeath += HeroDeath;

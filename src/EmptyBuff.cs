@@ -52,7 +52,7 @@ public class EmptyBuff : BuffBase
 
         // A permanent instance stacked onto a timed one stops the countdown, making the buff
         // permanent.
-        if (emptyInstance.duration == -1)
+        if (emptyInstance.duration <= 0)
         {
             controller.StopCoroutine(clockRef);
 

@@ -49,6 +49,11 @@ public class EntityController : MonoBehaviour
         SetTeam(owner.Team, false);
         owner.OnChangeTeam += SetTeam;
     }
+
+    private void OnDestroy()
+    {
+        if (ownerRef) ownerRef.OnChangeTeam -= SetTeam;
+    }
     public EntityController GetOwner()
     {
         return ownerRef;

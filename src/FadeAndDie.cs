@@ -142,5 +142,6 @@ public class FadeAndDie : MonoBehaviour
     {
         singleActivation = false;
         sequence.Kill();
+        StopAllCoroutines();
     }
 }

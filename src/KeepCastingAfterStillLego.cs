@@ -31,6 +31,7 @@ public class KeepCastingAfterStillLego : MonoBehaviour {
 	}
 
 	private void OnDisable() {
+		RemoveSlow();
 		if (entityController.Team == 1) {
 			PlayerInputMovement.OnPlayerMoveInput -= ResetCasting;
 			movementController.OnMove -= ResetCasting;

@@ -204,9 +204,8 @@ public class PetKitingMovement : MovementOperator
         {
             //check if away from spawners
             var potencialPoint = new Ray2D(transform.position, proposedDirection);
-            // The flee point is only stopRadius * 0.75 away, for example 0.75 units with the
-            // default stopRadius of 1.
-            newTarget = potencialPoint.GetPoint(stopRadius * 0.75f);
+            // The flee point is dangerRadius away, beyond the 1 unit stop radius of the run.
+            newTarget = potencialPoint.GetPoint(dangerRadius);
             if (CombatSpawner.Instance.IsOnScreen(newTarget))
             {
                 break;

@@ -87,14 +87,14 @@ public class ScavangerConverter : MonoBehaviour
         // Below the rate, the counter is only synced, without a highlight.
         if (att.Flat < conversionRate)
         {
-            counterRef.SetValue((int)att.Flat, false);
+            counterRef?.SetValue((int)att.Flat, false);
             return;
         }
 
         // Each conversion removes exactly conversionRate stacks; SetAttribute fires this handler
         // again, so with 12 stacks and rate 5 there are two conversions, leaving 2.
         att.Flat -= conversionRate;
-        counterRef.SetValue((int)att.Flat, true);
+        counterRef?.SetValue((int)att.Flat, true);
         triggersThisRound += 1;
         attributeController.SetAttribute(scavangeKey, att);
         attributeController.AddAttributeValue("ad", gainedAttValue);

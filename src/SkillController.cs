@@ -81,7 +81,7 @@ public class SkillController : MonoBehaviour
 
     public void RemoveSkill(BaseSkill skill)
     {
-        if (runningCoroutine != null)
+        if (runningCoroutine != null && !Locked)
         {
             StopCoroutine(runningCoroutine);
         }
@@ -96,7 +96,7 @@ public class SkillController : MonoBehaviour
 
     public void RemoveAllSkills()
     {
-        if (runningCoroutine != null)
+        if (runningCoroutine != null && !Locked)
         {
             StopCoroutine(runningCoroutine);
         }

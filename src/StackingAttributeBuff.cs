@@ -82,7 +82,7 @@ public class StackingAttributeBuff : BuffBase
         }
 
         // At the cap, later instances still refresh the timer above but add no value.
-        if (MaxStacks > 1 && MaxStacks <= currentStacks) return;
+        if (MaxStacks > 0 && MaxStacks <= currentStacks) return;
 
         currentStacks++;
         if(MaxStacks == currentStacks)

@@ -32,12 +32,22 @@ public class StackingAttributePlugin : MonoBehaviour
     {
         buffController.OnBuffReceive += OnBuffReceive;
         buffController.OnBuffRemove += OnBuffRemove;
+        if (stackingBuff != null)
+        {
+            stackingBuff.OnStacksGain += ActivateStacksGain;
+            stackingBuff.OnStacksMax += ActivateStacksMax;
+        }
     }
 
     private void OnDisable()
     {
         buffController.OnBuffReceive -= OnBuffReceive;
         buffController.OnBuffRemove -= OnBuffRemove;
+        if (stackingBuff != null)
+        {
+            stackingBuff.OnStacksGain -= ActivateStacksGain;
+            stackingBuff.OnStacksMax -= ActivateStacksMax;
+        }
     }
 
     private void OnBuffReceive(BuffBase buff)

@@ -166,7 +166,7 @@ public class VessDirtySpoon : MonoBehaviour
                 Value = knifeDamage
             });
 
-            ApplyHealing(hero, payload.Value);
+            ApplyHealing(hero, knifeDamage);
         }
 
         sameFrame = true;

@@ -234,8 +234,11 @@ public class BuffTests : World
         var effect = Probe.Make<StackingAttributeEffect>(("buffId", "rage"), ("maxStack", 3), ("duration", 1f), ("stackLossDelay", 0.5f));
         var attributes = unit.GetComponent<AttributeController>();
 
+        var single = Probe.Make<StackingAttributeEffect>(("buffId", "calm"), ("attributeId", "ap"), ("maxStack", 1));
         for (int i = 0; i < 5; i++) effect.Activate(unit, unit);
+        for (int i = 0; i < 3; i++) single.Activate(unit, unit);
         Assert.Equal(15f, attributes.GetAttribute("dmg").Mult);
+        Assert.Equal(5f, attributes.GetAttribute("ap").Mult);
         Assert.Equal((1, 1, 1), (first.Hits.Count, gain.Hits.Count, max.Hits.Count));
 
         Engine.Step(100);
@@ -279,8 +282,11 @@ public class BuffTests : World
         var buffs = unit.GetComponent<BuffController>();
         buffs.ReceiveBuff(new EmptyBuff("mark", null, 1f));
         buffs.ReceiveBuff(new EmptyBuff("mark", null, 1f));
+        buffs.ReceiveBuff(new EmptyBuff("kept", null, 1f));
+        buffs.ReceiveBuff(new EmptyBuff("kept"));
         Engine.Step(60);
         Assert.Equal((1, 1, 1), (received.Hits.Count, stacked.Hits.Count, removed.Hits.Count));
+        Assert.True(buffs.TryGetBuff("kept", out _));
     }
 
     [Fact]
@@ -313,12 +319,17 @@ public class FadeTests : World
         var sprite = Content.Build<SpriteRenderer>("sprite", s => s.gameObject.AddComponent<FadeAndDie>());
         var unit = Content.Spawn(Content.Unit("unit", ("hp", 10)), 1, Vector2.zero);
         unit.gameObject.AddComponent<FadeAndDie>();
-        Engine.Step(38);
+        var spared = Content.Spawn(Content.Unit("spared", ("hp", 10)), 1, Vector2.zero);
+        spared.gameObject.AddComponent<FadeAndDie>();
+        Engine.Step();
+        spared.GetComponent<FadeAndDie>().Abort();
+        Engine.Step(37);
         Assert.InRange(sprite.color.a, 0.1f, 0.9f);
         Engine.Step(20);
         Assert.Equal(0f, sprite.color.a, 3);
         Assert.True(sprite);
         Assert.False(unit);
+        Assert.True(spared);
         Engine.Step(25);
         Assert.False(sprite);
     }

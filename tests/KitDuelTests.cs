@@ -36,6 +36,7 @@ public class KitDuelTests : World
         Engine.CreatePrefab("bar").AddComponent<CastingBar>().transform.SetParent(cleric.transform, false);
         Content.Build<FMFloatingTextSpawner>("Floating Text");
         Content.Build<DuelClericReviveAuxiliar>("Dead Heroes");
+        Content.Build<DuelClericReviveAuxiliar>("Second Dead Heroes");
         spawner.Spawn();
         Engine.Step();
 
@@ -49,6 +50,7 @@ public class KitDuelTests : World
         revived.GetComponent<Health>().Die();
         Engine.Step(100);
         Assert.False(spawner.GetSpawnedHeroAtPosition(1));
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]

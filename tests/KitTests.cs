@@ -54,9 +54,12 @@ public class KitTests : World
         Assert.Equal(4f + 3f, saber.GetComponent<AttributeController>().GetAttribute("ap").Value);
     }
 
-    [Fact]
-    public void ScavengerConvertsStacksAndTakesFallenAlliesStats()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ScavengerConvertsStacksAndTakesFallenAlliesStats(bool duel)
     {
+        DuelProgressManager.SetGameMode(duel);
         Content.Build<CombatSpawner>("spawner");
         Content.Build<DeathTriggerManager>("deaths");
         var saved = Content.Hero("scav", "Scavenger", ("ad", 1));

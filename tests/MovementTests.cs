@@ -68,6 +68,8 @@ public class MovementTests : World
         pet.GetComponent<Health>().TakeDamage(new DamagePayload(1, enemy));
         Vector2 away = (pet.transform.position - enemy.transform.position).normalized;
         Assert.True(Vector2.Dot(pet.transform.right, away) > 0.6f);
+        Engine.Step(40);
+        Assert.True(Distance(pet, enemy) > 2f);
     }
 
     [Fact]

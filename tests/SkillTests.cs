@@ -29,6 +29,8 @@ public class SkillLoopTests : World
     {
         var controller = unit.GetComponent<SkillController>();
         var skill = TestSkill.On(unit, 1, 2f);
+        var idle = TestSkill.On(unit);
+        idle.CanFire = false;
         Engine.Step(5);
         controller.Refresh(false);
         Engine.Step(20);
@@ -44,6 +46,9 @@ public class SkillLoopTests : World
         Assert.Equal(2, skill.Fired.Count);
         Engine.Step(100);
         Assert.Equal(3, skill.Fired.Count);
+        Object.Destroy(idle.gameObject);
+        Engine.Step(100);
+        Assert.Equal(4, skill.Fired.Count);
     }
 
     [Fact]

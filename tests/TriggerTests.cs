@@ -46,7 +46,7 @@ public class TriggerTests : World
         var bar = Probe.On<CastingBar>(unit);
         var skill = TestSkill.On(unit, enabled: false);
         var cooldown = Probe.On<CooldownLegoSkill>(unit);
-        Probe.On<CastOnStillLego>(unit, ("nextSkill", skill), ("cooldownLego", cooldown));
+        var still = Probe.On<CastOnStillLego>(unit, ("nextSkill", skill), ("cooldownLego", cooldown));
         var buffs = unit.GetComponent<BuffController>();
         Engine.Step(51);
         Assert.InRange(bar.Value, 0.45f, 0.55f);
@@ -58,6 +58,15 @@ public class TriggerTests : World
         Assert.Single(skill.Fired);
         Assert.Equal(0f, bar.Value);
         Assert.False(cooldown.OffCooldown);
+        Assert.False(buffs.TryGetBuff("CastOnStillSlow", out _));
+
+        still.enabled = false;
+        still.enabled = true;
+        unit.GetComponent<AttributeController>().AddAttributeValue("cdr", new AttributeValue(0, 100));
+        still.Enable();
+        Engine.Step(26);
+        Assert.InRange(bar.Value, 0.45f, 0.55f);
+        still.Disable();
         Assert.False(buffs.TryGetBuff("CastOnStillSlow", out _));
     }
 
