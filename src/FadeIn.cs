@@ -24,10 +24,10 @@ public class FadeIn : MonoBehaviour
 
         foreach (var sprt in spritesToFade)
         {
-            // Each fade is joined onto the last appended step, which is the hold interval, so all
-            // sprites fade in parallel. From sets the starting alpha right away, so the sprites
-            // stay at startingFade during the hold.
-            sequence.Join(sprt.DOFade(endingFade, fadeTime).From(startingFade));
+            // Each fade is inserted at the end of the hold interval, so all sprites fade in parallel
+            // after it. From sets the starting alpha right away, so the sprites stay at startingFade
+            // during the hold.
+            sequence.Insert(holdFor, sprt.DOFade(endingFade, fadeTime).From(startingFade));
         }
 
         sequence.Play();

@@ -55,9 +55,7 @@ public class HorizontalMovementLoop : MonoBehaviour
         else
         {
             mySequence = DOTween.Sequence();
-            // The target adds the world x position to a local move. The two match only when the
-            // parent sits at the world origin.
-            mySequence.Append(transform.DOLocalMoveX(transform.position.x + (range * startDirection), speed)).SetEase(easeType).SetLoops(loop ? -1 : 0, LoopType.Yoyo).OnStepComplete(loop ? Loop : End);
+            mySequence.Append(transform.DOLocalMoveX(transform.localPosition.x + (range * startDirection), speed)).SetEase(easeType).SetLoops(loop ? -1 : 0, LoopType.Yoyo).OnStepComplete(loop ? Loop : End);
         }
     }
 

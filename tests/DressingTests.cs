@@ -60,6 +60,8 @@ public class VisualTests : World
         Probe.Make<FadeIn>(("spritesToFade", new List<SpriteRenderer> { sprite }), ("holdFor", 0.5f));
         Engine.Step(1);
         Assert.InRange(sprite.color.a, 0.2f, 0.3f);
+        Engine.Step(20);
+        Assert.Equal(0.2f, sprite.color.a, 3);
         Engine.Step(60);
         Assert.Equal(1f, sprite.color.a, 3);
     }
@@ -69,8 +71,12 @@ public class VisualTests : World
     {
         var looping = Probe.Make<HorizontalMovementLoop>(("range", 2f), ("speed", 1f), ("forceStart", true), ("easeType", DG.Tweening.Ease.Linear));
         var once = Probe.Make<HorizontalMovementLoop>(("range", 2f), ("speed", 1f), ("forceStart", true), ("loop", false));
+        var parent = new GameObject("parent");
+        parent.transform.position = new Vector3(10, 0, 0);
+        var child = Probe.On<HorizontalMovementLoop>(parent.transform, ("range", 2f), ("speed", 1f), ("forceStart", true), ("easeType", DG.Tweening.Ease.Linear));
         Engine.Step(51);
         Assert.InRange(looping.transform.localPosition.x, 1.8f, 2f);
+        Assert.InRange(child.transform.localPosition.x, 1.8f, 2f);
         Assert.False(once);
         Engine.Step(50);
         Assert.InRange(looping.transform.localPosition.x, 0f, 0.2f);
