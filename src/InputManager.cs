@@ -163,7 +163,7 @@ public class InputManager : MonoBehaviour
         // event.
         if (wasMouseActive)
         {
-			print($"Controller input: {Gamepad.current.name} ({Gamepad.current.displayName}): {Gamepad.current.description}");
+			print($"Controller input: {Gamepad.current?.name} ({Gamepad.current?.displayName}): {Gamepad.current?.description}");
 			if (SelectedGameObject)
 			{
 				EventSystem.current.SetSelectedGameObject(SelectedGameObject);

@@ -82,6 +82,13 @@ public class InputTests : World
         ui.Navigate.Perform(Vector2.up);
         Assert.Equal("xbox 10", InputManager.GetActionSprite(InputManager.PlayerControls.ShopActions.Pause).name);
         Assert.Equal(new[] { true, false }, changes);
+
+        Gamepad.current = null;
+        ui.Point.Perform(new Vector2(5, 5));
+        EventSystem.current.SetSelectedGameObject(null);
+        ui.Navigate.Perform(Vector2.up);
+        Assert.Equal(InputManager.SelectedGameObject, EventSystem.current.currentSelectedGameObject);
+        Assert.Equal(new[] { true, false, true, false }, changes);
     }
 
     [Fact]
