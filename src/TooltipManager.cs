@@ -596,7 +596,7 @@ public class TooltipManager : MonoBehaviour
 		TooltipCell component = UnityEngine.Object.Instantiate<GameObject>(this.tooltipPresetItem, tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
 		// The duel override replaces the item before the status values are read, so the stats
 		// shown match duel mode.
-		if (DuelProgressManager.IsGameModeDuel && _item.HasDuelOverride)
+		if (DuelProgressManager.IsGameModeDuel && _item && _item.HasDuelOverride)
 		{
 			_item = _item.DuelOverride;
 		}
@@ -646,6 +646,8 @@ public class TooltipManager : MonoBehaviour
 			component4.SetUpCell(LeanLocalization.GetTranslationText("ConsumableItemTutorialName", "", "", true), "", LeanLocalization.GetTranslationText("ConsumableItemTutorial", "", "", true), "");
 			list.Add(component4);
 		}
+		// Fills the cell again so that a basic or consumable item's tag shows.
+		component.SetUpCell(_t1, _t2, _t3, _t4);
 		// Extra cells are resized here, after creation, because they are added to the list without
 		// going through SetRectSize.
 		foreach (TooltipCell tooltipCell in list)

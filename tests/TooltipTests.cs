@@ -90,7 +90,7 @@ public class TooltipTests : World
 
         TooltipManager.Instance.SetUpTooltipItem(sword, "Iron Sword", "", "A plain blade.", "", null);
         Engine.Step();
-        Assert.Equal(new[] { "Iron Sword|A plain blade.|<sprite=0>+10", "Strength|Adds damage. (Shift)" }, Shown());
+        Assert.Equal(new[] { "Iron Sword|Basic item|A plain blade.|<sprite=0>+10", "Strength|Adds damage. (Shift)" }, Shown());
 
         var shift = InputManager.PlayerControls.ShopActions.Shift;
         shift.Press();
@@ -99,6 +99,17 @@ public class TooltipTests : World
         shift.Release();
         Engine.Step();
         Assert.Equal("Strength|Adds damage. (Shift)", Shown()[1]);
+    }
+
+    [Fact]
+    public void AnItemTooltipWithNoItemShowsItsTextsInDuelMode()
+    {
+        Content.Camera();
+        Content.Tooltips();
+        DuelProgressManager.SetGameMode(true);
+        TooltipManager.Instance.SetUpTooltipItem(null, "This hero is locked", null, null, "Unlock it.", null);
+        Engine.Step();
+        Assert.Equal("This hero is locked|Unlock it.", Shown().Single());
     }
 
     [Fact]
