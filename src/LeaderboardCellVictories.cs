@@ -11,8 +11,8 @@ public class LeaderboardCellVictories : MonoBehaviour, IPointerEnterHandler, IPo
 
     private readonly string textKey = "leaderboard_victory_counter";
 
-    private void Start() {
-        // Set once at Start; later changes to the win counts do not refresh it.
+    private void Update() {
+        // Set each frame, so a reused cell shows its new player's win counts.
         textDisplay.text = leaderboardCell.TotalWins.ToString();
     }
 

@@ -73,7 +73,8 @@ public class LeaderboardTests : DuelWorld
         mage.Icon = new Texture2D(1, 1);
         SteamAPI.AddUser(900, "Rival", 1, 1, new byte[4]);
         SteamUserStats.SetLeaderboard("currentLeaderboard", (900, 70, Details("nick=3@icon=3@score=500@aWins=4@pWins=2")));
-        var row = Row(Content.Leaderboard(), 0);
+        var board = Content.Leaderboard();
+        var row = Row(board, 0);
         Engine.Step(3);
 
         Assert.Equal(("Mage", "500"), (Text(row, "playerName"), Text(row, "playerPoints")));
@@ -82,6 +83,10 @@ public class LeaderboardTests : DuelWorld
         Assert.Equal("6", Text(victories, "textDisplay"));
         victories.ShowTooltip();
         Assert.Equal(new[] { "Active wins: 4\nPassive wins: 2" }, TooltipTests.Shown());
+
+        SteamUserStats.SetLeaderboard("currentLeaderboard", (900, 70, Details("aWins=1@pWins=0")));
+        Reload(board);
+        Assert.Equal("1", Text(victories, "textDisplay"));
     }
 
     [Fact]
