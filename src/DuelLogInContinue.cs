@@ -22,6 +22,7 @@ public class DuelLogInContinue : MonoBehaviour
 
     IEnumerator Start()
     {
+        button.interactable = false;
         // Only the first screen waits for a hero purchase. Other screens treat it as already done.
         if (firstScreen)
         {
@@ -47,7 +48,7 @@ public class DuelLogInContinue : MonoBehaviour
 
     IEnumerator LoadingText()
     {
-        // This disables the button itself, so nothing else has to lock it while loading.
+        // Disables the button and greys its text while loading.
         button.interactable = false;
         buttonText.color = Color.grey;
         string baseText = LeanLocalization.GetTranslationText("DuelFirstLoading");

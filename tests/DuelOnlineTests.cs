@@ -324,6 +324,16 @@ public class DuelMenuTests : DuelWorld
     }
 
     [Fact]
+    public void ContinueWaitsForAFirstHeroWhenTheServerIsAlreadyConnected()
+    {
+        Online();
+        DuelServerComs.State = DuelServerComs.ComsState.Connected;
+        var screen = Content.DuelScreen(true);
+        Engine.Step();
+        Assert.False(((Button)Engine.GetField(screen, "button")).interactable);
+    }
+
+    [Fact]
     public void ABoughtOfferJoinsThePartyAtItsSlotAndAFullSlotRefusesAnother()
     {
         Online();
