@@ -227,15 +227,15 @@ public class EndCombatHudHero : MonoBehaviour
 
     /// <summary>
     /// Each bar is the hero's share of the team total. For example, 30 of 120 damage gives 0.25,
-    /// shown as "30/25%". A total of zero makes the division produce NaN or infinity.
+    /// shown as "30/25%". A total of zero gives 0.
     /// </summary>
     public void SetBarsDuel(float heroDamage, float totalDamage, float heroTaken, float totalTaken, float heroHeal, float totalHeal)
     {
-        damageDeltBar.value = heroDamage / totalDamage;
+        damageDeltBar.value = totalDamage > 0 ? heroDamage / totalDamage : 0;
         damageDeltText.text = Mathf.Round(heroDamage) + "<color=#333>/" + Mathf.Round(damageDeltBar.value * 100) + "%</color>";
-        damageTakenBar.value = heroTaken / totalTaken;
+        damageTakenBar.value = totalTaken > 0 ? heroTaken / totalTaken : 0;
         damageTakenText.text = Mathf.Round(heroTaken) + "<color=#333>/" + Mathf.Round(damageTakenBar.value * 100) + "%</color>";
-        healTotalBar.value = heroHeal / totalHeal;
+        healTotalBar.value = totalHeal > 0 ? heroHeal / totalHeal : 0;
         healTotalText.text = Mathf.Round(heroHeal) + "<color=#333>/" + Mathf.Round(healTotalBar.value * 100) + "%</color>";
     }
 }

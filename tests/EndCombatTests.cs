@@ -71,6 +71,8 @@ public class EndCombatTests : World
         Assert.Equal(0.25f, panel.damageDeltBar.value);
         Assert.Equal(new[] { "30<color=#333>/25%</color>", "50<color=#333>/50%</color>", "0<color=#333>/0%</color>" },
             new[] { panel.damageDeltText.text, panel.damageTakenText.text, panel.healTotalText.text });
+        panel.SetBarsDuel(30, 120, 50, 100, 0, 0);
+        Assert.Equal("0<color=#333>/0%</color>", panel.healTotalText.text);
 
         panel.SetHeroDuel(new DuelHeroCard { ID = "nobody", Level = 1 });
         Assert.False(Field<Image>(panel, "heroImage").enabled);
