@@ -109,8 +109,7 @@ public class EndCombatHudHero : MonoBehaviour
     {
         if (_level != -1)
         {
-            // The indicator is never re-enabled here, so once an empty hero has hidden it, it
-            // stays hidden.
+            heroLevelIndicator.enabled = true;
             heroLevelIndicator.sprite = heroLevelSprites[_level];
             return;
         }
@@ -120,7 +119,7 @@ public class EndCombatHudHero : MonoBehaviour
     public void SwapHeroImage(Sprite _targetHeroImage)
     {
         // A null sprite means the slot is empty, so the portrait, background, item slots and stat
-        // bars are all hidden together.
+        // bars are all hidden together; a sprite shows them again.
         if (_targetHeroImage == null)
         {
             if (heroImage) heroImage.enabled = false;
@@ -133,6 +132,18 @@ public class EndCombatHudHero : MonoBehaviour
             damageDeltBar?.gameObject.SetActive(false);
             damageTakenBar?.gameObject.SetActive(false);
             healTotalBar?.gameObject.SetActive(false);
+        }
+        else
+        {
+            if (heroImage) heroImage.enabled = true;
+            if (backgroundHeroArt) backgroundHeroArt.enabled = true;
+            foreach (var item in slotItems)
+            {
+                item.gameObject.SetActive(true);
+            }
+            damageDeltBar?.gameObject.SetActive(true);
+            damageTakenBar?.gameObject.SetActive(true);
+            healTotalBar?.gameObject.SetActive(true);
         }
         heroImage.sprite = _targetHeroImage;
     }
