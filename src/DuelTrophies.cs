@@ -51,7 +51,8 @@ public class DuelTrophies : MonoBehaviour
 
         trophyText.text = value.ToString();
 
-        // A zero count stays visible but dimmed to half alpha, with its number hidden.
+        // A zero count stays visible but dimmed to half alpha, with its number hidden; any other
+        // count shows at full alpha.
         if (value == 0)
         {
             Image trophyImage = trophyLayout.GetComponent<Image>();
@@ -59,6 +60,10 @@ public class DuelTrophies : MonoBehaviour
             trophyText.text = "";
         }
         else
+        {
+            Image trophyImage = trophyLayout.GetComponent<Image>();
+            trophyImage.color = new Color(trophyImage.color.r, trophyImage.color.g, trophyImage.color.b, 1f);
             trophyText.text = value.ToString();
+        }
     }
 }
