@@ -69,8 +69,9 @@ public class SelectionFlowSwapper : MonoBehaviour
 
 	private void OnDisable()
 	{
-        // Items are restored in the order they were saved. If one Selectable appears in two lists,
-        // the later entry holds the already edited value and wins.
+        // Items are restored in the reverse of the order they were saved. If one Selectable appears
+        // in two lists, its first saved entry holds the original value and is applied last.
+        saved.Reverse();
         foreach (var item in saved)
         {
             var selectable = item.selectable;
