@@ -109,8 +109,7 @@ public class EndCombatHudHero : MonoBehaviour
     {
         if (_level != -1)
         {
-            // The indicator is never re-enabled here, so once an empty hero has hidden it, it
-            // stays hidden.
+            heroLevelIndicator.enabled = true;
             heroLevelIndicator.sprite = heroLevelSprites[_level];
             return;
         }
@@ -120,7 +119,7 @@ public class EndCombatHudHero : MonoBehaviour
     public void SwapHeroImage(Sprite _targetHeroImage)
     {
         // A null sprite means the slot is empty, so the portrait, background, item slots and stat
-        // bars are all hidden together.
+        // bars are all hidden together; a sprite shows them again.
         if (_targetHeroImage == null)
         {
             if (heroImage) heroImage.enabled = false;
@@ -133,6 +132,18 @@ public class EndCombatHudHero : MonoBehaviour
             damageDeltBar?.gameObject.SetActive(false);
             damageTakenBar?.gameObject.SetActive(false);
             healTotalBar?.gameObject.SetActive(false);
+        }
+        else
+        {
+            if (heroImage) heroImage.enabled = true;
+            if (backgroundHeroArt) backgroundHeroArt.enabled = true;
+            foreach (var item in slotItems)
+            {
+                item.gameObject.SetActive(true);
+            }
+            damageDeltBar?.gameObject.SetActive(true);
+            damageTakenBar?.gameObject.SetActive(true);
+            healTotalBar?.gameObject.SetActive(true);
         }
         heroImage.sprite = _targetHeroImage;
     }
@@ -227,15 +238,15 @@ public class EndCombatHudHero : MonoBehaviour
 
     /// <summary>
     /// Each bar is the hero's share of the team total. For example, 30 of 120 damage gives 0.25,
-    /// shown as "30/25%". A total of zero makes the division produce NaN or infinity.
+    /// shown as "30/25%". A total of zero gives 0.
     /// </summary>
     public void SetBarsDuel(float heroDamage, float totalDamage, float heroTaken, float totalTaken, float heroHeal, float totalHeal)
     {
-        damageDeltBar.value = heroDamage / totalDamage;
+        damageDeltBar.value = totalDamage > 0 ? heroDamage / totalDamage : 0;
         damageDeltText.text = Mathf.Round(heroDamage) + "<color=#333>/" + Mathf.Round(damageDeltBar.value * 100) + "%</color>";
-        damageTakenBar.value = heroTaken / totalTaken;
+        damageTakenBar.value = totalTaken > 0 ? heroTaken / totalTaken : 0;
         damageTakenText.text = Mathf.Round(heroTaken) + "<color=#333>/" + Mathf.Round(damageTakenBar.value * 100) + "%</color>";
-        healTotalBar.value = heroHeal / totalHeal;
+        healTotalBar.value = totalHeal > 0 ? heroHeal / totalHeal : 0;
         healTotalText.text = Mathf.Round(heroHeal) + "<color=#333>/" + Mathf.Round(healTotalBar.value * 100) + "%</color>";
     }
 }
