@@ -191,8 +191,8 @@ public class HeroPool : MonoBehaviour
 
         cells.ForEach(x => x.Deselect());
         int heroCount = 0;
-        // If the synergies run out before the minimum is met, Random is called on an empty set.
-        while (heroCount < HeroDataManager.Instance.minimumHeroesInThePool)
+        // Stops early if the synergies run out before the minimum is met.
+        while (heroCount < HeroDataManager.Instance.minimumHeroesInThePool && synergies.Count > 0)
         {
             var synergy = synergies.Random();
             synergies.Remove(synergy);

@@ -68,6 +68,9 @@ public class PoolTests : World
         pool.RandomizeSynergyPool();
         var picked = pool.cells.Where(c => c.selected).Select(c => c.data.HeroSynergies[0]).Distinct().ToList();
         Assert.All(pool.cells, c => Assert.Equal(picked.Contains(c.data.HeroSynergies[0]), c.selected));
+        HeroDataManager.Instance.minimumHeroesInThePool = 9;
+        pool.RandomizeSynergyPool();
+        Assert.All(pool.cells, c => Assert.True(c.selected));
     }
 
     [Fact]
