@@ -195,9 +195,10 @@ public class HeroDataManager : MonoBehaviour, IWickedSaveable
                     {
                         lockedHeroes.Remove(unlocker.Hero);
                     }
-                    // Appended with no duplicate check, so repeated calls can add the same hero to
-                    // UnlockedHeroes more than once.
-                    UnlockedHeroes.Add(unlocker.Hero);
+                    if (!UnlockedHeroes.Contains(unlocker.Hero))
+                    {
+                        UnlockedHeroes.Add(unlocker.Hero);
+                    }
                 }
                 else
                 {

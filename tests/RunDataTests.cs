@@ -258,6 +258,8 @@ public class HeroRosterTests : World
         manager.SaveRemovedHeroes();
         manager.CheckUnlockedHeroes();
         Assert.Equal(new[] { "king", "cleric", "ninja" }, manager.possibleHeroes.Select(h => h.ID));
+        manager.CheckUnlockedHeroes();
+        Assert.Equal(roster.Append(locked), manager.UnlockedHeroes);
 
         DuelProgressManager.SetGameMode(true);
         Assert.Equal(new[] { "warrior", "archer", "mage", "cleric" }, manager.possibleHeroes.Select(h => h.ID));
