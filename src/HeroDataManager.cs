@@ -161,6 +161,7 @@ public class HeroDataManager : MonoBehaviour, IWickedSaveable
         }
         else
         {
+            UnlockedHeroes = new List<HeroDataRework>(defaultHeroes);
             heroes.Clear();
             foreach (var hero in defaultHeroes)
             {

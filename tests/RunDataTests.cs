@@ -263,6 +263,9 @@ public class HeroRosterTests : World
 
         DuelProgressManager.SetGameMode(true);
         Assert.Equal(new[] { "warrior", "archer", "mage", "cleric" }, manager.possibleHeroes.Select(h => h.ID));
+        AchievementManager.Instance.AchievementsDataList[0].Progress = 0;
+        DuelProgressManager.SetGameMode(false);
+        Assert.Equal(roster, manager.UnlockedHeroes);
     }
 
     [Fact]
