@@ -245,7 +245,7 @@ public class HeroDataManager : MonoBehaviour, IWickedSaveable
                 if (onlyStandard) break;
                 if (!AchievementManager.Instance) break;
                 if (unlocker.AchievementIndex >= AchievementManager.Instance.AchievementsDataList.Count) break;
-                if (!removedHeroesPool.Contains(unlocker.Hero)) break;
+                if (!removedHeroesPool.Contains(unlocker.Hero)) continue;
                 if (AchievementManager.Instance.AchievementsDataList[unlocker.AchievementIndex].Progress <= 0
                 && MapGlobalInfo.zone == unlocker.ZoneTarget && !unlocker.IsThirdHero)
                 {

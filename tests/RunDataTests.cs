@@ -269,6 +269,25 @@ public class HeroRosterTests : World
     }
 
     [Fact]
+    public void ARemovedZoneHeroStaysOfferedInItsZone()
+    {
+        var roster = Content.Roster();
+        Content.Build<AchievementManager>("Achievements", a => a.AchievementsDataList.Add(new AchievementData()));
+        Content.Managers(roster, Content.Items());
+        var manager = HeroDataManager.Instance;
+        manager.unlockableHeroes.Add(new UnlockableHero { Hero = Content.Hero("ninja", "Ninja"), AchievementIndex = 0 });
+        manager.unlockableHeroes.Add(new UnlockableHero { Hero = roster[3], ZoneTarget = ZoneId.Forest, IsThirdHero = false, AchievementIndex = 0 });
+        manager.minimumHeroesInThePool = 3;
+        MapGlobalInfo.zone = ZoneId.Forest;
+        Engine.Step(5);
+
+        manager.removedHeroesPool = roster.Skip(3).ToList();
+        manager.SaveRemovedHeroes();
+        manager.CheckUnlockedHeroes();
+        Assert.Equal(new[] { "king", "warrior", "archer", "mage" }, manager.possibleHeroes.Select(h => h.ID));
+    }
+
+    [Fact]
     public void RunHeroPoolIsSavedAndLoaded()
     {
         TitleScene();
