@@ -335,12 +335,13 @@ public class HeroDataManager : MonoBehaviour, IWickedSaveable
             return;
         }
         WickedSaveManager.Instance.RegisterSaveable(this);
-        // Missing save data leaves an empty object, so the saved pool stays as it was.
+        // Missing save data leaves an empty object, so the saved pool starts empty.
         JObject token = new();
         if (WickedSaveManager.Instance.Data.TryGetValue(GetKey(), out var temp))
         {
             token = (JObject)temp;
         }
+        savedRunHeroPool = new List<string>();
         if (token.TryGetValue(nameof(savedRunHeroPool), out var _temp))
         {
             savedRunHeroPool = _temp.ToObject<List<string>>();

@@ -301,5 +301,8 @@ public class HeroRosterTests : World
         TitleScene();
         HeroDataManager.Instance.LoadRunHeroes();
         Assert.Equal(pool, HeroDataManager.Instance.RunHeroPool);
+        DuelProgressManager.SetGameMode(true);
+        HeroDataManager.Instance.LoadRunHeroes();
+        Assert.DoesNotContain("king", HeroDataManager.Instance.RunHeroPool);
     }
 }
