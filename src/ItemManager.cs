@@ -148,9 +148,8 @@ private string PlayerPrefBannedKey => (DuelProgressManager.IsGameModeDuel ? "ban
 
         foreach (var id in _id.Split(" "))
         {
-            // This indexes the full itemList, including removed entries. The position only matches
-            // the assigned ID when no earlier item is marked Removed.
-            var item = itemList[int.Parse(id)];
+            // IDs are dense over the non-removed items, so removed entries are skipped.
+            var item = itemList.Where(x => !x.Removed).ElementAt(int.Parse(id));
             unlockedItems.Add(item.ID);
             // Rarities with no pool here, such as a decoration, are recorded as unlocked but stay
             // in itemListLocked until the next PopulateLists.

@@ -195,6 +195,17 @@ public class ItemTests : World
     }
 
     [Fact]
+    public void UnlockingByIdSkipsRemovedItems()
+    {
+        var items = Content.Items();
+        Item(items, "War Banner").Removed = true;
+        Item(items, "Iron Sword").Locked = true;
+        Content.Managers(Content.Roster(), items);
+        ItemManager.Instance.UnlockItem(Item(items, "Iron Sword").ID);
+        Assert.False(ItemManager.Instance.IsItemLocked(Item(items, "Iron Sword")));
+    }
+
+    [Fact]
     public void BansAndFavouritesAreKeptPerGameMode()
     {
         var (_, items) = TitleScene();
