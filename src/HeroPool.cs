@@ -35,6 +35,10 @@ public class HeroPool : MonoBehaviour
 
     private void OnEnable()
     {
+        // The cells of an earlier enable are dropped, so the grid is built anew.
+        foreach (Transform child in cellsPanel.transform) Destroy(child.gameObject);
+        cells.Clear();
+
         // This is the manager's own list, not a copy, so AddRange appends the removed heroes into
         // possibleHeroes itself. Select and Deselect then rebalance the lists per cell.
         List<HeroDataRework> heroDataReworks = HeroDataManager.Instance.possibleHeroes;

@@ -54,6 +54,10 @@ public class PoolTests : World
         pool.gameObject.SetActive(false);
         Assert.True(PlayerPrefs.HasKey("removedHero" + pool.cells[0].data.ID));
         Assert.False(PlayerPrefs.HasKey("removedHeroDuel" + pool.cells[0].data.ID));
+        pool.gameObject.SetActive(true);
+        Engine.Step();
+        Assert.Equal((5, 5), (pool.cells.Count, ((GameObject)Engine.GetField(pool, "cellsPanel")).transform.childCount));
+        Assert.EndsWith("(4/4)", pool.title.text);
     }
 
     [Fact]
