@@ -8,7 +8,8 @@ public class QuestDisplay : MonoBehaviour
 
     private void OnEnable()
     {
-        // Cells are added on each enable and are never cleared here, so they can accumulate.
+        // The cells of an earlier enable are dropped, so each quest is shown once.
+        foreach (Transform child in cellsPanel.transform) Destroy(child.gameObject);
         foreach (var quest in QuestManager.ActiveQuests)
         {
             AddCell(quest);

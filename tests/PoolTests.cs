@@ -134,10 +134,14 @@ public class PoolTests : World
             foreach (string text in new[] { "questPromptText", "rewardText", "progressCounterText" }) c.SetField(text, Content.Child<TextMeshProUGUI>(c, text));
             c.SetField("progressBar", Content.Child<Slider>(c, "Bar"));
         }).transform.SetParent(go.transform, false)).GetComponentInChildren<QuestDisplayCell>(true);
-        Content.Build<QuestDisplay>("Quests", d => d.SetField("displayCellRef", cell).SetField("cellsPanel", new GameObject("Panel")));
+        var display = Content.Build<QuestDisplay>("Quests", d => d.SetField("displayCellRef", cell).SetField("cellsPanel", new GameObject("Panel")));
         var texts = Object.FindObjectsOfType<QuestDisplayCell>().Select(c => ((TMP_Text)Engine.GetField(c, "progressCounterText")).text).ToList();
         Assert.Equal("1/4", texts[0]);
         Assert.Contains("Complete", texts[1]);
         Assert.Equal(0.25f, ((Slider)Engine.GetField(Object.FindObjectsOfType<QuestDisplayCell>()[0], "progressBar")).value);
+        display.gameObject.SetActive(false);
+        display.gameObject.SetActive(true);
+        Engine.Step();
+        Assert.Equal(2, Object.FindObjectsOfType<QuestDisplayCell>().Length);
     }
 }
