@@ -27,6 +27,9 @@ public class SkinPool : MonoBehaviour
 
     private void OnEnable()
     {
+        // The cells of an earlier enable are dropped, so each skin is listed once.
+        foreach (Transform child in cellsPanel.transform) Destroy(child.gameObject);
+
         var allSkins = SkinManager.GetAllSkins();
 
         bool isFirst = true;

@@ -120,6 +120,10 @@ public class PoolTests : World
         Assert.False(((GameObject)Engine.GetField(cells[1], "equippedMark")).activeSelf);
         shop.UnequipButton();
         Assert.Equal(0, SkinManager.GetHeroEquippedSkinIndex("archer"));
+        shop.gameObject.SetActive(false);
+        shop.gameObject.SetActive(true);
+        Engine.Step();
+        Assert.Equal(2, Object.FindObjectsOfType<SkinCellPool>().Length);
     }
 
     [Fact]
