@@ -25,9 +25,8 @@ public class InteractionNodeValues : MonoBehaviour
             {
                 var aux = InteractionNodeData.Instance.GetOtherPartOfCommand(item, "nodeColor:", nodeColor);
 
-                // The value's last character is cut off before the color lookup, on the assumption
-                // that it is the trailing carriage return of a CRLF line.
-                nodeColor = ColorManager.Instance.GetKeyHex(aux.Substring(0, aux.Length - 1));
+                // The trailing carriage return of a CRLF line is trimmed before the color lookup.
+                nodeColor = ColorManager.Instance.GetKeyHex(aux.TrimEnd('\r'));
             }
 
             if (item.StartsWith("onlyInZone:"))

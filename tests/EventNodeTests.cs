@@ -26,6 +26,10 @@ public class EventNodeTests : World
         Assert.Equal(("Rest by the fire.\r", "The party heals.\r", 0), (rest.optionDescription, rest.optionConsequence, rest.indexInList));
         Assert.Equal(new[] { "heal 20", "gold 5" }, rest.rewards.Select(r => r.TrimEnd('\r')));
         Assert.Empty(campfire.triggers[1].rewards);
+        var lake = new GameObject("lake").AddComponent<InteractionNodeValues>();
+        lake.nodeDataText = new TextAsset("nodeName:Lake\nnodeColor:gold");
+        lake.LoadData();
+        Assert.Equal("#FFEB04", lake.nodeColor);
     }
 
     [Fact]
