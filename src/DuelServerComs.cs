@@ -533,6 +533,7 @@ public class DuelServerComs : MonoBehaviour, IWickedSaveable {
                     }
                 }
                 flipTexture.Apply();
+                Destroy(texture);
 
                 return flipTexture;
             }
