@@ -68,7 +68,7 @@ public class RefineController : MonoBehaviour
             IncreaseRefineLevelOnly(reverse);
         }
 
-        return null;
+        return itemData;
     }
 
     public List<ItemAux> GetNextTierBonus()
