@@ -41,6 +41,8 @@ public class DuelPlayerDisplay : MonoBehaviour
 
 	void OnLoad()
 	{
+        // Stops the polling of an earlier load, so one load polls at a time.
+        StopAllCoroutines();
         // Reads the ID again on every enemy load, so the same component follows the current
         // opponent.
         playerString = isOpponent?DuelPartyData.Instance.EnemyID:DuelPartyData.Instance.PlayerID;
