@@ -161,6 +161,7 @@ public class HeroDataManager : MonoBehaviour, IWickedSaveable
         }
         else
         {
+            UnlockedHeroes = new List<HeroDataRework>(defaultHeroes);
             heroes.Clear();
             foreach (var hero in defaultHeroes)
             {
@@ -195,9 +196,10 @@ public class HeroDataManager : MonoBehaviour, IWickedSaveable
                     {
                         lockedHeroes.Remove(unlocker.Hero);
                     }
-                    // Appended with no duplicate check, so repeated calls can add the same hero to
-                    // UnlockedHeroes more than once.
-                    UnlockedHeroes.Add(unlocker.Hero);
+                    if (!UnlockedHeroes.Contains(unlocker.Hero))
+                    {
+                        UnlockedHeroes.Add(unlocker.Hero);
+                    }
                 }
                 else
                 {
@@ -243,7 +245,7 @@ public class HeroDataManager : MonoBehaviour, IWickedSaveable
                 if (onlyStandard) break;
                 if (!AchievementManager.Instance) break;
                 if (unlocker.AchievementIndex >= AchievementManager.Instance.AchievementsDataList.Count) break;
-                if (!removedHeroesPool.Contains(unlocker.Hero)) break;
+                if (!removedHeroesPool.Contains(unlocker.Hero)) continue;
                 if (AchievementManager.Instance.AchievementsDataList[unlocker.AchievementIndex].Progress <= 0
                 && MapGlobalInfo.zone == unlocker.ZoneTarget && !unlocker.IsThirdHero)
                 {
@@ -333,12 +335,13 @@ public class HeroDataManager : MonoBehaviour, IWickedSaveable
             return;
         }
         WickedSaveManager.Instance.RegisterSaveable(this);
-        // Missing save data leaves an empty object, so the saved pool stays as it was.
+        // Missing save data leaves an empty object, so the saved pool starts empty.
         JObject token = new();
         if (WickedSaveManager.Instance.Data.TryGetValue(GetKey(), out var temp))
         {
             token = (JObject)temp;
         }
+        savedRunHeroPool = new List<string>();
         if (token.TryGetValue(nameof(savedRunHeroPool), out var _temp))
         {
             savedRunHeroPool = _temp.ToObject<List<string>>();

@@ -35,6 +35,10 @@ public class HeroPool : MonoBehaviour
 
     private void OnEnable()
     {
+        // The cells of an earlier enable are dropped, so the grid is built anew.
+        foreach (Transform child in cellsPanel.transform) Destroy(child.gameObject);
+        cells.Clear();
+
         // This is the manager's own list, not a copy, so AddRange appends the removed heroes into
         // possibleHeroes itself. Select and Deselect then rebalance the lists per cell.
         List<HeroDataRework> heroDataReworks = HeroDataManager.Instance.possibleHeroes;
@@ -191,8 +195,8 @@ public class HeroPool : MonoBehaviour
 
         cells.ForEach(x => x.Deselect());
         int heroCount = 0;
-        // If the synergies run out before the minimum is met, Random is called on an empty set.
-        while (heroCount < HeroDataManager.Instance.minimumHeroesInThePool)
+        // Stops early if the synergies run out before the minimum is met.
+        while (heroCount < HeroDataManager.Instance.minimumHeroesInThePool && synergies.Count > 0)
         {
             var synergy = synergies.Random();
             synergies.Remove(synergy);

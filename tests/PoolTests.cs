@@ -54,6 +54,10 @@ public class PoolTests : World
         pool.gameObject.SetActive(false);
         Assert.True(PlayerPrefs.HasKey("removedHero" + pool.cells[0].data.ID));
         Assert.False(PlayerPrefs.HasKey("removedHeroDuel" + pool.cells[0].data.ID));
+        pool.gameObject.SetActive(true);
+        Engine.Step();
+        Assert.Equal((5, 5), (pool.cells.Count, ((GameObject)Engine.GetField(pool, "cellsPanel")).transform.childCount));
+        Assert.EndsWith("(4/4)", pool.title.text);
     }
 
     [Fact]
@@ -68,6 +72,9 @@ public class PoolTests : World
         pool.RandomizeSynergyPool();
         var picked = pool.cells.Where(c => c.selected).Select(c => c.data.HeroSynergies[0]).Distinct().ToList();
         Assert.All(pool.cells, c => Assert.Equal(picked.Contains(c.data.HeroSynergies[0]), c.selected));
+        HeroDataManager.Instance.minimumHeroesInThePool = 9;
+        pool.RandomizeSynergyPool();
+        Assert.All(pool.cells, c => Assert.True(c.selected));
     }
 
     [Fact]
@@ -113,6 +120,10 @@ public class PoolTests : World
         Assert.False(((GameObject)Engine.GetField(cells[1], "equippedMark")).activeSelf);
         shop.UnequipButton();
         Assert.Equal(0, SkinManager.GetHeroEquippedSkinIndex("archer"));
+        shop.gameObject.SetActive(false);
+        shop.gameObject.SetActive(true);
+        Engine.Step();
+        Assert.Equal(2, Object.FindObjectsOfType<SkinCellPool>().Length);
     }
 
     [Fact]
@@ -127,10 +138,14 @@ public class PoolTests : World
             foreach (string text in new[] { "questPromptText", "rewardText", "progressCounterText" }) c.SetField(text, Content.Child<TextMeshProUGUI>(c, text));
             c.SetField("progressBar", Content.Child<Slider>(c, "Bar"));
         }).transform.SetParent(go.transform, false)).GetComponentInChildren<QuestDisplayCell>(true);
-        Content.Build<QuestDisplay>("Quests", d => d.SetField("displayCellRef", cell).SetField("cellsPanel", new GameObject("Panel")));
+        var display = Content.Build<QuestDisplay>("Quests", d => d.SetField("displayCellRef", cell).SetField("cellsPanel", new GameObject("Panel")));
         var texts = Object.FindObjectsOfType<QuestDisplayCell>().Select(c => ((TMP_Text)Engine.GetField(c, "progressCounterText")).text).ToList();
         Assert.Equal("1/4", texts[0]);
         Assert.Contains("Complete", texts[1]);
         Assert.Equal(0.25f, ((Slider)Engine.GetField(Object.FindObjectsOfType<QuestDisplayCell>()[0], "progressBar")).value);
+        display.gameObject.SetActive(false);
+        display.gameObject.SetActive(true);
+        Engine.Step();
+        Assert.Equal(2, Object.FindObjectsOfType<QuestDisplayCell>().Length);
     }
 }

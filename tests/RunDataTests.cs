@@ -195,6 +195,17 @@ public class ItemTests : World
     }
 
     [Fact]
+    public void UnlockingByIdSkipsRemovedItems()
+    {
+        var items = Content.Items();
+        Item(items, "War Banner").Removed = true;
+        Item(items, "Iron Sword").Locked = true;
+        Content.Managers(Content.Roster(), items);
+        ItemManager.Instance.UnlockItem(Item(items, "Iron Sword").ID);
+        Assert.False(ItemManager.Instance.IsItemLocked(Item(items, "Iron Sword")));
+    }
+
+    [Fact]
     public void BansAndFavouritesAreKeptPerGameMode()
     {
         var (_, items) = TitleScene();
@@ -258,9 +269,33 @@ public class HeroRosterTests : World
         manager.SaveRemovedHeroes();
         manager.CheckUnlockedHeroes();
         Assert.Equal(new[] { "king", "cleric", "ninja" }, manager.possibleHeroes.Select(h => h.ID));
+        manager.CheckUnlockedHeroes();
+        Assert.Equal(roster.Append(locked), manager.UnlockedHeroes);
 
         DuelProgressManager.SetGameMode(true);
         Assert.Equal(new[] { "warrior", "archer", "mage", "cleric" }, manager.possibleHeroes.Select(h => h.ID));
+        AchievementManager.Instance.AchievementsDataList[0].Progress = 0;
+        DuelProgressManager.SetGameMode(false);
+        Assert.Equal(roster, manager.UnlockedHeroes);
+    }
+
+    [Fact]
+    public void ARemovedZoneHeroStaysOfferedInItsZone()
+    {
+        var roster = Content.Roster();
+        Content.Build<AchievementManager>("Achievements", a => a.AchievementsDataList.Add(new AchievementData()));
+        Content.Managers(roster, Content.Items());
+        var manager = HeroDataManager.Instance;
+        manager.unlockableHeroes.Add(new UnlockableHero { Hero = Content.Hero("ninja", "Ninja"), AchievementIndex = 0 });
+        manager.unlockableHeroes.Add(new UnlockableHero { Hero = roster[3], ZoneTarget = ZoneId.Forest, IsThirdHero = false, AchievementIndex = 0 });
+        manager.minimumHeroesInThePool = 3;
+        MapGlobalInfo.zone = ZoneId.Forest;
+        Engine.Step(5);
+
+        manager.removedHeroesPool = roster.Skip(3).ToList();
+        manager.SaveRemovedHeroes();
+        manager.CheckUnlockedHeroes();
+        Assert.Equal(new[] { "king", "warrior", "archer", "mage" }, manager.possibleHeroes.Select(h => h.ID));
     }
 
     [Fact]
@@ -277,5 +312,8 @@ public class HeroRosterTests : World
         TitleScene();
         HeroDataManager.Instance.LoadRunHeroes();
         Assert.Equal(pool, HeroDataManager.Instance.RunHeroPool);
+        DuelProgressManager.SetGameMode(true);
+        HeroDataManager.Instance.LoadRunHeroes();
+        Assert.DoesNotContain("king", HeroDataManager.Instance.RunHeroPool);
     }
 }
