@@ -45,10 +45,10 @@ public class AvoidanceMovement : MovementOperator
 	protected override void Awake()
 	{
 		base.Awake();
-		entity = base.gameObject.GetComponentPlugged<EntityController>();
-		health = base.gameObject.GetComponentPlugged<Health>();
-		graphicsContainer = base.gameObject.GetComponentPlugged<GraphicsContainer>();
-		myTransform = ((Component)entity).transform;
+		entity = gameObject.GetComponentPlugged<EntityController>();
+		health = gameObject.GetComponentPlugged<Health>();
+		graphicsContainer = gameObject.GetComponentPlugged<GraphicsContainer>();
+		myTransform = entity.transform;
 	}
 
 	private void OnEnable()
@@ -73,7 +73,7 @@ public class AvoidanceMovement : MovementOperator
 			}
 			if ((bool)targetEntity)
 			{
-				MoveCaller(((Component)targetEntity).transform.position);
+				MoveCaller(targetEntity.transform.position);
 			}
 			else
 			{
@@ -91,7 +91,7 @@ public class AvoidanceMovement : MovementOperator
 		movementController.Move(myTransform.right);
 		// If the point 1.5 units ahead is off screen, a dash is started unless the 3 second
 		// cooldown is still running.
-		if (!CombatSpawner.Instance.IsOnScreen((Vector2)(myTransform.right * 1.5f + myTransform.position)) && runawayCooldownTimer <= Time.time)
+		if (!CombatSpawner.Instance.IsOnScreen(myTransform.right * 1.5f + myTransform.position) && runawayCooldownTimer <= Time.time)
 		{
 			Runaway();
 		}
@@ -102,12 +102,12 @@ public class AvoidanceMovement : MovementOperator
 	{
 		if (TargetSelectionHelper.GetClosestUnitInRadius(myTransform.position, searchRadius, out targetEntity, entity.Team, false))
 		{
-			float num = Vector2.Distance(((Component)targetEntity).transform.position, myTransform.position);
-			if (num <= maxAvoidanceRange)
+			float distance = Vector2.Distance(targetEntity.transform.position, myTransform.position);
+			if (distance <= maxAvoidanceRange)
 			{
 				moveInReverse = true;
 			}
-			else if (num < maxAvoidanceRange + avoidanceRangeBuffer)
+			else if (distance < maxAvoidanceRange + avoidanceRangeBuffer)
 			{
 				targetEntity = null;
 			}
@@ -132,7 +132,7 @@ public class AvoidanceMovement : MovementOperator
 
 	private void Runaway()
 	{
-		if (!TargetSelectionHelper.GetClosestUnitInRadius(myTransform.position, 30f, out var entityController, entity.Team, false))
+		if (!TargetSelectionHelper.GetClosestUnitInRadius(myTransform.position, searchRadius, out var entityController, entity.Team, false))
 		{
 			return;
 		}
@@ -144,22 +144,22 @@ public class AvoidanceMovement : MovementOperator
 		{
 			StopCoroutine(maxTimerRef);
 		}
-		Vector2 vector = Vector2.zero;
+		Vector2 runTarget = Vector2.zero;
 		// The away direction is rotated twice (90 degrees total) toward a random side. If the
 		// point 3 units out is off screen, it is rotated once more and tried again.
-		Quaternion quaternion = Quaternion.AngleAxis((!(Random.value <= 0.5f)) ? 45f : (-45f), Vector3.forward);
-		Vector3 rhs = (base.transform.position - ((Component)entityController).transform.position).normalized;
-		rhs = quaternion * rhs;
-		rhs = quaternion * rhs;
+		Quaternion sideTurn = Quaternion.AngleAxis((!(Random.value <= 0.5f)) ? 45f : (-45f), Vector3.forward);
+		Vector3 awayDirection = (transform.position - entityController.transform.position).normalized;
+		awayDirection = sideTurn * awayDirection;
+		awayDirection = sideTurn * awayDirection;
 		for (int i = 0; i < 2; i++)
 		{
-			Ray2D ray2D = new Ray2D(base.transform.position, rhs);
-			vector = ray2D.GetPoint(damageTakenMoveDistance);
-			if (CombatSpawner.Instance.IsOnScreen(vector))
+			Ray2D ray2D = new Ray2D(transform.position, awayDirection);
+			runTarget = ray2D.GetPoint(damageTakenMoveDistance);
+			if (CombatSpawner.Instance.IsOnScreen(runTarget))
 			{
 				break;
 			}
-			rhs = quaternion * rhs;
+			awayDirection = sideTurn * awayDirection;
 		}
 		// Update stays paused until RunRoutine arrives or MaxTimer ends the flee after 5 seconds,
 		// whichever comes first.
@@ -167,7 +167,7 @@ public class AvoidanceMovement : MovementOperator
 		runningAway = true;
 		moveInReverse = false;
 		runawayCooldownTimer = Time.time + 3f;
-		runawayRef = StartCoroutine(RunRoutine(vector));
+		runawayRef = StartCoroutine(RunRoutine(runTarget));
 		maxTimerRef = StartCoroutine(MaxTimer());
 	}
 

@@ -35,10 +35,10 @@ public class CornerCowardMovement : MovementOperator
 	protected override void Awake()
 	{
 		base.Awake();
-		entityController = base.gameObject.GetComponentPlugged<EntityController>();
-		attributeController = base.gameObject.GetComponentPlugged<AttributeController>();
-		graphicsContainer = base.gameObject.GetComponentPlugged<GraphicsContainer>();
-		myTransform = ((Component)entityController).transform;
+		entityController = gameObject.GetComponentPlugged<EntityController>();
+		attributeController = gameObject.GetComponentPlugged<AttributeController>();
+		graphicsContainer = gameObject.GetComponentPlugged<GraphicsContainer>();
+		myTransform = entityController.transform;
 	}
 
 	private void Start()
@@ -76,9 +76,9 @@ public class CornerCowardMovement : MovementOperator
 	{
 		ChooseCorner();
 		movementController.Rotate(Extensions.DirectionTo(myTransform.position, corner));
-		float num = Vector2.Distance(corner, myTransform.position);
+		float distance = Vector2.Distance(corner, myTransform.position);
 		graphicsContainer?.LookAt(corner);
-		if (num < stopRadius)
+		if (distance < stopRadius)
 		{
 			movementController.Move(Vector2.zero, 0f);
 			// Attributes are loaded on every effect before any of them is activated.
@@ -88,7 +88,7 @@ public class CornerCowardMovement : MovementOperator
 			});
 			effectsOnArrival.ForEach(delegate(EffectBase x)
 			{
-				x.Activate(entityController, entityController, base.gameObject);
+				x.Activate(entityController, entityController, gameObject);
 			});
 			return true;
 		}

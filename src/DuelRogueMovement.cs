@@ -32,8 +32,8 @@ public class DuelRogueMovement : MonoBehaviour
 
 	private void Awake()
 	{
-		entityController = base.gameObject.GetComponentPlugged<EntityController>();
-		buffController = base.gameObject.GetComponentPlugged<BuffController>();
+		entityController = gameObject.GetComponentPlugged<EntityController>();
+		buffController = gameObject.GetComponentPlugged<BuffController>();
 	}
 
 	private void Start()
@@ -77,7 +77,7 @@ public class DuelRogueMovement : MonoBehaviour
 			aggressiveMode = true;
 			effectsAggressive.ForEach(delegate(EffectBase x)
 			{
-				x.Activate(entityController, entityController, base.gameObject);
+				x.Activate(entityController, entityController, gameObject);
 			});
 			// Stealth was reached, so the pending forced stealth is cancelled.
 			if (forceCoroutineRef != null)
@@ -95,7 +95,7 @@ public class DuelRogueMovement : MonoBehaviour
 			aggressiveMode = false;
 			effectsPassive.ForEach(delegate(EffectBase x)
 			{
-				x.Activate(entityController, entityController, base.gameObject);
+				x.Activate(entityController, entityController, gameObject);
 			});
 			// Each return to passive restarts the timer, so stealth is retried after
 			// maxPassiveDuration, which is 3 seconds by default.
