@@ -44,24 +44,24 @@ public class DuelArtificerMovement : MovementOperator
 	protected override void Awake()
 	{
 		base.Awake();
-		entityController = base.gameObject.GetComponentPlugged<EntityController>();
-		attributeController = base.gameObject.GetComponentPlugged<AttributeController>();
-		graphicsContainer = base.gameObject.GetComponentPlugged<GraphicsContainer>();
-		myTransform = ((Component)entityController).transform;
+		entityController = gameObject.GetComponentPlugged<EntityController>();
+		attributeController = gameObject.GetComponentPlugged<AttributeController>();
+		graphicsContainer = gameObject.GetComponentPlugged<GraphicsContainer>();
+		myTransform = entityController.transform;
 	}
 
 	private void OnEnable()
 	{
 		// The cooldown reset halts movement for casting. Entering cooldown resumes it and forces
 		// an immediate re-search.
-		cooldownLegoSkill.OnCooldownReset = (Action)Delegate.Combine(cooldownLegoSkill.OnCooldownReset, new Action(StopToCast));
-		cooldownLegoSkill.OnCooldownEnter = (Action<float>)Delegate.Combine(cooldownLegoSkill.OnCooldownEnter, new Action<float>(EnableMovement));
+		cooldownLegoSkill.OnCooldownReset += StopToCast;
+		cooldownLegoSkill.OnCooldownEnter += EnableMovement;
 	}
 
 	private void OnDisable()
 	{
-		cooldownLegoSkill.OnCooldownReset = (Action)Delegate.Remove(cooldownLegoSkill.OnCooldownReset, new Action(StopToCast));
-		cooldownLegoSkill.OnCooldownEnter = (Action<float>)Delegate.Remove(cooldownLegoSkill.OnCooldownEnter, new Action<float>(EnableMovement));
+		cooldownLegoSkill.OnCooldownReset -= StopToCast;
+		cooldownLegoSkill.OnCooldownEnter -= EnableMovement;
 	}
 
 	private void Update()
@@ -106,12 +106,12 @@ public class DuelArtificerMovement : MovementOperator
 		}
 		// The nearest object tagged "artificerscrap" within 5 units is chosen. If none is found,
 		// it wanders back toward the nest.
-		EntityController entityController = allSkillsInRadius.Where((EntityController x) => x.IsOfTag("artificerscrap")).OrderBy((EntityController x) => Vector2.Distance(((Component)x).transform.position, base.transform.position)).FirstOrDefault();
-		if (!entityController)
+		EntityController scrap = allSkillsInRadius.Where((EntityController x) => x.IsOfTag("artificerscrap")).OrderBy((EntityController x) => Vector2.Distance(x.transform.position, transform.position)).FirstOrDefault();
+		if (!scrap)
 		{
 			return false;
 		}
-		movingPos = ((Component)entityController).transform.position;
+		movingPos = scrap.transform.position;
 		return true;
 	}
 
@@ -120,12 +120,12 @@ public class DuelArtificerMovement : MovementOperator
 		if (!(refreshTimerAlly > Time.time))
 		{
 			refreshTimerAlly = Time.time + 2f;
-			Vector2 vector = (from x in spawnPoints
+			Vector2 nearestSpawn = (from x in spawnPoints
 				orderby Vector2.Distance(x, myTransform.position)
 				select x).First();
 			// A new wander point is picked at most every 2 seconds, within 1 unit of the nearest
 			// spawn point.
-			movingPos = vector + UnityEngine.Random.insideUnitCircle * randomVariant;
+			movingPos = nearestSpawn + UnityEngine.Random.insideUnitCircle * randomVariant;
 		}
 	}
 
@@ -134,7 +134,7 @@ public class DuelArtificerMovement : MovementOperator
 		stopToCastFlag = true;
 	}
 
-	private void EnableMovement(float a)
+	private void EnableMovement(float duration)
 	{
 		stopToCastFlag = false;
 		refreshTimerAlly = 0f;

@@ -53,22 +53,22 @@ public class DuelHuntressMovement : MovementOperator
 	protected override void Awake()
 	{
 		base.Awake();
-		entityController = base.gameObject.GetComponentPlugged<EntityController>();
-		graphicsContainer = base.gameObject.GetComponentPlugged<GraphicsContainer>();
-		myTransform = ((Component)entityController).transform;
+		entityController = gameObject.GetComponentPlugged<EntityController>();
+		graphicsContainer = gameObject.GetComponentPlugged<GraphicsContainer>();
+		myTransform = entityController.transform;
 	}
 
 	private void OnEnable()
 	{
-		cooldownLegoSkill.OnCooldownReset = (Action)Delegate.Combine(cooldownLegoSkill.OnCooldownReset, new Action(StopToCast));
-		cooldownLegoSkill.OnCooldownEnter = (Action<float>)Delegate.Combine(cooldownLegoSkill.OnCooldownEnter, new Action<float>(EnableMovement));
+		cooldownLegoSkill.OnCooldownReset += StopToCast;
+		cooldownLegoSkill.OnCooldownEnter += EnableMovement;
 		meleeSkill.OnSkillActivated += OnMeleeAttack;
 	}
 
 	private void OnDisable()
 	{
-		cooldownLegoSkill.OnCooldownReset = (Action)Delegate.Remove(cooldownLegoSkill.OnCooldownReset, new Action(StopToCast));
-		cooldownLegoSkill.OnCooldownEnter = (Action<float>)Delegate.Remove(cooldownLegoSkill.OnCooldownEnter, new Action<float>(EnableMovement));
+		cooldownLegoSkill.OnCooldownReset -= StopToCast;
+		cooldownLegoSkill.OnCooldownEnter -= EnableMovement;
 		meleeSkill.OnSkillActivated -= OnMeleeAttack;
 	}
 
@@ -127,9 +127,9 @@ public class DuelHuntressMovement : MovementOperator
 			// trapsSet to the limit, which disables this filter afterwards.
 			allUnitsInRadius = allUnitsInRadius.Where(delegate(EntityController x)
 			{
-				BuffController component = ((Component)x).GetComponent<BuffController>();
+				BuffController buffController = x.GetComponent<BuffController>();
 				BuffBase ret;
-				bool result = (bool)component && component.TryGetBuff("HuntressHunted", out ret);
+				bool result = (bool)buffController && buffController.TryGetBuff("HuntressHunted", out ret);
 				if (result)
 				{
 					trapsSet = trapsToForceMelee;
@@ -137,15 +137,14 @@ public class DuelHuntressMovement : MovementOperator
 				return result;
 			}).ToList();
 		}
-		Transform transform = (from x in (from x in allUnitsInRadius
-				select ((Component)x).transform).OrderBy((Transform x) => Vector2.Distance(x.position, base.transform.position))
-			select x).FirstOrDefault();
-		if (!transform)
+		Transform nearest = (from x in allUnitsInRadius
+				select x.transform).OrderBy((Transform x) => Vector2.Distance(x.position, transform.position)).FirstOrDefault();
+		if (!nearest)
 		{
 			return false;
 		}
-		movingPos = ((Component)transform).transform.position;
-		movingTarget = ((Component)transform).transform;
+		movingPos = nearest.position;
+		movingTarget = nearest;
 		// It stops at 1 unit from enemies so it stays in melee range, and the radius is reset to
 		// 0.1 for nest wandering.
 		stopRadius = 1f;
@@ -170,7 +169,7 @@ public class DuelHuntressMovement : MovementOperator
 		trapsSet++;
 	}
 
-	private void EnableMovement(float a)
+	private void EnableMovement(float duration)
 	{
 		stopToCastFlag = false;
 		refreshTimerAlly = 0f;
