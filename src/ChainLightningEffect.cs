@@ -39,11 +39,11 @@ public class ChainLightningEffect : EffectBase
         // The first target uses one of the jumps, so jumps = 4 reaches at most four units.
         JumpToNext(jumps - 1, target);
 
-        var vec3List = new Vector3[jumpedTargets.Count];
+        var positions = new Vector3[jumpedTargets.Count];
         for (int i = 0; i < jumpedTargets.Count; i++)
         {
             var jTarget = jumpedTargets[i];
-            vec3List[i] = jTarget.transform.position;
+            positions[i] = jTarget.transform.position;
             // Effects run only after the whole chain is picked, so kills made by them don't change
             // the path.
             effects.ForEach(x => x.Activate(jTarget, owner, activator));
@@ -59,10 +59,10 @@ public class ChainLightningEffect : EffectBase
 
     public override void LoadAttributes(AttributeController attributeController)
     {
-        var entery = attributeController.GetComponent<EntityController>();
+        var entity = attributeController.GetComponent<EntityController>();
         
         // -1 means no team filter when targeting all units.
-        team = targetType == TargetType.All ? -1 : entery.Team;
+        team = targetType == TargetType.All ? -1 : entity.Team;
 
         effects.ForEach(x => x.LoadAttributes(attributeController));
     }

@@ -31,19 +31,19 @@ public class InvokeAtKingSkill : BaseSkill
         
         if (!kingController) return false;
 
-        Vector3 eNewpos = kingController.transform.position;
+        Vector3 spawnPos = kingController.transform.position;
 
-        EntityController e = Instantiate(
+        EntityController spawned = Instantiate(
             spawnedEntity, 
-            eNewpos, 
+            spawnPos, 
             Quaternion.identity);
 
         // The team is linked before the object is activated, so the spawned unit's enable-time
         // logic sees the right team.
-        e.LinkTeam(entity);
-        e.gameObject.SetActive(true);
+        spawned.LinkTeam(entity);
+        spawned.gameObject.SetActive(true);
 
-        graphicsContainer.LookAt(eNewpos);
+        graphicsContainer.LookAt(spawnPos);
         graphicsContainer.AttackAnimation();
 
         return true;

@@ -33,21 +33,21 @@ public class InvokeAtTargetSkill : BaseSkill
         // With no target the skill fails but still reports the scaled cooldown.
         if (!TargetSelectionHelper.GetClosestUnitInRadius(transform.position, range, out var target, entity.Team)) return false;
 
-        Vector3 eNewpos = target.transform.position;
+        Vector3 spawnPos = target.transform.position;
         if (invokeAtMaxRange)
         {
-            Ray r = new Ray(transform.position, target.transform.position - transform.position);
+            Ray ray = new Ray(transform.position, target.transform.position - transform.position);
             // The point is exactly range units from the caster along the line to the target. It
             // can lie past the target.
-            eNewpos = r.GetPoint(range);
+            spawnPos = ray.GetPoint(range);
         }
-        EntityController e = Instantiate(
+        EntityController spawned = Instantiate(
             spawnedEntity, 
-            eNewpos, 
+            spawnPos, 
             Quaternion.identity);
 
-        e.LinkTeam(entity);
-        e.gameObject.SetActive(true);
+        spawned.LinkTeam(entity);
+        spawned.gameObject.SetActive(true);
 
         // The facing uses the target even when the spawn is pushed out to max range.
         graphicsContainer.LookAt(target.transform.position);
