@@ -66,10 +66,10 @@ public class DuelClericRevive : MonoBehaviour {
         // Set before the cast starts, so deaths arriving mid-cast cannot start a second revive.
         usedRes = true;
         currentRevivingHero = pos;
-        RessurectHero();
+        ResurrectHero();
     }
 
-    private void RessurectHero() {
+    private void ResurrectHero() {
         FMFloatingTextSpawner.Instance.Spawn(new FloatingTextInfo() {
             Color = graphicsContainer.MainColor,
             Lifetime = 2f,

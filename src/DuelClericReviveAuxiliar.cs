@@ -77,7 +77,7 @@ public class DuelClericReviveAuxiliar : MonoBehaviour {
         OnHeroDeath?.Invoke();
     }
 
-    private void Clear(bool a) {
+    private void Clear(bool victory) {
         locked = true;
         deadHeroes.Clear();
     }

@@ -81,7 +81,7 @@ public class FadeAndDie : MonoBehaviour
         this.waitExternalTrigger = waitExternalTrigger;
     }
 
-    IEnumerator HeathDeath(float dieAfter)
+    IEnumerator HealthDeath(float dieAfter)
     {
         yield return new WaitForSeconds(dieAfter);
         possibleHealth.Die();
@@ -119,7 +119,7 @@ public class FadeAndDie : MonoBehaviour
         {
             // Objects with Health die through Health.Die after dieAfter seconds, counted from now,
             // and are not destroyed here.
-            StartCoroutine(HeathDeath(dieAfter));
+            StartCoroutine(HealthDeath(dieAfter));
         }
         else
         {
