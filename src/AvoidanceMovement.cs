@@ -132,7 +132,7 @@ public class AvoidanceMovement : MovementOperator
 
 	private void Runaway()
 	{
-		if (!TargetSelectionHelper.GetClosestUnitInRadius(myTransform.position, searchRadius, out var entityController, entity.Team, false))
+		if (!TargetSelectionHelper.GetClosestUnitInRadius(myTransform.position, searchRadius, out var closestEnemy, entity.Team, false))
 		{
 			return;
 		}
@@ -148,7 +148,7 @@ public class AvoidanceMovement : MovementOperator
 		// The away direction is rotated twice (90 degrees total) toward a random side. If the
 		// point 3 units out is off screen, it is rotated once more and tried again.
 		Quaternion sideTurn = Quaternion.AngleAxis((!(Random.value <= 0.5f)) ? 45f : (-45f), Vector3.forward);
-		Vector3 awayDirection = (transform.position - entityController.transform.position).normalized;
+		Vector3 awayDirection = (transform.position - closestEnemy.transform.position).normalized;
 		awayDirection = sideTurn * awayDirection;
 		awayDirection = sideTurn * awayDirection;
 		for (int i = 0; i < 2; i++)

@@ -35,25 +35,25 @@ public class DamageDistanceEffect : EffectBase
 
         var targetDistance = Vector3.Distance(target.transform.position, owner.transform.position);
 
-        var difference = 1f;
+        var falloff = 1f;
         if (targetDistance <= maxDamageDistance)
         {
-            difference = 1f;
+            falloff = 1f;
         }
         else if (targetDistance >= minDamageDistance)
         {
-            difference = 0;
+            falloff = 0;
         }
         else
         {
             // With defaults 2 and 6.5, a distance of 4.25 gives 1 - (2.25 / 4.5) = 0.5.
-            difference = 1f - ((targetDistance - maxDamageDistance) / (minDamageDistance - maxDamageDistance));
+            falloff = 1f - ((targetDistance - maxDamageDistance) / (minDamageDistance - maxDamageDistance));
         }
 
         // Example with ap 20: base 10 + 20*50/100 = 20, extra 30 + 20*150/100 = 60, so 50 at half
         // falloff before dmg.
         var damage = damageBase + (adModifier.Value * scaleBase / 100);
-        damage += difference * (damageExtra + (adModifier.Value * scaleExtra / 100));
+        damage += falloff * (damageExtra + (adModifier.Value * scaleExtra / 100));
         damage += damageModifier;
 
         target.GetComponent<Health>()?.TakeDamage(new DamagePayload(damage, owner));

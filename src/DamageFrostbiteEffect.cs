@@ -26,14 +26,14 @@ public class DamageFrostbiteEffect : EffectBase {
 	public override void Activate(EntityController target, EntityController owner, GameObject activator = null) {
 		if (!target) return;
 
-		var targetBuff = target.GetComponent<BuffController>();
-		if (!targetBuff) return;
+		var buffController = target.GetComponent<BuffController>();
+		if (!buffController) return;
 		
 		// Base damage comes from LoadAttributes when it has run; otherwise it is the flat damage
 		// from Awake with no level scaling.
 		float dmg = damageAttribute.Value;
 
-		if (targetBuff.TryGetBuff("Frostbite", out var buff)) {
+		if (buffController.TryGetBuff("Frostbite", out var buff)) {
 			var frostbiteBuff = (FrostbiteBuff)buff;
 			if (frostbiteBuff.Active) {
 				if (!frostbiteBuff.Broken) {

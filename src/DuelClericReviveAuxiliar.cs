@@ -60,9 +60,9 @@ public class DuelClericReviveAuxiliar : MonoBehaviour {
 
     public static bool GetDeadHero(int team, ref int position) {
         if (instance.locked) return false;
-        var auxPos = position;
+        var callerPos = position;
         // Skips the caller's own slot; the result is read lazily, before the removal below.
-        var stillDead = deadHeroes.Where(x => x.Item1 == team).Where(x => x.Item2 != auxPos);
+        var stillDead = deadHeroes.Where(x => x.Item1 == team).Where(x => x.Item2 != callerPos);
         if (stillDead.IsEmpty()) return false;
         position = stillDead.Random().Item2;
         // Removes the entry so two healers cannot revive the same hero.
