@@ -49,7 +49,7 @@ public class CastOnStillLego : MonoBehaviour {
 		if (cooldownLego) cooldownLego.OnCooldownReset += StartCasting;
 		
 		// Movement restarts the wait only for team 1 outside duel mode.
-		if(DuelProgressManager.IsGameModeDuel || entityController.Team != 1) return;
+		if(DuelProgressManager.IsGameModeDuel || entityController.Team != EnummNamespace.WinTeam.Lord) return;
 		PlayerInputMovement.OnPlayerMoveInput += StartCasting;
 		movementController.OnMove += StartCasting;
 	}
@@ -61,7 +61,7 @@ public class CastOnStillLego : MonoBehaviour {
 		if (useCastingBar) castingBar.SetValue(0);
 		RemoveSlow();
 		
-		if(DuelProgressManager.IsGameModeDuel || entityController.Team != 1) return;
+		if(DuelProgressManager.IsGameModeDuel || entityController.Team != EnummNamespace.WinTeam.Lord) return;
 		PlayerInputMovement.OnPlayerMoveInput -= StartCasting;
 		movementController.OnMove -= StartCasting;
 	}

@@ -24,7 +24,7 @@ public class KeepCastingAfterStillLego : MonoBehaviour {
 
 	private void OnEnable() {
 		// Only team 1 entities reset on movement. Others start casting once and never reset.
-		if (entityController.Team == 1) {
+		if (entityController.Team == EnummNamespace.WinTeam.Lord) {
 			PlayerInputMovement.OnPlayerMoveInput += ResetCasting;
 			movementController.OnMove += ResetCasting;
 		}
@@ -32,7 +32,7 @@ public class KeepCastingAfterStillLego : MonoBehaviour {
 
 	private void OnDisable() {
 		RemoveSlow();
-		if (entityController.Team == 1) {
+		if (entityController.Team == EnummNamespace.WinTeam.Lord) {
 			PlayerInputMovement.OnPlayerMoveInput -= ResetCasting;
 			movementController.OnMove -= ResetCasting;
 		}
