@@ -28,24 +28,24 @@ public class StackConsumerSkill : BaseSkill {
 	public override bool TrySkill(out float cooldown) {
 		cooldown = 0;
 		if (buffController.TryGetBuff(buffId, out var buff)) {
-			var bb = (GenericCounterBuff)buff;
-			if (bb.counter >= activationCounter) {
+			var counterBuff = (GenericCounterBuff)buff;
+			if (counterBuff.counter >= activationCounter) {
 				if (activeSkill.TrySkill(out _)) {
 					// Stacks are spent only after activeSkill succeeds. With 7 stacks and a
 					// threshold of 3, 4 remain and the active sprite stays.
-					bb.counter -= activationCounter;
-					if (bb.counter >= activationCounter) {
-						bb.SetValue(bb.counter, true);
+					counterBuff.counter -= activationCounter;
+					if (counterBuff.counter >= activationCounter) {
+						counterBuff.SetValue(counterBuff.counter, true);
 					}
 					else {
-						bb.ChangeSprite(countingSprite);
-						if (bb.counter > 0) {
-							bb.SetValue(bb.counter, true);
+						counterBuff.ChangeSprite(countingSprite);
+						if (counterBuff.counter > 0) {
+							counterBuff.SetValue(counterBuff.counter, true);
 						}
 						else if (resetOnConsume) {
 							// With nothing left, the counter resets to 1, or to 0 when resetAtZero
 							// is set.
-							bb.SetValue(resetAtZero ? 0 : 1, true);
+							counterBuff.SetValue(resetAtZero ? 0 : 1, true);
 						}
 					}
 					return true;

@@ -20,8 +20,8 @@ public class TargetOwnerEntity : BaseSkill
     public override bool TrySkill(out float cooldown)
     {
         cooldown = 0;
-        var controller = entity.GetOwner();
-        if (!controller)
+        var owner = entity.GetOwner();
+        if (!owner)
         {
             return false;
         }
@@ -29,7 +29,7 @@ public class TargetOwnerEntity : BaseSkill
         {
             // Attributes reload before every activation, so current stats are used.
             effect.LoadAttributes(attributeController);
-            effect.Activate(controller, entity, gameObject);
+            effect.Activate(owner, entity, gameObject);
         }
         OnSkillActivated?.Invoke();
         return true;

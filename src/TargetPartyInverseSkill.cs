@@ -56,10 +56,10 @@ public class TargetPartyInverseSkill : BaseSkill
         // With no partner, the skill fails and its effects do not run.
         if (!target) return false;
 
-        foreach (var item in effects)
+        foreach (var effect in effects)
         {
-            item.LoadAttributes(attributeController);
-            item.Activate(target, entityController, gameObject);
+            effect.LoadAttributes(attributeController);
+            effect.Activate(target, entityController, gameObject);
         }
 
         OnSkillActivated?.Invoke();
@@ -84,12 +84,12 @@ public class TargetPartyInverseSkill : BaseSkill
 
         if (partner != 4)
         {
-            var cadidates = PartyController.Instance.PartyPairingList.Where((a) => a.Item1 == partner).ToList();
+            var candidates = PartyController.Instance.PartyPairingList.Where((pairing) => pairing.Item1 == partner).ToList();
 
-            if (!cadidates.IsEmpty())
+            if (!candidates.IsEmpty())
             {
                 // The first pairing entry for the partner slot supplies the hero.
-                target = cadidates[0].Item3;
+                target = candidates[0].Item3;
             }
         }
 
