@@ -116,12 +116,12 @@ public class PetKitingMovement : MovementOperator
     {
         // An enemy found in range takes priority over following the king and cancels any ongoing
         // flee.
-        if (!TargetSelectionHelper.GetClosestUnitInRadius(myTransform.position, searchRadius, out var target, entity.Team))
+        if (!TargetSelectionHelper.GetClosestUnitInRadius(myTransform.position, searchRadius, out var enemy, entity.Team))
         {
             FindAlly();
             return;
         }
-        this.target = target;
+        this.target = enemy;
         stillRunningAway = false;
         realStopRadius = stopRadius;
         offset = Vector3.zero;
@@ -167,7 +167,7 @@ public class PetKitingMovement : MovementOperator
         //assess if should runaway or not
 
         //find a runaway target close to spawner
-        var hasTarget = TargetSelectionHelper.GetClosestUnitInRadius(myTransform.position, dangerRadius, out var target, entity.Team);
+        var hasTarget = TargetSelectionHelper.GetClosestUnitInRadius(myTransform.position, dangerRadius, out var threat, entity.Team);
         // With no enemy within dangerRadius, damage causes no flee.
         if (!hasTarget)
         {
@@ -185,27 +185,27 @@ public class PetKitingMovement : MovementOperator
         }
         var newTarget = Vector2.zero;
         //get out of the way
-        float value;
+        float turnAngle;
         // Picks a random turn side, 45 degrees clockwise or counter-clockwise, for retrying
         // blocked directions.
         if (Random.value > 0.5f)
         {
-            value = 45f;
+            turnAngle = 45f;
         }
         else
         {
-            value = -45f;
+            turnAngle = -45f;
         }
-        var rotation = Quaternion.AngleAxis(value, Vector3.forward);
-        Vector3 proposedDirection = (transform.position - target.transform.position).normalized;
+        var rotation = Quaternion.AngleAxis(turnAngle, Vector3.forward);
+        Vector3 proposedDirection = (transform.position - threat.transform.position).normalized;
         // Tries up to 4 directions, rotating 45 degrees each time, until the flee point is on
         // screen; if none is, the last tried point is used.
         for (int i = 0; i < 4; i++)
         {
             //check if away from spawners
-            var potencialPoint = new Ray2D(transform.position, proposedDirection);
+            var fleeRay = new Ray2D(transform.position, proposedDirection);
             // The flee point is dangerRadius away, beyond the 1 unit stop radius of the run.
-            newTarget = potencialPoint.GetPoint(dangerRadius);
+            newTarget = fleeRay.GetPoint(dangerRadius);
             if (CombatSpawner.Instance.IsOnScreen(newTarget))
             {
                 break;

@@ -23,7 +23,7 @@ public class ScavangerConverter : MonoBehaviour
     GenericCounterBuff counterRef;
 
     int triggersThisRound;
-    bool oneTriggerFlag;
+    bool statsSaved;
 
     private void Awake()
     {
@@ -104,8 +104,8 @@ public class ScavangerConverter : MonoBehaviour
     void SaveStats()
     {
         // Saves just once per component, even if combat end fires again.
-        if (oneTriggerFlag) return;
-        oneTriggerFlag = true;
+        if (statsSaved) return;
+        statsSaved = true;
 
         var scavangeAtt = attributeController.GetAttribute(scavangeKey);
         attributeSaveData?.SetAttribute(scavangeKey, scavangeAtt);
@@ -126,9 +126,9 @@ public class ScavangerConverter : MonoBehaviour
         if (dyingEntity.Team != entityController.Team || !dyingEntity.IsOfTag("hero")) return;
 
 
-        var attributeController = dyingEntity.GetComponent<AttributeController>();
-        var dyingAD = attributeController.GetAttribute("ad").Value * statStealConversion / 100;
-        var dyingAP = attributeController.GetAttribute("ap").Value * statStealConversion / 100;
+        var dyingAttributeController = dyingEntity.GetComponent<AttributeController>();
+        var dyingAD = dyingAttributeController.GetAttribute("ad").Value * statStealConversion / 100;
+        var dyingAP = dyingAttributeController.GetAttribute("ap").Value * statStealConversion / 100;
 
         this.attributeController.AddAttributeValue("ad", dyingAD);
         this.attributeController.AddAttributeValue("ap", dyingAP);
