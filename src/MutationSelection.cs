@@ -20,14 +20,14 @@ public class MutationSelection : MonoBehaviour, IPointerDownHandler, IPointerEnt
     private void Start()
     {
         // Zones not listed use sprite 0.
-        int newZone = 0;
+        int spriteIndex = 0;
         switch (CombatManager.Instance.Zone.zoneId)
         {
-            case ZoneId.Frost: newZone = 1;break;
-            case ZoneId.Deep: newZone = 2;break;
-            case ZoneId.Koiland: newZone = 3;break;
+            case ZoneId.Frost: spriteIndex = 1;break;
+            case ZoneId.Deep: spriteIndex = 2;break;
+            case ZoneId.Koiland: spriteIndex = 3;break;
         }
-        mutationImage.sprite = mutationSprites.SafeIndex(newZone);
+        mutationImage.sprite = mutationSprites.SafeIndex(spriteIndex);
 
     }
     public void OnPointerDown(PointerEventData eventData)

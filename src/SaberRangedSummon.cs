@@ -48,13 +48,13 @@ public class SaberRangedSummon : BaseSkill
 
     IEnumerator SummonDelay(EntityController target)
     {
-        var angle = 6.28f * ((float)index / (float)summonCount);
+        var angle = 6.28f * ((float)index / summonCount);
         var summonPosOffset = new Vector3(Mathf.Sin(angle), Mathf.Cos(angle));
         summonPosOffset *= 1.25f;
 
-        var instantiated = Instantiate(spawnFX, target.transform.position + summonPosOffset, Quaternion.identity, null);
-        instantiated.SetUp(spawnFXColor, false);
-        instantiated.Activate(0.35f, 1f);
+        var spawnedFX = Instantiate(spawnFX, target.transform.position + summonPosOffset, Quaternion.identity, null);
+        spawnedFX.SetUp(spawnFXColor, false);
+        spawnedFX.Activate(0.35f, 1f);
 
         yield return new WaitForSeconds(0.35f + Random.value * 0.1f);
 

@@ -19,7 +19,6 @@ public class TurtleTooltip : MonoBehaviour {
 	}
 	private void UpdateAttributes() {
 		// Copies the cooldown-reduction multiplier into the flat part of "turtleHaste".
-		AttributeValue attTemp = new AttributeValue {Flat = attributeController.GetAttribute("cdr").Mult};
-		attributeController.SetAttribute("turtleHaste", attTemp);
+		attributeController.SetAttribute("turtleHaste", new AttributeValue {Flat = attributeController.GetAttribute("cdr").Mult});
 	}
 }

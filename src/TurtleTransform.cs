@@ -38,11 +38,11 @@ public class TurtleTransform : BaseSkill {
 		
 		// Both reductions are built once from the level at Awake, so a later level change does not
 		// rebuild them.
-		dmgReductionFunc = UpdateReduction(activeReductions.SafeIndex(attributeController.GetLevel()), activeReductionScales.SafeIndex(attributeController.GetLevel()));
-		dmgReductionFuncBase = UpdateReduction(passiveReductions.SafeIndex(attributeController.GetLevel()), passiveReductionScales.SafeIndex(attributeController.GetLevel()));
+		dmgReductionFunc = CreateReduction(activeReductions.SafeIndex(attributeController.GetLevel()), activeReductionScales.SafeIndex(attributeController.GetLevel()));
+		dmgReductionFuncBase = CreateReduction(passiveReductions.SafeIndex(attributeController.GetLevel()), passiveReductionScales.SafeIndex(attributeController.GetLevel()));
 	}
 	
-	private Func<DamagePayload, DamagePayload> UpdateReduction(float reduction, float armorFactor = 1f) {
+	private Func<DamagePayload, DamagePayload> CreateReduction(float reduction, float armorFactor = 1f) {
 		return payload => {
 			// Zero or negative payloads pass through untouched; any positive hit is floored at 1.
 			// With reduction 2, armor 4 and scale 0.5, a 5 damage hit becomes 5 - 4 = 1.
