@@ -12,7 +12,7 @@ public class OriginalTeamSplit : EffectBase {
     public override void Activate(EntityController target, EntityController owner, GameObject activator = null) {
         // A missing target activates nothing from either list.
         if (!target) return;
-        if (target.OriginalTeam == 1) {
+        if (target.OriginalTeam == EnummNamespace.WinTeam.Lord) {
             effectsTeamPlayer.ForEach(effect => effect.Activate(target, owner, activator));
         } else {
             effectsTeamEnemy.ForEach(effect => effect.Activate(target, owner, activator));

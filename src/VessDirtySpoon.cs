@@ -37,7 +37,7 @@ public class VessDirtySpoon : MonoBehaviour
     {
         var entity = gameObject.GetComponentPlugged<EntityController>();
 
-        isPlayer = entity.OriginalTeam == 1;
+        isPlayer = entity.OriginalTeam == EnummNamespace.WinTeam.Lord;
 
         if (!GetSpoons().Contains(entity))
         {
