@@ -51,39 +51,38 @@ public class ArenaSwapper : MonoBehaviour
 		}
 		// Zones cycle every five arenas: arena 7 uses index 2. Each zone list needs one entry per
 		// index 0 to 4.
-		int num = DuelServerComs.CurrentArena % 5;
+		int zoneIndex = DuelServerComs.CurrentArena % 5;
 		// The final turn uses the parallel "Final" lists at the same index, so those lists must
 		// line up with the normal ones.
 		bool isFinalTurn = DuelProgressManager.IsFinalTurn;
-		Sprite sprite = (isFinalTurn ? backgroundsFinalList : backgroundsList).SafeIndex(num);
-		Sprite sprite2 = (isFinalTurn ? foregroundsFinalList : foregroundsList).SafeIndex(num);
-		backgroundRenderer.sprite = sprite;
-		foregroundRenderer.sprite = sprite2;
-		(isFinalTurn ? zoneSpecificFinalObjects : zoneSpecificObjects).SafeIndex(num).SetActive(true);
+		Sprite background = (isFinalTurn ? backgroundsFinalList : backgroundsList).SafeIndex(zoneIndex);
+		Sprite foreground = (isFinalTurn ? foregroundsFinalList : foregroundsList).SafeIndex(zoneIndex);
+		backgroundRenderer.sprite = background;
+		foregroundRenderer.sprite = foreground;
+		(isFinalTurn ? zoneSpecificFinalObjects : zoneSpecificObjects).SafeIndex(zoneIndex).SetActive(true);
 	}
 
 	private void UseEventConfig()
 	{
-		int num;
+		int eventIndex;
 		// Halloween and any unlisted event share index 0, and Xmas uses 1. The event lists must
 		// follow this order.
 		switch (EventSetter.Instance.DuelEvent)
 		{
 		case EventOptions.Xmas:
-			num = 1;
+			eventIndex = 1;
 			break;
 		default:
-			num = 0;
+			eventIndex = 0;
 			break;
 		case EventOptions.Halloween:
-			num = 0;
+			eventIndex = 0;
 			break;
 		}
-		int index = num;
-		Sprite sprite = eventForegroundsList.SafeIndex(index);
-		Sprite sprite2 = eventBackgroundsList.SafeIndex(index);
-		foregroundRenderer.sprite = sprite;
-		backgroundRenderer.sprite = sprite2;
-		eventSpecificObjects.SafeIndex(index).SetActive(true);
+		Sprite foreground = eventForegroundsList.SafeIndex(eventIndex);
+		Sprite background = eventBackgroundsList.SafeIndex(eventIndex);
+		foregroundRenderer.sprite = foreground;
+		backgroundRenderer.sprite = background;
+		eventSpecificObjects.SafeIndex(eventIndex).SetActive(true);
 	}
 }

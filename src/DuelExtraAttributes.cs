@@ -25,7 +25,7 @@ public class DuelExtraAttributes : MonoBehaviour
 		}
 		if (!attributeController)
 		{
-			attributeController = base.gameObject.GetComponentPlugged<AttributeController>();
+			attributeController = gameObject.GetComponentPlugged<AttributeController>();
 		}
 	}
 
@@ -53,9 +53,9 @@ public class DuelExtraAttributes : MonoBehaviour
 		{
 			return;
 		}
-		foreach (AttKeyValue attKeyValue2 in attKeyValues)
+		foreach (AttKeyValue attKeyValue in attKeyValues)
 		{
-			targetAttController.AddAttributeValue(attKeyValue2);
+			targetAttController.AddAttributeValue(attKeyValue);
 		}
 	}
 

@@ -97,10 +97,10 @@ public class DuelHistoryManager : MonoBehaviour, IWickedSaveable
         // it.
         if (data.Count == 0) return;
 
-        if (!data.TryGetValue("RunHistory", out var jsonA)) return;
+        if (!data.TryGetValue("RunHistory", out var runHistoryData)) return;
 
         RunHistory = new List<DuelPartyCard>();
-        foreach (var currentData in (JArray)jsonA)
+        foreach (var currentData in (JArray)runHistoryData)
         {
             RunHistory.Add(new DuelPartyCard(currentData));
         }

@@ -8,23 +8,23 @@ public class DuelTeamCollisionSetter : MonoBehaviour
 {
 	private void Start()
 	{
-		EntityController componentPlugged = base.gameObject.GetComponentPlugged<EntityController>();
-		if (componentPlugged.OriginalTeam == 1)
+		EntityController entityController = gameObject.GetComponentPlugged<EntityController>();
+		if (entityController.OriginalTeam == 1)
 		{
 			return;
 		}
-		string text = LayerMask.LayerToName(((Component)componentPlugged).gameObject.layer);
-		if (!(text == "Duel"))
+		string layerName = LayerMask.LayerToName(entityController.gameObject.layer);
+		if (!(layerName == "Duel"))
 		{
-			if (!(text == "Pets"))
+			if (!(layerName == "Pets"))
 			{
 				return;
 			}
-			((Component)componentPlugged).gameObject.layer = LayerMask.NameToLayer("Pets2");
+			entityController.gameObject.layer = LayerMask.NameToLayer("Pets2");
 		}
 		else
 		{
-			((Component)componentPlugged).gameObject.layer = LayerMask.NameToLayer("Duel2");
+			entityController.gameObject.layer = LayerMask.NameToLayer("Duel2");
 		}
 	}
 }

@@ -9,7 +9,7 @@ public class LeaderboardSeason : MonoBehaviour {
     [SerializeField] private TMP_Text text;
 
 
-    private void UpdateText(DuelServerComs.ComsState a) {
+    private void UpdateText(DuelServerComs.ComsState state) {
         UpdateText();
     }
 

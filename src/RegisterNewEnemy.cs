@@ -27,8 +27,8 @@ public class RegisterNewEnemy : MonoBehaviour
     }
     void RegisterDuel()
     {
-        //get opponent entity
-        var opponentEntity = DuelSpawnerHub.GetDuelSpawner(entityController.OriginalTeam);
-        opponentEntity.RegisterEntity(entityController.GetComponent<Health>());
+        //get team spawner
+        var teamSpawner = DuelSpawnerHub.GetDuelSpawner(entityController.OriginalTeam);
+        teamSpawner.RegisterEntity(entityController.GetComponent<Health>());
     }
 }
