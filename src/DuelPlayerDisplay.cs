@@ -153,7 +153,7 @@ public class DuelPlayerDisplay : MonoBehaviour
 	{
 		yield return DuelServerComs.Instance.FetchPlayerData(playerString);
 
-		bool valid = DuelServerComs.Instance.TryGetPlayerData(playerString, out string nick, out Texture2D icon, out bool blockedUser);
+		bool valid = DuelServerComs.Instance.TryGetPlayerData(playerString, out string nick, out Texture2D icon, out bool loadedBigImage);
 		if (!valid)
 			yield break;
 
@@ -162,11 +162,11 @@ public class DuelPlayerDisplay : MonoBehaviour
 			SetIcon(icon);
 
 		// Polls every 0.2s so an icon that arrives late still replaces the first one. It stops
-		// once the user is blocked or the data is no longer valid.
-		while (!blockedUser)
+		// once loadedBigImage is set or the data is no longer valid.
+		while (!loadedBigImage)
 		{
 			yield return new WaitForSeconds(0.2f);
-			valid = DuelServerComs.Instance.TryGetPlayerData(playerString, out nick, out icon, out blockedUser);
+			valid = DuelServerComs.Instance.TryGetPlayerData(playerString, out nick, out icon, out loadedBigImage);
 
 			if (!valid)
 				yield break;

@@ -151,7 +151,7 @@ public class DuelServerComs : MonoBehaviour, IWickedSaveable {
             yield break;
         }
 
-        JObject debugResult = new JObject {
+        JObject loginData = new JObject {
             {"steamID", steamID },
             {"ticketCode", steamTicket },
             {"patch",SaveVersion.PrepString(Application.version) }
@@ -159,11 +159,11 @@ public class DuelServerComs : MonoBehaviour, IWickedSaveable {
         // The signature field is sent only when the terms were signed during this call, so an
         // earlier stored signature is not resent.
         if (signedThisRun)
-            debugResult.Add("signature", TermSigned);
+            loginData.Add("signature", TermSigned);
 
-        print(Redacted(debugResult));
-        string debugJsonObj = JsonConvert.SerializeObject(debugResult, Formatting.Indented, new JsonSerializerSettings { Culture = System.Globalization.CultureInfo.InvariantCulture });
-        using (UnityWebRequest request = UnityWebRequest.Post(uriBase + uriLogin, debugJsonObj, "application/json")) {
+        print(Redacted(loginData));
+        string loginJson = JsonConvert.SerializeObject(loginData, Formatting.Indented, new JsonSerializerSettings { Culture = System.Globalization.CultureInfo.InvariantCulture });
+        using (UnityWebRequest request = UnityWebRequest.Post(uriBase + uriLogin, loginJson, "application/json")) {
             yield return request.SendWebRequest();
             try {
                 if (request.result != UnityWebRequest.Result.Success) {
@@ -171,8 +171,8 @@ public class DuelServerComs : MonoBehaviour, IWickedSaveable {
                     kingMessage.SetButtonMenu();
                     yield break;
                 }
-            } catch (Exception _e) {
-                Debug.LogError(_e);
+            } catch (Exception ex) {
+                Debug.LogError(ex);
                 Debug.LogError(kingMessage.SetMessage("Unknown error\nSend the logs to Hollowpine!"));
                 kingMessage.SetButtonMenu();
                 kingMessage.SetButtonDiscord();
@@ -253,13 +253,13 @@ public class DuelServerComs : MonoBehaviour, IWickedSaveable {
         DuelHeroCard frontData = DuelPartyData.Instance.PlayerHeroes[0];
         DuelHeroCard leftData = DuelPartyData.Instance.PlayerHeroes[1];
         DuelHeroCard backData = DuelPartyData.Instance.PlayerHeroes[2];
-        DuelHeroCard rigthData = DuelPartyData.Instance.PlayerHeroes[3];
+        DuelHeroCard rightData = DuelPartyData.Instance.PlayerHeroes[3];
 
         JObject partyData = new JObject {
             { "front", frontData?.Serialize() },
             { "left", leftData?.Serialize() },
             { "back" , backData?.Serialize() },
-            { "right" ,rigthData?.Serialize() },
+            { "right" ,rightData?.Serialize() },
             {"meta", new JObject {
                 { "rerollSpent", ShopData.Instance.RerollGoldSpent },
                 { "rerollTimes", ShopData.Instance.RerollTimes },
@@ -316,8 +316,8 @@ public class DuelServerComs : MonoBehaviour, IWickedSaveable {
                     kingMessage.SetButtonMenu();
                     yield break;
                 }
-            } catch (Exception _e) {
-                Debug.LogError(_e);
+            } catch (Exception ex) {
+                Debug.LogError(ex);
                 Debug.LogError(kingMessage.SetMessage("Unknown error\nSend the logs to Hollowpine!"));
                 kingMessage.SetButtonMenu();
                 kingMessage.SetButtonDiscord();
@@ -356,8 +356,8 @@ public class DuelServerComs : MonoBehaviour, IWickedSaveable {
                     kingMessage.SetButtonMenu();
                     yield break;
                 }
-            } catch (Exception _e) {
-                Debug.LogError(_e);
+            } catch (Exception ex) {
+                Debug.LogError(ex);
                 Debug.LogError(kingMessage.SetMessage("Unknown error\nSend the logs to Hollowpine!"));
                 kingMessage.SetButtonMenu();
                 kingMessage.SetButtonDiscord();
@@ -405,8 +405,8 @@ public class DuelServerComs : MonoBehaviour, IWickedSaveable {
                     Debug.LogError(kingMessage.SetMessage($"{request.result}: {request.error}"));
                     kingMessage.SetButtonMenu();
                 }
-            } catch (Exception _e) {
-                Debug.LogError(_e);
+            } catch (Exception ex) {
+                Debug.LogError(ex);
                 Debug.LogError(kingMessage.SetMessage("Unknown error\nSend the logs to Hollowpine!"));
                 kingMessage.SetButtonMenu();
                 kingMessage.SetButtonDiscord();
@@ -562,15 +562,15 @@ public class DuelServerComs : MonoBehaviour, IWickedSaveable {
             return;
 
 
-        if (storedData.TryGetValue("serverToken", out var st))
-            serverToken = (int)st;
-        if (storedData.TryGetValue("tokenTime", out var tt))
-            tokenTime = new DateTime((long)tt);
+        if (storedData.TryGetValue("serverToken", out var savedToken))
+            serverToken = (int)savedToken;
+        if (storedData.TryGetValue("tokenTime", out var savedTime))
+            tokenTime = new DateTime((long)savedTime);
 
-        if (storedData.TryGetValue(nameof(TermSigned), out var ts))
-            TermSigned = (bool)ts;
-        if (storedData.TryGetValue(nameof(CurrentSeason), out var sz))
-            CurrentSeason = (int)sz;
+        if (storedData.TryGetValue(nameof(TermSigned), out var savedSigned))
+            TermSigned = (bool)savedSigned;
+        if (storedData.TryGetValue(nameof(CurrentSeason), out var savedSeason))
+            CurrentSeason = (int)savedSeason;
     }
     public JObject GetSavableData() {
         return new JObject {
