@@ -147,18 +147,18 @@ public class LeaderboardCell : MonoBehaviour {
 
         Texture2D icon = null;
         string name = null;
-        bool scanning = false;
+        bool loadedBigImage = false;
 
-        if (!DuelServerComs.Instance.TryGetPlayerData(steamID, out name, out icon, out scanning)) yield break;
+        if (!DuelServerComs.Instance.TryGetPlayerData(steamID, out name, out icon, out loadedBigImage)) yield break;
 
         // An empty override nick means the fetched name is used.
         playerName.text = overrideNick == "" ? name : overrideNick;
         if (icon != null) SetIcon(icon);
 
-        // Keeps polling every 0.2 s for a new icon until the data reports scanning.
-        while (!scanning) {
+        // Keeps polling every 0.2 s for a new icon until the data reports loadedBigImage.
+        while (!loadedBigImage) {
             yield return new WaitForSeconds(0.2f);
-            if (!DuelServerComs.Instance.TryGetPlayerData(steamID, out name, out icon, out scanning)) yield break;
+            if (!DuelServerComs.Instance.TryGetPlayerData(steamID, out name, out icon, out loadedBigImage)) yield break;
             if (icon) SetIcon(icon);
         }
     }

@@ -61,23 +61,23 @@ public class LeaderboardCellVictories : MonoBehaviour, IPointerEnterHandler, IPo
         // tooltip.
         text = text.Replace("\r", "");
         int startIdx = 0;
-        int repplaceCount = 0;
+        int replaceCount = 0;
         string finalString = "";
-        var matches = Regex.Match(text, @"\([^(]+\)({[^{]+})+|{[^{]+}|\([^(]+\)", RegexOptions.Multiline);
-        while (matches.Success) {
+        var match = Regex.Match(text, @"\([^(]+\)({[^{]+})+|{[^{]+}|\([^(]+\)", RegexOptions.Multiline);
+        while (match.Success) {
             string auxString = "";
 
-            string textCharsValueText = replaceValues.SafeIndex(repplaceCount);
-            repplaceCount++;
+            string replaceValue = replaceValues.SafeIndex(replaceCount);
+            replaceCount++;
 
             // Keeps the literal text between tokens.
-            finalString += text[startIdx..matches.Index];
-            startIdx = matches.Index + matches.Length;
+            finalString += text[startIdx..match.Index];
+            startIdx = match.Index + match.Length;
 
-            auxString += textCharsValueText;
+            auxString += replaceValue;
 
             finalString += auxString;
-            matches = matches.NextMatch();
+            match = match.NextMatch();
         }
 
         // Adds the text after the last token.

@@ -59,25 +59,25 @@ public class LeaderboardController : MonoBehaviour {
         }
 
         int detailsCap = 40;
-        List<LeaderboardCellInfo> rankNumbers = new List<LeaderboardCellInfo>();
+        List<LeaderboardCellInfo> cellInfos = new List<LeaderboardCellInfo>();
 
 #if !DISABLESTEAMWORKS
         for (var idx = 0; idx < pCallback.m_cEntryCount; idx++) {
             int[] detailsArray = new int[detailsCap];
             SteamUserStats.GetDownloadedLeaderboardEntry(pCallback.m_hSteamLeaderboardEntries, idx, out var entry, detailsArray, detailsCap);
-            rankNumbers.Add(LeaderboardCell.PrepareInfo(entry, detailsArray));
+            cellInfos.Add(LeaderboardCell.PrepareInfo(entry, detailsArray));
         }
 #endif
 
-        rankNumbers = rankNumbers.OrderByDescending(x => x.Points).ToList();
+        cellInfos = cellInfos.OrderByDescending(x => x.Points).ToList();
 
         for (var i = 0; i < cells.Count; i++) {
-            if (i >= rankNumbers.Count) {
+            if (i >= cellInfos.Count) {
                 cells[i].gameObject.SetActive(false);
             } else {
-                rankNumbers[i].Rank = i + 1;
+                cellInfos[i].Rank = i + 1;
                 cells[i].gameObject.SetActive(true);
-                cells[i].SetUp(rankNumbers[i]);
+                cells[i].SetUp(cellInfos[i]);
             }
         }
     }
