@@ -247,12 +247,12 @@ public class DuelSpawner : MonoBehaviour
         // Level 1 means no bonus. Each level above 1 adds 2 flat armor, so a level-3 hero gets +4.
         att.SetLevel(heroCard.Level - 1);
 
-        att.AddAttributeValue("armor", new AttributeValue(2 * (heroCard.Level - 1), 0));
+        att.AddAttributeValue("armor", new AttributeValue(DuelProgressManager.LevelArmorFactor * (heroCard.Level - 1), 0));
 
         // The flat bonus is 0.5 times the starting hp. For example, 200 base hp gives 300 - 200 =
         // +100.
         var healthInfo = att.GetStartingKeyValues().Where(x => x.Key == "hp").First().Value;
-        AttributeValue hpUp = new AttributeValue(healthInfo.Value * 1.5f, 0);
+        AttributeValue hpUp = new AttributeValue(healthInfo.Value * DuelProgressManager.BaseHealthFactor, 0);
         hpUp.Flat -= healthInfo.Value;
 
         att.AddAttributeValue("hp", hpUp);
@@ -291,9 +291,9 @@ public class DuelSpawner : MonoBehaviour
 
 
 
-    private void EquipItems(bool addPartyStats, DuelHeroCard enemyCard, EntityController heroEntity)
+    private void EquipItems(bool addPartyStats, DuelHeroCard heroCard, EntityController heroEntity)
     {
-        foreach (string itemId in enemyCard.Items)
+        foreach (string itemId in heroCard.Items)
         {
             if (itemId == null)
                 continue;
@@ -326,11 +326,11 @@ public class DuelSpawner : MonoBehaviour
         }
     }
 
-    private void EquipItemsCyclops(bool addPartyStats, DuelHeroCard enemyCard, EntityController heroEntity, AttributeController characterAttributes)
+    private void EquipItemsCyclops(bool addPartyStats, DuelHeroCard heroCard, EntityController heroEntity, AttributeController characterAttributes)
     {
         List<ItemData> items = new List<ItemData>();
 
-        foreach (string itemId in enemyCard.Items)
+        foreach (string itemId in heroCard.Items)
         {
             if (itemId == null)
             {

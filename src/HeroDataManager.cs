@@ -263,12 +263,12 @@ public class HeroDataManager : MonoBehaviour, IWickedSaveable
         }
     }
 
-    public HeroDataRework GetHeroByName(string _name)
+    public HeroDataRework GetHeroByName(string heroName)
     {
         foreach (var hero in heroes)
         {
             // Matching ignores spaces and case, so "Fire Mage" matches "firemage".
-            if (hero.Name.Replace(" ", "").ToLower() == _name.Replace(" ", "").ToLower())
+            if (hero.Name.Replace(" ", "").ToLower() == heroName.Replace(" ", "").ToLower())
             {
                 return hero;
             }
@@ -291,16 +291,16 @@ public class HeroDataManager : MonoBehaviour, IWickedSaveable
 
         List<string> bannedList = new List<string>();
 
-        IEnumerable<string> rnd6 = UnlockedHeroes.Where(x => x.Zone == ZoneId.Noone).Where(x => !bannedList.Contains(x.ID)).OrderBy(x => UnityEngine.Random.value).Take(6).Select(x => x.ID);
+        IEnumerable<string> randomHeroIds = UnlockedHeroes.Where(x => x.Zone == ZoneId.Noone).Where(x => !bannedList.Contains(x.ID)).OrderBy(x => UnityEngine.Random.value).Take(6).Select(x => x.ID);
 
-        runHeroPool.AddRange(rnd6);
+        runHeroPool.AddRange(randomHeroIds);
 
         if (ZonesManager.Instance && ZonesManager.Instance.CurrentZone)
         {
-            var rnd4Zoned = ZonesManager.Instance.CurrentZone.zoneId;
-            foreach (var unlocker in unlockableHeroes.Where<UnlockableHero>(x => x.ZoneTarget == rnd4Zoned).Select(x => x.Hero))
+            var currentZoneId = ZonesManager.Instance.CurrentZone.zoneId;
+            foreach (var zoneHero in unlockableHeroes.Where<UnlockableHero>(x => x.ZoneTarget == currentZoneId).Select(x => x.Hero))
             {
-                runHeroPool.Add(unlocker.ID);
+                runHeroPool.Add(zoneHero.ID);
             }
         }
         RunHeroPool = runHeroPool;
@@ -337,14 +337,14 @@ public class HeroDataManager : MonoBehaviour, IWickedSaveable
         WickedSaveManager.Instance.RegisterSaveable(this);
         // Missing save data leaves an empty object, so the saved pool starts empty.
         JObject token = new();
-        if (WickedSaveManager.Instance.Data.TryGetValue(GetKey(), out var temp))
+        if (WickedSaveManager.Instance.Data.TryGetValue(GetKey(), out var storedData))
         {
-            token = (JObject)temp;
+            token = (JObject)storedData;
         }
         savedRunHeroPool = new List<string>();
-        if (token.TryGetValue(nameof(savedRunHeroPool), out var _temp))
+        if (token.TryGetValue(nameof(savedRunHeroPool), out var storedPool))
         {
-            savedRunHeroPool = _temp.ToObject<List<string>>();
+            savedRunHeroPool = storedPool.ToObject<List<string>>();
         }
     }
 

@@ -46,7 +46,7 @@ public class ItemManager : MonoBehaviour
     HashSet<string> unlockedItems = new HashSet<string>();
 private string PlayerPrefBannedKey => (DuelProgressManager.IsGameModeDuel ? "bannedItemDuel" : "bannedItem");
 
-    private string PlayerPrefPrefKey => (DuelProgressManager.IsGameModeDuel ? "favoritedItemDuel" : "favoritedItem");
+    private string PlayerPrefFavoritedKey => (DuelProgressManager.IsGameModeDuel ? "favoritedItemDuel" : "favoritedItem");
     
     [ContextMenu("Print Database Items")]
     private void PrintDatabaseItems()
@@ -138,15 +138,15 @@ private string PlayerPrefBannedKey => (DuelProgressManager.IsGameModeDuel ? "ban
         itemListLegendary = itemListLegendary.OrderBy(_item => _item.PriorityInCompendium).ToList();
     }
 
-    public void UnlockItem(string _id)
+    public void UnlockItem(string ids)
     {
         // A leading "-1" marks an unlock string that holds nothing to unlock. Otherwise the string
         // is a space-separated list of item indices, each parsed with int.Parse. A non-numeric
         // token throws, and an out-of-range index throws.
-        if (_id.StartsWith("-1"))
+        if (ids.StartsWith("-1"))
             return;
 
-        foreach (var id in _id.Split(" "))
+        foreach (var id in ids.Split(" "))
         {
             // IDs are dense over the non-removed items, so removed entries are skipped.
             var item = itemList.Where(x => !x.Removed).ElementAt(int.Parse(id));
@@ -586,16 +586,16 @@ private string PlayerPrefBannedKey => (DuelProgressManager.IsGameModeDuel ? "ban
         }
 
         i = 0;
-        while (PlayerPrefs.GetString(PlayerPrefPrefKey + i.ToString(), "") != "")
+        while (PlayerPrefs.GetString(PlayerPrefFavoritedKey + i.ToString(), "") != "")
         {
-            PlayerPrefs.DeleteKey(PlayerPrefPrefKey + i.ToString());
+            PlayerPrefs.DeleteKey(PlayerPrefFavoritedKey + i.ToString());
             i++;
         }
 
         i = 0;
         foreach (var item in favoritedItems)
         {
-            PlayerPrefs.SetString(PlayerPrefPrefKey + i.ToString(), item.Name);
+            PlayerPrefs.SetString(PlayerPrefFavoritedKey + i.ToString(), item.Name);
             i++;
         }
 
@@ -629,12 +629,12 @@ private string PlayerPrefBannedKey => (DuelProgressManager.IsGameModeDuel ? "ban
 
         i = 0;
         favoritedItems.Clear();
-        while (PlayerPrefs.GetString(PlayerPrefPrefKey + i.ToString(), "") != "")
+        while (PlayerPrefs.GetString(PlayerPrefFavoritedKey + i.ToString(), "") != "")
         {
             var ifAlreadyAdded = false;
             foreach (var item in itemList)
             {
-                if (item.Name == PlayerPrefs.GetString(PlayerPrefPrefKey + i.ToString(), "") && !ifAlreadyAdded)
+                if (item.Name == PlayerPrefs.GetString(PlayerPrefFavoritedKey + i.ToString(), "") && !ifAlreadyAdded)
                 {
                     ifAlreadyAdded = true;
                     if (!favoritedItems.Contains(item))
