@@ -66,9 +66,9 @@ public class DuelSpawner : MonoBehaviour
     {
         // The arena number modulo 5 picks the zone of the nana wave. For example, arena 7 gives 2,
         // which is Deep. The Halloween event overrides this choice.
-        int tileArena = DuelServerComs.CurrentArena % 5;
+        int zoneIndex = DuelServerComs.CurrentArena % 5;
         ZoneId nanaId;
-        switch (tileArena)
+        switch (zoneIndex)
         {
             default:
                 nanaId = ZoneId.Forest;

@@ -89,7 +89,7 @@ public class HeroDataManager : MonoBehaviour, IWickedSaveable
         CheckUnlockedHeroes();
         // Switching game mode changes both the save key and the removed-hero prefs key, so data is
         // reloaded and the pool rebuilt.
-        DuelProgressManager.OnGameModeChange += (b) =>
+        DuelProgressManager.OnGameModeChange += (_) =>
         {
             LoadAndRegister();
             CheckUnlockedHeroes();

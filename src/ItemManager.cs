@@ -550,19 +550,18 @@ private string PlayerPrefBannedKey => (DuelProgressManager.IsGameModeDuel ? "ban
 
     public void ReceivePartyItems(EntityController entity, float scale = 1)
     {
-        var att = entity.GetComponent<AttributeController>();
-        ReceivePartyItems(att, scale);
-        foreach (var item in partySkills)
-            Instantiate(item, entity.transform);
+        ReceivePartyItems(entity.GetComponent<AttributeController>(), scale);
+        foreach (var skill in partySkills)
+            Instantiate(skill, entity.transform);
     }
     public void ReceivePartyItems(AttributeController attributeController, float scale = 1f)
     {
-        foreach (var att in partyAttributeValues)
+        foreach (var attribute in partyAttributeValues)
         {
             // Every party bonus is scaled uniformly, e.g. scale 0.5 halves both the flat and the
             // multiplier parts.
-            var value = att.Value * scale;
-            attributeController.AddAttributeValue(att.Key, value);
+            var value = attribute.Value * scale;
+            attributeController.AddAttributeValue(attribute.Key, value);
         }
     }
 
