@@ -562,10 +562,10 @@ public class DuelServerComs : MonoBehaviour, IWickedSaveable {
             return;
 
 
-        if (storedData.TryGetValue("serverToken", out var savedToken))
-            serverToken = (int)savedToken;
-        if (storedData.TryGetValue("tokenTime", out var savedTime))
-            tokenTime = new DateTime((long)savedTime);
+        if (storedData.TryGetValue("serverToken", out var st))
+            serverToken = (int)st;
+        if (storedData.TryGetValue("tokenTime", out var tt))
+            tokenTime = new DateTime((long)tt);
 
         if (storedData.TryGetValue(nameof(TermSigned), out var savedSigned))
             TermSigned = (bool)savedSigned;

@@ -9,7 +9,7 @@ public class DuelTeamCollisionSetter : MonoBehaviour
 	private void Start()
 	{
 		EntityController entityController = gameObject.GetComponentPlugged<EntityController>();
-		if (entityController.OriginalTeam == 1)
+		if (entityController.OriginalTeam == EnummNamespace.WinTeam.Lord)
 		{
 			return;
 		}

@@ -18,7 +18,7 @@ public class RegisterNewEnemy : MonoBehaviour
             return;
         }
         // Team 1 entities are never counted as wave enemies.
-        if (entityController.OriginalTeam == 1)
+        if (entityController.OriginalTeam == EnummNamespace.WinTeam.Lord)
         {
             return;
         }
