@@ -46,7 +46,7 @@ public class ItemManager : MonoBehaviour
     HashSet<string> unlockedItems = new HashSet<string>();
 private string PlayerPrefBannedKey => (DuelProgressManager.IsGameModeDuel ? "bannedItemDuel" : "bannedItem");
 
-    private string PlayerPrefPrefKey => (DuelProgressManager.IsGameModeDuel ? "favoritedItemDuel" : "favoritedItem");
+    private string PlayerPrefFavoritedKey => (DuelProgressManager.IsGameModeDuel ? "favoritedItemDuel" : "favoritedItem");
     
     [ContextMenu("Print Database Items")]
     private void PrintDatabaseItems()
@@ -138,15 +138,15 @@ private string PlayerPrefBannedKey => (DuelProgressManager.IsGameModeDuel ? "ban
         itemListLegendary = itemListLegendary.OrderBy(_item => _item.PriorityInCompendium).ToList();
     }
 
-    public void UnlockItem(string _id)
+    public void UnlockItem(string ids)
     {
         // A leading "-1" marks an unlock string that holds nothing to unlock. Otherwise the string
         // is a space-separated list of item indices, each parsed with int.Parse. A non-numeric
         // token throws, and an out-of-range index throws.
-        if (_id.StartsWith("-1"))
+        if (ids.StartsWith("-1"))
             return;
 
-        foreach (var id in _id.Split(" "))
+        foreach (var id in ids.Split(" "))
         {
             // IDs are dense over the non-removed items, so removed entries are skipped.
             var item = itemList.Where(x => !x.Removed).ElementAt(int.Parse(id));
@@ -550,19 +550,18 @@ private string PlayerPrefBannedKey => (DuelProgressManager.IsGameModeDuel ? "ban
 
     public void ReceivePartyItems(EntityController entity, float scale = 1)
     {
-        var att = entity.GetComponent<AttributeController>();
-        ReceivePartyItems(att, scale);
-        foreach (var item in partySkills)
-            Instantiate(item, entity.transform);
+        ReceivePartyItems(entity.GetComponent<AttributeController>(), scale);
+        foreach (var skill in partySkills)
+            Instantiate(skill, entity.transform);
     }
     public void ReceivePartyItems(AttributeController attributeController, float scale = 1f)
     {
-        foreach (var att in partyAttributeValues)
+        foreach (var attribute in partyAttributeValues)
         {
             // Every party bonus is scaled uniformly, e.g. scale 0.5 halves both the flat and the
             // multiplier parts.
-            var value = att.Value * scale;
-            attributeController.AddAttributeValue(att.Key, value);
+            var value = attribute.Value * scale;
+            attributeController.AddAttributeValue(attribute.Key, value);
         }
     }
 
@@ -586,16 +585,16 @@ private string PlayerPrefBannedKey => (DuelProgressManager.IsGameModeDuel ? "ban
         }
 
         i = 0;
-        while (PlayerPrefs.GetString(PlayerPrefPrefKey + i.ToString(), "") != "")
+        while (PlayerPrefs.GetString(PlayerPrefFavoritedKey + i.ToString(), "") != "")
         {
-            PlayerPrefs.DeleteKey(PlayerPrefPrefKey + i.ToString());
+            PlayerPrefs.DeleteKey(PlayerPrefFavoritedKey + i.ToString());
             i++;
         }
 
         i = 0;
         foreach (var item in favoritedItems)
         {
-            PlayerPrefs.SetString(PlayerPrefPrefKey + i.ToString(), item.Name);
+            PlayerPrefs.SetString(PlayerPrefFavoritedKey + i.ToString(), item.Name);
             i++;
         }
 
@@ -629,12 +628,12 @@ private string PlayerPrefBannedKey => (DuelProgressManager.IsGameModeDuel ? "ban
 
         i = 0;
         favoritedItems.Clear();
-        while (PlayerPrefs.GetString(PlayerPrefPrefKey + i.ToString(), "") != "")
+        while (PlayerPrefs.GetString(PlayerPrefFavoritedKey + i.ToString(), "") != "")
         {
             var ifAlreadyAdded = false;
             foreach (var item in itemList)
             {
-                if (item.Name == PlayerPrefs.GetString(PlayerPrefPrefKey + i.ToString(), "") && !ifAlreadyAdded)
+                if (item.Name == PlayerPrefs.GetString(PlayerPrefFavoritedKey + i.ToString(), "") && !ifAlreadyAdded)
                 {
                     ifAlreadyAdded = true;
                     if (!favoritedItems.Contains(item))
