@@ -65,11 +65,11 @@ public class EndCombatHudHeroIncome : MonoBehaviour, IDropHandler, IPointerEnter
         heroTextIncome.text = heroName + " LV." + heroLevel;
     }
 
-    public void SwapHeroSprite(Sprite _targetItemImage)
+    public void SwapHeroSprite(Sprite _targetHeroImage)
     {
-        if (_targetItemImage)
+        if (_targetHeroImage)
         {
-            heroSprite.sprite = _targetItemImage;
+            heroSprite.sprite = _targetHeroImage;
         }
         else
         {

@@ -25,7 +25,7 @@ public class EndCombatHudHeroItem : MonoBehaviour, IDropHandler, IPointerEnterHa
     [SerializeField]
     private TMP_Text refine;
 
-    private ItemData ItemDataL;
+    private ItemData itemData;
     private bool isEmpty = false;
 
     private SimpleTooltipTriggerHeroRuntime heroRef;
@@ -52,14 +52,14 @@ public class EndCombatHudHeroItem : MonoBehaviour, IDropHandler, IPointerEnterHa
 
     public void SetItemData(ItemData _item)
     {
-        ItemDataL = _item;
+        itemData = _item;
         // The refine label appears only for refine levels above zero and is colored by item
         // rarity.
         if (_item.Refine > 0)
         {
             refine.enabled = true;
             refine.text = "+" + _item.Refine.ToString();
-            refine.color = ItemManager.Instance.RarityStringToColor(ItemDataL.Rarity);
+            refine.color = ItemManager.Instance.RarityStringToColor(itemData.Rarity);
         }
         else
         {
@@ -81,7 +81,7 @@ public class EndCombatHudHeroItem : MonoBehaviour, IDropHandler, IPointerEnterHa
         // An empty slot borrows its border sprite as the icon, and isEmpty stops the locked
         // tooltip from showing.
         isEmpty = true;
-        ItemDataL = null;
+        itemData = null;
         itemImage.sprite = itemImageBg.sprite;
         refine.text = "";
     }
@@ -102,7 +102,7 @@ public class EndCombatHudHeroItem : MonoBehaviour, IDropHandler, IPointerEnterHa
         string description = "";
         // Three tooltip cases: item details when there is item data, a locked-slot hint when the
         // slot is not empty, and nothing for an empty slot.
-        if (ItemDataL)
+        if (itemData)
         {
             AttributeController attributes = null;
             if (heroRef)
@@ -113,22 +113,22 @@ public class EndCombatHudHeroItem : MonoBehaviour, IDropHandler, IPointerEnterHa
 
 
             string refineLevel = "";
-            if (ItemDataL.Refine > 0)
+            if (itemData.Refine > 0)
             {
-                refineLevel = " +" + ItemDataL.Refine.ToString();
+                refineLevel = " +" + itemData.Refine.ToString();
             }
 
 
-            description = ItemDataL.DescriptionText;
+            description = itemData.DescriptionText;
             TooltipManager.Instance?.SetUpTooltipItem(
-                ItemDataL,
+                itemData,
                 new ColoredText(
-                    LeanLocalization.GetTranslationText("itemTitle_" + ItemDataL.Name) + refineLevel,
-                    ItemManager.Instance.RarityStringToColor(ItemDataL.Rarity)
+                    LeanLocalization.GetTranslationText("itemTitle_" + itemData.Name) + refineLevel,
+                    ItemManager.Instance.RarityStringToColor(itemData.Rarity)
                 ),
                 "",
                 description,
-                LeanLocalization.GetTranslationText("itemDesc_" + ItemDataL.Name),
+                LeanLocalization.GetTranslationText("itemDesc_" + itemData.Name),
                 attributes
             );
 

@@ -14,13 +14,13 @@ public class EndCombatHudIncomeControl : MonoBehaviour
         // Indices past the pivot count are ignored and return null, so extra income is not shown.
         if (_index < pivots.Count)
         {
-            var ob = Instantiate(_incomePrefab, new Vector3(0, 0, 0), Quaternion.identity);
-            ob.transform.SetParent(pivots[_index].transform);
+            var income = Instantiate(_incomePrefab, new Vector3(0, 0, 0), Quaternion.identity);
+            income.transform.SetParent(pivots[_index].transform);
             // Scale and anchored position are reset after parenting so the entry sits centered on
             // its pivot at scale 1.
-            ob.transform.localScale = new Vector3(1f, 1f, 1f);
-            ob.transform.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 0, 0);
-            return ob;
+            income.transform.localScale = new Vector3(1f, 1f, 1f);
+            income.transform.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 0, 0);
+            return income;
         }
         return null;
     }

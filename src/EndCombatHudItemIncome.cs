@@ -28,7 +28,7 @@ public class EndCombatHudItemIncome : MonoBehaviour, IDropHandler, IPointerEnter
     [SerializeField]
     public string colorCode = "#a3c";
 
-    private ItemData ItemDataL;
+    private ItemData itemData;
 
     public void SetName(string _name)
     {
@@ -40,7 +40,7 @@ public class EndCombatHudItemIncome : MonoBehaviour, IDropHandler, IPointerEnter
     public void SetItemData(ItemData _item)
     {
         colorCode = ColorManager.Instance.GetKeyHex(_item.Rarity);
-        ItemDataL = _item;
+        itemData = _item;
     }
 
 
@@ -55,21 +55,21 @@ public class EndCombatHudItemIncome : MonoBehaviour, IDropHandler, IPointerEnter
     {
         // Assumes SetItemData has already run, because hovering reads the item data without a null
         // check.
-        var description = ItemDataL.DescriptionText;
+        var description = itemData.DescriptionText;
         string refineLevel = "";
-        if (ItemDataL.Refine > 0)
+        if (itemData.Refine > 0)
         {
-            refineLevel = " +" + ItemDataL.Refine.ToString();
+            refineLevel = " +" + itemData.Refine.ToString();
         }
         TooltipManager.Instance.SetUpTooltipItem(
-            ItemDataL,
+            itemData,
             new ColoredText(
-                LeanLocalization.GetTranslationText("itemTitle_" + ItemDataL.Name) + refineLevel,
-                ItemManager.Instance.RarityStringToColor(ItemDataL.Rarity)
+                LeanLocalization.GetTranslationText("itemTitle_" + itemData.Name) + refineLevel,
+                ItemManager.Instance.RarityStringToColor(itemData.Rarity)
             ),
             "",
             description,
-            LeanLocalization.GetTranslationText("itemDesc_" + ItemDataL.Name),
+            LeanLocalization.GetTranslationText("itemDesc_" + itemData.Name),
             null
         );
     }

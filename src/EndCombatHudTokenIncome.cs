@@ -54,11 +54,11 @@ public class EndCombatHudTokenIncome : MonoBehaviour, IDropHandler, IPointerEnte
         itemImage.transform.localScale = new Vector3(_size, _size, _size);
     }
 
-    public void SwapTokenSprite(Sprite _targetItemImage)
+    public void SwapTokenSprite(Sprite _targetTokenImage)
     {
-        if (_targetItemImage)
+        if (_targetTokenImage)
         {
-            itemImage.sprite = _targetItemImage;
+            itemImage.sprite = _targetTokenImage;
         }
         else
         {
