@@ -192,14 +192,14 @@ public class HeroCellPool : MonoBehaviour, ISelectHandler, IDeselectHandler, IPo
     public void UpdateShopPool()
     {
         FindObjectOfType<ShopSellerHeroes>().FirstShop();
-        int num = 0;
+        int selectedCount = 0;
         foreach (HeroCellPool cell in pool.cells)
         {
-            if (cell.selected) num++;
+            if (cell.selected) selectedCount++;
         }
 
         pool.title.text = LeanLocalization.GetTranslationText("Shop Heroes") + " ("
-            + num.ToString() + "/" + HeroDataManager.Instance.minimumHeroesInThePool.ToString() + ")";
+            + selectedCount.ToString() + "/" + HeroDataManager.Instance.minimumHeroesInThePool.ToString() + ")";
     }
 
     /// <summary>

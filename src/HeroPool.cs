@@ -73,14 +73,14 @@ public class HeroPool : MonoBehaviour
                 AddHero(hero, false, true);
         }
 
-        int num = 0;
+        int selectedCount = 0;
         foreach (HeroCellPool cell in cells)
         {
-            if (cell.selected) num++;
+            if (cell.selected) selectedCount++;
         }
 
         title.text = LeanLocalization.GetTranslationText("Shop Heroes") + " ("
-            + num.ToString() + "/" + HeroDataManager.Instance.minimumHeroesInThePool.ToString() + ")";
+            + selectedCount.ToString() + "/" + HeroDataManager.Instance.minimumHeroesInThePool.ToString() + ")";
 
         // With no ConnectSelectables, controller navigation, scroll wiring and the unlock check
         // are all skipped.
@@ -155,8 +155,8 @@ public class HeroPool : MonoBehaviour
         foreach (HeroCellPool cell in cells)
         {
             // Pick random index from available indexes
-            int randomTemp = remainingIndexes[UnityEngine.Random.Range(0, remainingIndexes.Count)];
-            var currentCell = cells[randomTemp];
+            int randomIndex = remainingIndexes[UnityEngine.Random.Range(0, remainingIndexes.Count)];
+            var currentCell = cells[randomIndex];
             if (!currentCell.lockedHero)
             {
                 if (minimumHeroes > 0)
@@ -169,7 +169,7 @@ public class HeroPool : MonoBehaviour
 
             // Remove deletes the first matching value. Indexes are unique, so each one is drawn
             // only once.
-            remainingIndexes.Remove(randomTemp);
+            remainingIndexes.Remove(randomIndex);
         }
 
         if (cells.Count > 0)

@@ -228,20 +228,20 @@ public class InputManager : MonoBehaviour
         firstSelections.Add(newSelect);
     }
 
-    public static void RemoveFirstSelection(FirstSelect newSelect)
+    public static void RemoveFirstSelection(FirstSelect firstSelect)
     {
         // Reselection only happens when the removed entry was the newest. Destroyed entries found
         // below it are dropped until a live one is found.
-        var wasLast = !firstSelections.IsEmpty() && firstSelections[^1] == newSelect;
-		firstSelections.Remove(newSelect);
+        var wasLast = !firstSelections.IsEmpty() && firstSelections[^1] == firstSelect;
+		firstSelections.Remove(firstSelect);
         if (!wasLast || firstSelections.IsEmpty()) return;
 
         while (!firstSelections.IsEmpty())
         {
-			var first = firstSelections[^1];
-            if (first != null && first.gameObject)
+			var newest = firstSelections[^1];
+            if (newest != null && newest.gameObject)
 			{
-                SelectObject(first.gameObject);
+                SelectObject(newest.gameObject);
                 break;
             }
             firstSelections.RemoveAt(firstSelections.Count - 1);
