@@ -76,13 +76,13 @@ public class InteractionNodeData : MonoBehaviour, IWickedSaveable
         // repeat call does not reroll.
         if(currentNode) return currentNode;
 
-        bool aux = false;
+        bool zoneAllowed = false;
         InteractionNodeValues returnValue = null;
 
         // Drawn nodes are removed even when they are rejected for the wrong zone. The pool is
         // refilled once it is empty, so the loop ends only if some node is allowed in the current
         // zone. If no node is allowed there, it never ends.
-        while (aux == false)
+        while (zoneAllowed == false)
         {
             int index = PercentageChanceToForceInteractions(percentageChanceToForceInteraction);
 
@@ -91,23 +91,23 @@ public class InteractionNodeData : MonoBehaviour, IWickedSaveable
 
             // Zone tags are prefix matches, so any value that starts with "any" is accepted
             // anywhere.
-            if(returnValue.onlyInZone.StartsWith("any")) aux = true;
+            if(returnValue.onlyInZone.StartsWith("any")) zoneAllowed = true;
 
             if (returnValue.onlyInZone.StartsWith("forest"))
                 if (MapGlobalInfo.zone == ZoneId.Forest)
-                    aux = true;
+                    zoneAllowed = true;
             if (returnValue.onlyInZone.StartsWith("frost"))
                 if (MapGlobalInfo.zone == ZoneId.Frost)
-                    aux = true;
+                    zoneAllowed = true;
             if (returnValue.onlyInZone.StartsWith("deep"))
                 if (MapGlobalInfo.zone == ZoneId.Deep)
-                    aux = true;
+                    zoneAllowed = true;
             if (returnValue.onlyInZone.StartsWith("koiland"))
                 if (MapGlobalInfo.zone == ZoneId.Koiland)
-                    aux = true;
+                    zoneAllowed = true;
             if (returnValue.onlyInZone.StartsWith("dreek"))
                 if (MapGlobalInfo.zone == ZoneId.Dreek)
-                    aux = true;
+                    zoneAllowed = true;
 
             if (nodesToPick.Count == 0) PopulatePossibleNodesList();
         }
@@ -225,12 +225,12 @@ public class InteractionNodeData : MonoBehaviour, IWickedSaveable
 
         if (saveData.TryGetValue("nodesToPick", out var rawNodesToPick))
         {
-            JArray nodeNamesAux = (JArray)rawNodesToPick;
+            JArray nodeNames = (JArray)rawNodesToPick;
 
             savedNodesToPick.Clear();
             // Saved names are matched against nodeName, not the asset name, so two nodes that
             // share a name are restored together.
-            savedNodesToPick = nodeDataList.Where(x => nodeNamesAux.Any(n => (string)n == x.nodeName)).ToList();
+            savedNodesToPick = nodeDataList.Where(x => nodeNames.Any(n => (string)n == x.nodeName)).ToList();
 
             // An empty restored pool would make the random pick index an empty list, so it falls
             // back to the full list.
@@ -243,11 +243,11 @@ public class InteractionNodeData : MonoBehaviour, IWickedSaveable
 
         if(saveData.TryGetValue("currentNode", out var rawCurrentNode))
         {
-            var aux = (string)rawCurrentNode;
+            var currentNodeName = (string)rawCurrentNode;
 
             // The current node is restored into savedCurrentNode only. It takes effect when
             // LoadNodesToPick is called.
-            savedCurrentNode = nodeDataList.Where(x => x.nodeName == aux).FirstOrDefault();
+            savedCurrentNode = nodeDataList.Where(x => x.nodeName == currentNodeName).FirstOrDefault();
         }
     }
 

@@ -23,18 +23,18 @@ public class InteractionNodeTriggers : MonoBehaviour
         {
             if (_lines[i].StartsWith("optionDescription:"))
             {
-                var aux = InteractionNodeData.Instance.
+                var description = InteractionNodeData.Instance.
                     GetOtherPartOfCommand(_lines[i], "optionDescription:", optionDescription);
 
-                optionDescription = ColorManager.Instance.ReplaceColorTags(aux.Replace("\\n", "\n"));
+                optionDescription = ColorManager.Instance.ReplaceColorTags(description.Replace("\\n", "\n"));
             }
 
             if (_lines[i].StartsWith("optionConsequence:"))
             {
-                var aux = InteractionNodeData.Instance.
+                var consequence = InteractionNodeData.Instance.
                     GetOtherPartOfCommand(_lines[i], "optionConsequence:", optionConsequence);
 
-                optionConsequence = ColorManager.Instance.ReplaceColorTags(aux.Replace("\\n", "\n"));
+                optionConsequence = ColorManager.Instance.ReplaceColorTags(consequence.Replace("\\n", "\n"));
             }
 
             // A line shorter than 2 characters counts as blank, so a lone "\r" from a CRLF file

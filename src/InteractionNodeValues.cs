@@ -23,30 +23,26 @@ public class InteractionNodeValues : MonoBehaviour
         {
             if (item.StartsWith("nodeColor:"))
             {
-                var aux = InteractionNodeData.Instance.GetOtherPartOfCommand(item, "nodeColor:", nodeColor);
+                var colorName = InteractionNodeData.Instance.GetOtherPartOfCommand(item, "nodeColor:", nodeColor);
 
                 // The trailing carriage return of a CRLF line is trimmed before the color lookup.
-                nodeColor = ColorManager.Instance.GetKeyHex(aux.TrimEnd('\r'));
+                nodeColor = ColorManager.Instance.GetKeyHex(colorName.TrimEnd('\r'));
             }
 
             if (item.StartsWith("onlyInZone:"))
             {
-                var aux = InteractionNodeData.Instance.GetOtherPartOfCommand(item, "onlyInZone:", onlyInZone);
-
-                onlyInZone = aux;
+                onlyInZone = InteractionNodeData.Instance.GetOtherPartOfCommand(item, "onlyInZone:", onlyInZone);
             }
 
             if (item.StartsWith("nodeName:"))
             {
-                var aux = InteractionNodeData.Instance.GetOtherPartOfCommand(item, "nodeName:", nodeName);
-
-                nodeName = aux;
+                nodeName = InteractionNodeData.Instance.GetOtherPartOfCommand(item, "nodeName:", nodeName);
             }
 
             if (item.StartsWith("nodeDescription:"))
             {
-                var aux = InteractionNodeData.Instance.GetOtherPartOfCommand(item, "nodeDescription:", nodeDescription);
-                nodeDescription = ColorManager.Instance.ReplaceColorTags(aux);
+                var description = InteractionNodeData.Instance.GetOtherPartOfCommand(item, "nodeDescription:", nodeDescription);
+                nodeDescription = ColorManager.Instance.ReplaceColorTags(description);
             }
 
             // Trigger headers are checked on every line, so a node's triggers are found wherever
