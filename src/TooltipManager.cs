@@ -23,12 +23,12 @@ public class TooltipManager : MonoBehaviour
 		// Keeps a single instance. A later copy destroys itself before it can replace Instance.
 		if (Instance)
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 			return;
 		}
 		Instance = this;
 		// Called on the component, which keeps its whole GameObject alive across scene loads.
-		UnityEngine.Object.DontDestroyOnLoad(this);
+		DontDestroyOnLoad(this);
 		this.canvasGroup = this.listBase.GetComponent<CanvasGroup>();
 	}
 
@@ -37,7 +37,7 @@ public class TooltipManager : MonoBehaviour
 		SceneManager.activeSceneChanged += this.ChangedActiveScene;
 	}
 
-	private void ChangedActiveScene(Scene a, Scene b)
+	private void ChangedActiveScene(Scene current, Scene next)
 	{
 		// Any scene switch closes the tooltip and destroys its cells, so no panel survives into
 		// the next scene.
@@ -76,11 +76,11 @@ public class TooltipManager : MonoBehaviour
 	{
 		this.cam = Camera.main;
 		this.canvas.worldCamera = this.cam;
-		RectTransform component = this.moveContainer.GetComponent<RectTransform>();
-		if (component)
+		RectTransform rectTransform = this.moveContainer.GetComponent<RectTransform>();
+		if (rectTransform)
 		{
 			// A top-left pivot makes the panel hang down and to the right from the corner anchor.
-			component.pivot = new Vector2(0f, 1f);
+			rectTransform.pivot = new Vector2(0f, 1f);
 		}
 		if (ScaledCornerController.Instance)
 		{
@@ -91,44 +91,44 @@ public class TooltipManager : MonoBehaviour
 		}
 		// Without a ScaledCornerController instance, the panel is placed at the viewport's
 		// top-left corner, (0, 1).
-		Vector3 position2 = this.cam.ViewportToWorldPoint(Vector3.up);
-		position2.z = 0f;
-		this.moveContainer.transform.position = position2;
+		Vector3 viewportCorner = this.cam.ViewportToWorldPoint(Vector3.up);
+		viewportCorner.z = 0f;
+		this.moveContainer.transform.position = viewportCorner;
 	}
 
 	private void FollowMouse()
 	{
 		this.cam = Camera.main;
 		this.canvas.worldCamera = this.cam;
-		Vector3 vector = this.cam.ScreenToWorldPoint(Input.mousePosition);
-		RectTransform component = this.moveContainer.GetComponent<RectTransform>();
-		if (component)
+		Vector3 mouseWorldPosition = this.cam.ScreenToWorldPoint(Input.mousePosition);
+		RectTransform rectTransform = this.moveContainer.GetComponent<RectTransform>();
+		if (rectTransform)
 		{
 			// The pivot x flips with the side of the world origin the cursor is on: 1 when x > 0,
 			// so the panel grows toward the origin. The pivot y is the cursor's height as a
 			// fraction of the screen. For example, the mouse at y = 540 on a 1080-pixel screen
 			// gives a pivot y of 0.5, so the panel is centred on the cursor vertically.
-			component.pivot = new Vector2((vector.x > 0f) ? 1f : 0f, Input.mousePosition.y / (float)this.cam.pixelHeight);
+			rectTransform.pivot = new Vector2((mouseWorldPosition.x > 0f) ? 1f : 0f, Input.mousePosition.y / this.cam.pixelHeight);
 		}
 		// Shifts the panel 0.5 world units toward the origin so it does not sit under the cursor.
 		// The sign matches the pivot flip above.
-		this.moveContainer.transform.position = new Vector3(vector.x - ((vector.x > 0f) ? 0.5f : -0.5f), vector.y, 0f);
+		this.moveContainer.transform.position = new Vector3(mouseWorldPosition.x - ((mouseWorldPosition.x > 0f) ? 0.5f : -0.5f), mouseWorldPosition.y, 0f);
 	}
 
 	private void FollowControllerPosition()
 	{
 		this.cam = Camera.main;
 		this.canvas.worldCamera = this.cam;
-		Vector3 vector = TooltipManager.ControllerSelectPosition;
-		Vector3 vector2 = this.cam.WorldToScreenPoint(vector);
+		Vector3 selectPosition = TooltipManager.ControllerSelectPosition;
+		Vector3 screenPosition = this.cam.WorldToScreenPoint(selectPosition);
 		RectTransform rectTransform = this.moveContainer.transform as RectTransform;
 		if (rectTransform)
 		{
 			// Same rule as FollowMouse, but the stored world position is converted to screen space
 			// to get the vertical fraction. This version divides by scaledPixelHeight.
-			rectTransform.pivot = new Vector2((vector.x > 0f) ? 1f : 0f, vector2.y / (float)this.cam.scaledPixelHeight);
+			rectTransform.pivot = new Vector2((selectPosition.x > 0f) ? 1f : 0f, screenPosition.y / this.cam.scaledPixelHeight);
 		}
-		this.moveContainer.transform.position = new Vector3(vector.x - ((vector.x > 0f) ? 0.5f : -0.5f), vector.y, 0f);
+		this.moveContainer.transform.position = new Vector3(selectPosition.x - ((selectPosition.x > 0f) ? 0.5f : -0.5f), selectPosition.y, 0f);
 	}
 
 	private void SetRectSize(TooltipCell tooltip)
@@ -140,8 +140,8 @@ public class TooltipManager : MonoBehaviour
 		{
 			return;
 		}
-		RectTransform component = tooltip.GetComponent<RectTransform>();
-		component.sizeDelta = new Vector2(component.sizeDelta.x + (float)this.extraSizeOption, component.sizeDelta.y);
+		RectTransform rectTransform = tooltip.GetComponent<RectTransform>();
+		rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.x + this.extraSizeOption, rectTransform.sizeDelta.y);
 	}
 
 	/// <summary>
@@ -153,22 +153,22 @@ public class TooltipManager : MonoBehaviour
 	/// </summary>
 	public static void UIMustInScreen(RectTransform target, Canvas canvas)
 	{
-		RectTransform rectTransform = canvas.transform as RectTransform;
-		RectTransform component = target.transform.parent.GetComponent<RectTransform>();
+		RectTransform canvasRect = canvas.transform as RectTransform;
+		RectTransform parentRect = target.transform.parent.GetComponent<RectTransform>();
 		// Overlay canvases take a null camera in the RectTransformUtility calls; the other render
 		// modes need the canvas's world camera.
 		Camera cam = (canvas.renderMode == RenderMode.ScreenSpaceOverlay) ? null : canvas.worldCamera;
-		Vector2 vector = RectTransformUtility.WorldToScreenPoint(cam, target.transform.position);
-		float num = target.pivot.x * target.rect.size.x;
-		float num2 = rectTransform.rect.size.x - (1f - target.pivot.x) * target.rect.size.x;
-		float num3 = target.pivot.y * target.rect.size.y;
-		float num4 = rectTransform.rect.size.y - (1f - target.pivot.y) * target.rect.size.y;
-		vector.x = Mathf.Clamp(vector.x, num, num2);
-		vector.y = Mathf.Clamp(vector.y, num3, num4);
+		Vector2 screenPoint = RectTransformUtility.WorldToScreenPoint(cam, target.transform.position);
+		float minX = target.pivot.x * target.rect.size.x;
+		float maxX = canvasRect.rect.size.x - (1f - target.pivot.x) * target.rect.size.x;
+		float minY = target.pivot.y * target.rect.size.y;
+		float maxY = canvasRect.rect.size.y - (1f - target.pivot.y) * target.rect.size.y;
+		screenPoint.x = Mathf.Clamp(screenPoint.x, minX, maxX);
+		screenPoint.y = Mathf.Clamp(screenPoint.y, minY, maxY);
 		Vector2 localPoint;
 		// The clamped point is turned into the parent's local space because localPosition is
 		// relative to that parent, not to the canvas.
-		RectTransformUtility.ScreenPointToLocalPointInRectangle(component, vector, cam, out localPoint);
+		RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRect, screenPoint, cam, out localPoint);
 		target.transform.localPosition = localPoint;
 	}
 
@@ -180,11 +180,11 @@ public class TooltipManager : MonoBehaviour
 		}
 		// GetComponentsInChildren includes listBase itself, so listBase is skipped to keep the
 		// root. Destroy only takes effect at the end of the frame.
-		foreach (Transform transform in this.listBase.GetComponentsInChildren<Transform>())
+		foreach (Transform child in this.listBase.GetComponentsInChildren<Transform>())
 		{
-			if (transform.gameObject != this.listBase)
+			if (child.gameObject != this.listBase)
 			{
-				UnityEngine.Object.Destroy(transform.gameObject);
+				Destroy(child.gameObject);
 			}
 		}
 	}
@@ -222,35 +222,35 @@ public class TooltipManager : MonoBehaviour
 	{
 		this.BasicSetup();
 		TooltipColumnController tooltipColumnController = UnityEngine.Object.Instantiate<TooltipColumnController>(this.listContainerPrefab, this.listBase.transform.position, Quaternion.identity, this.listBase.transform);
-		TooltipCell component = UnityEngine.Object.Instantiate<GameObject>(this.tooltipPresetBase, tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
-		this.SetRectSize(component);
-		if (!component)
+		TooltipCell cell = UnityEngine.Object.Instantiate<GameObject>(this.tooltipPresetBase, tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
+		this.SetRectSize(cell);
+		if (!cell)
 		{
 			return;
 		}
-		component.SetUpCell(title, synergy, description, small);
+		cell.SetUpCell(title, synergy, description, small);
 	}
 
 	public void SetUpBaseShift(ValueTuple<string, string> title, ValueTuple<string, string> synergy, ValueTuple<string, string> description, ValueTuple<string, string> small, float extraSize = 0f)
 	{
 		this.BasicSetup();
 		TooltipColumnController tooltipColumnController = UnityEngine.Object.Instantiate<TooltipColumnController>(this.listContainerPrefab, this.listBase.transform.position, Quaternion.identity, this.listBase.transform);
-		TooltipCell component = UnityEngine.Object.Instantiate<GameObject>(this.tooltipPresetBase, tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
-		this.SetRectSize(component);
-		if (!component)
+		TooltipCell cell = UnityEngine.Object.Instantiate<GameObject>(this.tooltipPresetBase, tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
+		this.SetRectSize(cell);
+		if (!cell)
 		{
 			return;
 		}
-		component.SetUpRefText(title, synergy, description, small);
+		cell.SetUpRefText(title, synergy, description, small);
 	}
 
 	public void SetUpWithAttributes(AttributeController attributeController, string title, string synergy, string description, string small, float extraSize = 0f)
 	{
 		this.BasicSetup();
 		TooltipColumnController tooltipColumnController = UnityEngine.Object.Instantiate<TooltipColumnController>(this.listContainerPrefab, this.listBase.transform.position, Quaternion.identity, this.listBase.transform);
-		TooltipCell component = UnityEngine.Object.Instantiate<GameObject>(this.tooltipPresetBase, tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
-		this.SetRectSize(component);
-		component.SetUpCell(this.formatter.ParseAttributeValue(title, attributeController, 0), this.formatter.ParseAttributeValue(synergy, attributeController, 0), this.formatter.ParseAttributeValue(description, attributeController, 0), this.formatter.ParseAttributeValue(small, attributeController, 0));
+		TooltipCell cell = UnityEngine.Object.Instantiate<GameObject>(this.tooltipPresetBase, tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
+		this.SetRectSize(cell);
+		cell.SetUpCell(this.formatter.ParseAttributeValue(title, attributeController, 0), this.formatter.ParseAttributeValue(synergy, attributeController, 0), this.formatter.ParseAttributeValue(description, attributeController, 0), this.formatter.ParseAttributeValue(small, attributeController, 0));
 	}
 
 	public static TooltipColumnOrder GenerateColumnSetUp(List<List<TooltipManager.TooltipTypeKey>> tooltipsFoundation)
@@ -287,10 +287,10 @@ public class TooltipManager : MonoBehaviour
 				}
 				case TooltipType.skillLocked:
 				{
-					TooltipPresetSkill tooltipPresetSkill2 = gameObject.AddComponent<TooltipPresetSkill>();
-					tooltipPresetSkill2.Preset = tooltipTypeKey.Type;
-					tooltipPresetSkill2.Title = tooltipTypeKey.TooltipKey;
-					tooltipPreset = tooltipPresetSkill2;
+					TooltipPresetSkill tooltipPresetSkill = gameObject.AddComponent<TooltipPresetSkill>();
+					tooltipPresetSkill.Preset = tooltipTypeKey.Type;
+					tooltipPresetSkill.Title = tooltipTypeKey.TooltipKey;
+					tooltipPreset = tooltipPresetSkill;
 					break;
 				}
 				case TooltipType.pet:
@@ -319,73 +319,73 @@ public class TooltipManager : MonoBehaviour
 		{
 			// A column's own AttributeController takes priority over the one passed in. A preset's
 			// override takes priority over both.
-			AttributeController attributeController2 = tooltipColumnSetup.GetComponent<AttributeController>() ?? attributeController;
+			AttributeController columnAttributes = tooltipColumnSetup.GetComponent<AttributeController>() ?? attributeController;
 			TooltipColumnController tooltipColumnController = UnityEngine.Object.Instantiate<TooltipColumnController>(this.listContainerPrefab, this.listBase.transform.position, Quaternion.identity, this.listBase.transform);
-			int num = 0;
+			int presetIndex = 0;
 			foreach (TooltipPreset tooltipPreset in tooltipColumnSetup.Presets)
 			{
-				// Hidden presets still advance num, so num stays equal to the index in Presets and
-				// Presets[num] below is the same preset as tooltipPreset.
+				// Hidden presets still advance presetIndex, so presetIndex stays equal to the index in
+				// Presets and Presets[presetIndex] below is the same preset as tooltipPreset.
 				if (tooltipPreset.Hidden)
 				{
-					num++;
+					presetIndex++;
 					continue;
 				}
-				AttributeController attributeController3 = tooltipPreset.GetAttOverride() ?? attributeController2;
+				AttributeController presetAttributes = tooltipPreset.GetAttOverride() ?? columnAttributes;
 				TooltipType preset = tooltipPreset.Preset;
 				// A skillLocked preset is shown as a normal skill once the level reaches exactly
 				// 2. At any other level it keeps the locked prefab and the "Lvl 3" prefix.
-				if (attributeController3.GetLevel() == 2 && preset == TooltipType.skillLocked)
+				if (presetAttributes.GetLevel() == 2 && preset == TooltipType.skillLocked)
 				{
 					preset = TooltipType.skill;
 				}
-				TooltipCell component = UnityEngine.Object.Instantiate<GameObject>(this.GetPresetBasedOnType(preset), tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
-				this.SetRectSize(component);
-				component.Preset = tooltipPreset;
-				if (component)
+				TooltipCell cell = UnityEngine.Object.Instantiate<GameObject>(this.GetPresetBasedOnType(preset), tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
+				this.SetRectSize(cell);
+				cell.Preset = tooltipPreset;
+				if (cell)
 				{
-					tooltipColumnController.AddCell(component);
+					tooltipColumnController.AddCell(cell);
 					switch (preset)
 					{
 					case TooltipType.basic:
 					{
-						TooltipPresetBasic tooltipPresetBasic = tooltipColumnSetup.Presets[num] as TooltipPresetBasic;
-						component.SetUpCell(this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText(tooltipPresetBasic.TooltipKey, "", "", true), attributeController3, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText(tooltipPresetBasic.TooltipKey + "1", "", "", true), attributeController3, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText(tooltipPresetBasic.TooltipKey + "2", "", "", true), attributeController3, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText(tooltipPresetBasic.TooltipKey + "3", "", "", true), attributeController3, 0));
+						TooltipPresetBasic tooltipPresetBasic = tooltipColumnSetup.Presets[presetIndex] as TooltipPresetBasic;
+						cell.SetUpCell(this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText(tooltipPresetBasic.TooltipKey, "", "", true), presetAttributes, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText(tooltipPresetBasic.TooltipKey + "1", "", "", true), presetAttributes, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText(tooltipPresetBasic.TooltipKey + "2", "", "", true), presetAttributes, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText(tooltipPresetBasic.TooltipKey + "3", "", "", true), presetAttributes, 0));
 						break;
 					}
 					case TooltipType.skill:
 					{
-						TooltipPresetSkill tooltipPresetSkill = tooltipColumnSetup.Presets[num] as TooltipPresetSkill;
-						component.SetUpCell(this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillTitle_" + tooltipPresetSkill.Title, "", "", true), attributeController3, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillCd_" + tooltipPresetSkill.Title, "", "", true), attributeController3, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillDesc_" + tooltipPresetSkill.Title, "", "", true), attributeController3, 0), "");
+						TooltipPresetSkill tooltipPresetSkill = tooltipColumnSetup.Presets[presetIndex] as TooltipPresetSkill;
+						cell.SetUpCell(this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillTitle_" + tooltipPresetSkill.Title, "", "", true), presetAttributes, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillCd_" + tooltipPresetSkill.Title, "", "", true), presetAttributes, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillDesc_" + tooltipPresetSkill.Title, "", "", true), presetAttributes, 0), "");
 						break;
 					}
 					case TooltipType.skillLocked:
 					{
-						TooltipPresetSkill tooltipPresetSkill2 = tooltipColumnSetup.Presets[num] as TooltipPresetSkill;
-						component.SetUpCell("<sprite=10> Lvl 3 - " + LeanLocalization.GetTranslationText("skillTitle_" + tooltipPresetSkill2.Title, "", "", true), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillCd_" + tooltipPresetSkill2.Title, "", "", true), attributeController3, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillDesc_" + tooltipPresetSkill2.Title, "", "", true), attributeController3, 0), "");
+						TooltipPresetSkill tooltipPresetSkill = tooltipColumnSetup.Presets[presetIndex] as TooltipPresetSkill;
+						cell.SetUpCell("<sprite=10> Lvl 3 - " + LeanLocalization.GetTranslationText("skillTitle_" + tooltipPresetSkill.Title, "", "", true), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillCd_" + tooltipPresetSkill.Title, "", "", true), presetAttributes, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillDesc_" + tooltipPresetSkill.Title, "", "", true), presetAttributes, 0), "");
 						break;
 					}
 					case TooltipType.pet:
 					{
-						TooltipPresetPet tooltipPresetPet = tooltipColumnSetup.Presets[num] as TooltipPresetPet;
+						TooltipPresetPet tooltipPresetPet = tooltipColumnSetup.Presets[presetIndex] as TooltipPresetPet;
 						// Locks the pet cell while UnlocksAtLevel - 1 is above the level. For
 						// example, UnlocksAtLevel 3 is locked at level 1 (2 > 1) and unlocked at
 						// level 2.
-						if (tooltipPresetPet.UnlocksAtLevel - 1 > attributeController3.GetLevel())
+						if (tooltipPresetPet.UnlocksAtLevel - 1 > presetAttributes.GetLevel())
 						{
-							component.GetComponent<ChangeColorLocked>()?.SetLocked();
+							cell.GetComponent<ChangeColorLocked>()?.SetLocked();
 						}
-						component.SetUpCell(this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillTitle_" + tooltipPresetPet.PetName, "", "", true), attributeController3, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillCd_" + tooltipPresetPet.PetName, "", "", true), attributeController3, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillDesc_" + tooltipPresetPet.PetName, "", "", true), attributeController3, 0), "");
-						if (attributeController3)
+						cell.SetUpCell(this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillTitle_" + tooltipPresetPet.PetName, "", "", true), presetAttributes, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillCd_" + tooltipPresetPet.PetName, "", "", true), presetAttributes, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillDesc_" + tooltipPresetPet.PetName, "", "", true), presetAttributes, 0), "");
+						if (presetAttributes)
 						{
-							(component as TooltipCellHero).SetupStatusValues(attributeController3);
+							(cell as TooltipCellHero).SetupStatusValues(presetAttributes);
 						}
-						(component as TooltipCellHero).SetupStatusInTooltip();
+						(cell as TooltipCellHero).SetupStatusInTooltip();
 						break;
 					}
 					}
 				}
-				num++;
+				presetIndex++;
 			}
 		}
 	}
@@ -471,14 +471,14 @@ public class TooltipManager : MonoBehaviour
 			return;
 		}
 		this.BasicSetup();
-		ValueTuple<string, string>[] array = this.formatter.SetHeroRework(heroData, isShop);
+		ValueTuple<string, string>[] texts = this.formatter.SetHeroRework(heroData, isShop);
 		TooltipColumnController tooltipColumnController = UnityEngine.Object.Instantiate<TooltipColumnController>(this.listContainerPrefab, this.listBase.transform.position, Quaternion.identity, this.listBase.transform);
-		TooltipCell component = UnityEngine.Object.Instantiate<GameObject>(this.tooltipPresetHero, tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
-		if (!component)
+		TooltipCell cell = UnityEngine.Object.Instantiate<GameObject>(this.tooltipPresetHero, tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
+		if (!cell)
 		{
 			return;
 		}
-		component.SetUpRefText(array[0], array[1], array[2], array[3]);
+		cell.SetUpRefText(texts[0], texts[1], texts[2], texts[3]);
 	}
 
 	public void SetHeroWithPreset(HeroDataRework heroData, TooltipColumnOrder _columns, AttributeController _att = null)
@@ -489,121 +489,120 @@ public class TooltipManager : MonoBehaviour
 		{
 			attributeController = heroData?.GetComponent<AttributeController>();
 		}
-		AttributeController attributeController2 = attributeController;
 		// With no hero data, the four title, synergy, description and small tuples start as
 		// default (null) strings.
-		ValueTuple<string, string>[] array = heroData ? this.formatter.SetHeroRework(heroData, false) : new ValueTuple<string, string>[4];
+		ValueTuple<string, string>[] texts = heroData ? this.formatter.SetHeroRework(heroData, false) : new ValueTuple<string, string>[4];
 		// The "_duel" value is passed to every lookup here, so duel mode reads its own text
 		// variants.
-		string text = DuelProgressManager.IsGameModeDuel ? "_duel" : "";
+		string suffix = DuelProgressManager.IsGameModeDuel ? "_duel" : "";
 		foreach (TooltipColumnSetup tooltipColumnSetup in _columns.List)
 		{
-			AttributeController attributeController3 = tooltipColumnSetup.GetComponent<AttributeController>() ?? attributeController2;
+			AttributeController columnAttributes = tooltipColumnSetup.GetComponent<AttributeController>() ?? attributeController;
 			TooltipColumnController tooltipColumnController = UnityEngine.Object.Instantiate<TooltipColumnController>(this.listContainerPrefab, this.listBase.transform.position, Quaternion.identity, this.listBase.transform);
-			int num = 0;
+			int presetIndex = 0;
 			foreach (TooltipPreset tooltipPreset in tooltipColumnSetup.Presets)
 			{
 				if (tooltipPreset.Hidden)
 				{
-					num++;
+					presetIndex++;
 					continue;
 				}
-				AttributeController attributeController4 = tooltipPreset.GetAttOverride() ?? attributeController3;
+				AttributeController presetAttributes = tooltipPreset.GetAttOverride() ?? columnAttributes;
 				DuelExtraAttributes duelExtraAttributes = null;
 				// In duel mode, a controller that is not yet initialized gets its duel extra
 				// attributes added for the time the cell is built. They are removed again after
-				// num++ below, so each ManualAdd is paired with one ManualRemove per preset.
-				if (DuelProgressManager.IsGameModeDuel && !attributeController4.Initialized)
+				// presetIndex++ below, so each ManualAdd is paired with one ManualRemove per preset.
+				if (DuelProgressManager.IsGameModeDuel && !presetAttributes.Initialized)
 				{
-					duelExtraAttributes = attributeController4.GetComponent<DuelExtraAttributes>();
+					duelExtraAttributes = presetAttributes.GetComponent<DuelExtraAttributes>();
 				}
 				if (duelExtraAttributes)
 				{
-					duelExtraAttributes.ManualAdd(attributeController4);
+					duelExtraAttributes.ManualAdd(presetAttributes);
 				}
 				TooltipType preset = tooltipPreset.Preset;
-				if (attributeController4.GetLevel() == 2 && preset == TooltipType.skillLocked)
+				if (presetAttributes.GetLevel() == 2 && preset == TooltipType.skillLocked)
 				{
 					preset = TooltipType.skill;
 				}
-				TooltipCell component = UnityEngine.Object.Instantiate<GameObject>(this.GetPresetBasedOnType(preset), tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
-				this.SetRectSize(component);
-				component.Preset = tooltipPreset;
-				if (component)
+				TooltipCell cell = UnityEngine.Object.Instantiate<GameObject>(this.GetPresetBasedOnType(preset), tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
+				this.SetRectSize(cell);
+				cell.Preset = tooltipPreset;
+				if (cell)
 				{
-					tooltipColumnController.AddCell(component);
+					tooltipColumnController.AddCell(cell);
 					switch (preset)
 					{
 					case TooltipType.hero:
 					{
 						// The description and flavor keys are built from the untranslated
-						// array[0].Item1. That is why Item1 is overwritten with the translated
+						// texts[0].Item1. That is why Item1 is overwritten with the translated
 						// name last, on the line after Item2.
-						string text2 = ColorManager.Instance.ReplaceColorTags(this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("heroDesc_" + array[0].Item1, text, null, true), attributeController4, 0));
-						array[3].Item1 = LeanLocalization.GetTranslationText("heroFlavor_" + array[0].Item1, text, null, true);
-						array[0].Item2 = LeanLocalization.GetTranslationText("heroName_" + array[0].Item2, text, null, true);
-						array[0].Item1 = LeanLocalization.GetTranslationText("heroName_" + array[0].Item1, text, null, true);
-						component.SetUpRefText(array[0], array[1], new ValueTuple<string, string>(text2, text2), new ValueTuple<string, string>(LeanLocalization.GetTranslationText("holdShiftForMoreInfo", "", null, true), array[3].Item1));
-						if (attributeController4)
+						string description = ColorManager.Instance.ReplaceColorTags(this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("heroDesc_" + texts[0].Item1, suffix, null, true), presetAttributes, 0));
+						texts[3].Item1 = LeanLocalization.GetTranslationText("heroFlavor_" + texts[0].Item1, suffix, null, true);
+						texts[0].Item2 = LeanLocalization.GetTranslationText("heroName_" + texts[0].Item2, suffix, null, true);
+						texts[0].Item1 = LeanLocalization.GetTranslationText("heroName_" + texts[0].Item1, suffix, null, true);
+						cell.SetUpRefText(texts[0], texts[1], new ValueTuple<string, string>(description, description), new ValueTuple<string, string>(LeanLocalization.GetTranslationText("holdShiftForMoreInfo", "", null, true), texts[3].Item1));
+						if (presetAttributes)
 						{
-							(component as TooltipCellHero).SetupStatusValues(attributeController4);
+							(cell as TooltipCellHero).SetupStatusValues(presetAttributes);
 						}
-						(component as TooltipCellHero).SetupStatusInTooltip();
+						(cell as TooltipCellHero).SetupStatusInTooltip();
 						break;
 					}
 					case TooltipType.skill:
 					{
-						TooltipPresetSkill tooltipPresetSkill = tooltipColumnSetup.Presets[num] as TooltipPresetSkill;
-						component.SetUpCell(this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillTitle_" + tooltipPresetSkill.Title, text, null, true), attributeController4, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillCd_" + tooltipPresetSkill.Title, text, "", true), attributeController4, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillDesc_" + tooltipPresetSkill.Title, text, null, true), attributeController4, 0), "");
+						TooltipPresetSkill tooltipPresetSkill = tooltipColumnSetup.Presets[presetIndex] as TooltipPresetSkill;
+						cell.SetUpCell(this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillTitle_" + tooltipPresetSkill.Title, suffix, null, true), presetAttributes, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillCd_" + tooltipPresetSkill.Title, suffix, "", true), presetAttributes, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillDesc_" + tooltipPresetSkill.Title, suffix, null, true), presetAttributes, 0), "");
 						break;
 					}
 					case TooltipType.skillLocked:
 					{
-						TooltipPresetSkill tooltipPresetSkill2 = tooltipColumnSetup.Presets[num] as TooltipPresetSkill;
-						component.SetUpCell("<sprite=10> Lvl 3 - " + LeanLocalization.GetTranslationText("skillTitle_" + tooltipPresetSkill2.Title, text, null, true), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillCd_" + tooltipPresetSkill2.Title, text, "", true), attributeController4, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillDesc_" + tooltipPresetSkill2.Title, text, null, true), attributeController4, 0), "");
+						TooltipPresetSkill tooltipPresetSkill = tooltipColumnSetup.Presets[presetIndex] as TooltipPresetSkill;
+						cell.SetUpCell("<sprite=10> Lvl 3 - " + LeanLocalization.GetTranslationText("skillTitle_" + tooltipPresetSkill.Title, suffix, null, true), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillCd_" + tooltipPresetSkill.Title, suffix, "", true), presetAttributes, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillDesc_" + tooltipPresetSkill.Title, suffix, null, true), presetAttributes, 0), "");
 						break;
 					}
 					case TooltipType.pet:
 					{
-						TooltipPresetPet tooltipPresetPet = tooltipColumnSetup.Presets[num] as TooltipPresetPet;
-						if (tooltipPresetPet.UnlocksAtLevel - 1 > attributeController4.GetLevel())
+						TooltipPresetPet tooltipPresetPet = tooltipColumnSetup.Presets[presetIndex] as TooltipPresetPet;
+						if (tooltipPresetPet.UnlocksAtLevel - 1 > presetAttributes.GetLevel())
 						{
-							component.GetComponent<ChangeColorLocked>()?.SetLocked();
+							cell.GetComponent<ChangeColorLocked>()?.SetLocked();
 						}
-						component.SetUpCell(this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillTitle_" + tooltipPresetPet.PetName, text, null, true), attributeController4, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillCd_" + tooltipPresetPet.PetName, text, "", true), attributeController4, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillDesc_" + tooltipPresetPet.PetName, text, null, true), attributeController4, 0), "");
-						if (attributeController4)
+						cell.SetUpCell(this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillTitle_" + tooltipPresetPet.PetName, suffix, null, true), presetAttributes, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillCd_" + tooltipPresetPet.PetName, suffix, "", true), presetAttributes, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillDesc_" + tooltipPresetPet.PetName, suffix, null, true), presetAttributes, 0), "");
+						if (presetAttributes)
 						{
-							(component as TooltipCellHero).SetupStatusValues(attributeController4);
+							(cell as TooltipCellHero).SetupStatusValues(presetAttributes);
 						}
-						(component as TooltipCellHero).SetupStatusInTooltip();
+						(cell as TooltipCellHero).SetupStatusInTooltip();
 						break;
 					}
 					}
 				}
-				num++;
+				presetIndex++;
 				if (duelExtraAttributes)
 				{
-					duelExtraAttributes.ManualRemove(attributeController4);
+					duelExtraAttributes.ManualRemove(presetAttributes);
 				}
 			}
 		}
 	}
 
-	public void SetUpTooltipItem(ItemData _item, string _t1, string _t2, string _t3, string _t4, AttributeController attManager = null)
+	public void SetUpTooltipItem(ItemData _item, string title, string synergy, string description, string small, AttributeController attManager = null)
 	{
 		this.BasicSetup();
 		TooltipColumnController tooltipColumnController = UnityEngine.Object.Instantiate<TooltipColumnController>(this.listContainerPrefab, this.listBase.transform.position, Quaternion.identity, this.listBase.transform);
-		TooltipCell component = UnityEngine.Object.Instantiate<GameObject>(this.tooltipPresetItem, tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
+		TooltipCell cell = UnityEngine.Object.Instantiate<GameObject>(this.tooltipPresetItem, tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
 		// The duel override replaces the item before the status values are read, so the stats
 		// shown match duel mode.
 		if (DuelProgressManager.IsGameModeDuel && _item && _item.HasDuelOverride)
 		{
 			_item = _item.DuelOverride;
 		}
-		this.SetRectSize(component);
-		component.SetUpCell(_t1, _t2, _t3, _t4);
-		(component as TooltipCellHero).SetupStatusValues(_item);
-		(component as TooltipCellHero).SetupStatusInTooltip();
+		this.SetRectSize(cell);
+		cell.SetUpCell(title, synergy, description, small);
+		(cell as TooltipCellHero).SetupStatusValues(_item);
+		(cell as TooltipCellHero).SetupStatusInTooltip();
 		if (!_item)
 		{
 			return;
@@ -611,46 +610,46 @@ public class TooltipManager : MonoBehaviour
 		// The suffix is "_duel" in duel mode, even for variant items. Otherwise it is "_<Variant>"
 		// for variants above 0, or empty. For example, Variant 2 reads "skillCd_X_2". Skill titles
 		// below never use the suffix.
-		string text = DuelProgressManager.IsGameModeDuel ? "_duel" : ((_item.Variant > 0) ? ("_" + _item.Variant.ToString()) : "");
-		List<TooltipCell> list = new List<TooltipCell>();
+		string suffix = DuelProgressManager.IsGameModeDuel ? "_duel" : ((_item.Variant > 0) ? ("_" + _item.Variant.ToString()) : "");
+		List<TooltipCell> extraCells = new List<TooltipCell>();
 		TooltipColumnSetup tooltipColumnSetup;
 		if (_item.Skill && _item.Skill.TryGetComponent<TooltipColumnSetup>(out tooltipColumnSetup))
 		{
 			foreach (TooltipPresetSkill tooltipPresetSkill in tooltipColumnSetup.Presets)
 			{
-				TooltipCell component2 = UnityEngine.Object.Instantiate<GameObject>(this.tooltipPresetSkill, tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
-				component2.SetUpCell(this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillTitle_" + tooltipPresetSkill.Title, "", null, true), attManager, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillCd_" + tooltipPresetSkill.Title, text, "", true), attManager, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillDesc_" + tooltipPresetSkill.Title, text, null, true), attManager, 0), "");
-				list.Add(component2);
+				TooltipCell skillCell = UnityEngine.Object.Instantiate<GameObject>(this.tooltipPresetSkill, tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
+				skillCell.SetUpCell(this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillTitle_" + tooltipPresetSkill.Title, "", null, true), attManager, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillCd_" + tooltipPresetSkill.Title, suffix, "", true), attManager, 0), this.formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillDesc_" + tooltipPresetSkill.Title, suffix, null, true), attManager, 0), "");
+				extraCells.Add(skillCell);
 			}
 		}
 		if (_item.IsBasic)
 		{
-			_t2 = LeanLocalization.GetTranslationText("BasicItemTag", "", null, true);
+			synergy = LeanLocalization.GetTranslationText("BasicItemTag", "", null, true);
 			// Distinct gives one explanation cell per attribute key, even when several effects
 			// share that key.
-			foreach (string text2 in (from x in _item.itemEffects
+			foreach (string attributeKey in (from x in _item.itemEffects
 			select x.Attribute.Key).Distinct())
 			{
-				string str = "AttributeBasicTooltip_" + text2;
-				TooltipCell component3 = UnityEngine.Object.Instantiate<GameObject>(this.tooltipPresetSkill, tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
-				ValueTuple<string, string> _d = this.ShiftKeySetUp("skillDesc_" + str, "skillDesc_" + str + "_Ext");
-				_d.Item1 += LeanLocalization.GetTranslationText("holdShiftForMoreInfoSkill", "", "", true);
-				component3.SetUpRefText(this.formatter.ParseAttributeValue(this.ShiftKeySetUp("skillTitle_" + str, "skillTitle_" + str + "_Ext"), attManager, 0), this.formatter.ParseAttributeValue(this.ShiftKeySetUp("skillCd_" + str, "skillCd_" + str + "_Ext"), attManager, 0), this.formatter.ParseAttributeValue(_d, attManager, 0), new ValueTuple<string, string>("", ""));
-				list.Add(component3);
+				string tooltipKey = "AttributeBasicTooltip_" + attributeKey;
+				TooltipCell attributeCell = UnityEngine.Object.Instantiate<GameObject>(this.tooltipPresetSkill, tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
+				ValueTuple<string, string> skillDescription = this.ShiftKeySetUp("skillDesc_" + tooltipKey, "skillDesc_" + tooltipKey + "_Ext");
+				skillDescription.Item1 += LeanLocalization.GetTranslationText("holdShiftForMoreInfoSkill", "", "", true);
+				attributeCell.SetUpRefText(this.formatter.ParseAttributeValue(this.ShiftKeySetUp("skillTitle_" + tooltipKey, "skillTitle_" + tooltipKey + "_Ext"), attManager, 0), this.formatter.ParseAttributeValue(this.ShiftKeySetUp("skillCd_" + tooltipKey, "skillCd_" + tooltipKey + "_Ext"), attManager, 0), this.formatter.ParseAttributeValue(skillDescription, attManager, 0), new ValueTuple<string, string>("", ""));
+				extraCells.Add(attributeCell);
 			}
 		}
 		else if (_item.IsConsumable)
 		{
-			_t2 = LeanLocalization.GetTranslationText("ConsumableItemTag", "", null, true);
-			TooltipCell component4 = UnityEngine.Object.Instantiate<GameObject>(this.tooltipPresetSkill, tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
-			component4.SetUpCell(LeanLocalization.GetTranslationText("ConsumableItemTutorialName", "", "", true), "", LeanLocalization.GetTranslationText("ConsumableItemTutorial", "", "", true), "");
-			list.Add(component4);
+			synergy = LeanLocalization.GetTranslationText("ConsumableItemTag", "", null, true);
+			TooltipCell consumableCell = UnityEngine.Object.Instantiate<GameObject>(this.tooltipPresetSkill, tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
+			consumableCell.SetUpCell(LeanLocalization.GetTranslationText("ConsumableItemTutorialName", "", "", true), "", LeanLocalization.GetTranslationText("ConsumableItemTutorial", "", "", true), "");
+			extraCells.Add(consumableCell);
 		}
 		// Fills the cell again so that a basic or consumable item's tag shows.
-		component.SetUpCell(_t1, _t2, _t3, _t4);
+		cell.SetUpCell(title, synergy, description, small);
 		// Extra cells are resized here, after creation, because they are added to the list without
 		// going through SetRectSize.
-		foreach (TooltipCell tooltipCell in list)
+		foreach (TooltipCell tooltipCell in extraCells)
 		{
 			this.SetRectSize(tooltipCell);
 		}
@@ -680,14 +679,14 @@ public class TooltipManager : MonoBehaviour
 	public void SetUpSynergy(SynergyData synergy, int amount)
 	{
 		this.BasicSetup();
-		ValueTuple<string, string>[] array = this.formatter.SetUpSynergy(synergy, amount);
+		ValueTuple<string, string>[] texts = this.formatter.SetUpSynergy(synergy, amount);
 		TooltipColumnController tooltipColumnController = UnityEngine.Object.Instantiate<TooltipColumnController>(this.listContainerPrefab, this.listBase.transform.position, Quaternion.identity, this.listBase.transform);
-		TooltipCell component = UnityEngine.Object.Instantiate<GameObject>(this.tooltipPresetHero, tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
-		if (!component)
+		TooltipCell cell = UnityEngine.Object.Instantiate<GameObject>(this.tooltipPresetHero, tooltipColumnController.transform.position, Quaternion.identity, tooltipColumnController.transform).GetComponent<TooltipCell>();
+		if (!cell)
 		{
 			return;
 		}
-		component.SetUpRefText(array[0], array[1], array[2], array[3]);
+		cell.SetUpRefText(texts[0], texts[1], texts[2], texts[3]);
 	}
 
 	public void SetUpToken(TokenDisplay token)
