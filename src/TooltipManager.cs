@@ -395,32 +395,32 @@ public class TooltipManager : MonoBehaviour
 		// Keys are normalised before lookup, so "Gold Coin" looks up "goldcoin". SetUpUsingKeyRaw
 		// skips this step.
 		key = key.Replace(" ", "").ToLower();
-		string translationText = LeanLocalization.GetTranslationText(key, "", "", true);
+		string title = LeanLocalization.GetTranslationText(key, "", "", true);
 		// Translations store line breaks as a literal backslash-n. This turns them into real
 		// newlines.
-		translationText = translationText.Replace("\\n", "\n");
+		title = title.Replace("\\n", "\n");
 		// Keys ending in 1, 2 and 3 hold the synergy, description and small lines for the base
 		// key.
-		string translationText2 = LeanLocalization.GetTranslationText(key + "1", "", "", true);
-		translationText2 = translationText2.Replace("\\n", "\n");
-		string translationText3 = LeanLocalization.GetTranslationText(key + "2", "", "", true);
-		translationText3 = translationText3.Replace("\\n", "\n");
-		string translationText4 = LeanLocalization.GetTranslationText(key + "3", "", "", true);
-		translationText4 = translationText4.Replace("\\n", "\n");
-		this.SetUp(translationText, translationText2, translationText3, translationText4, 0f);
+		string synergy = LeanLocalization.GetTranslationText(key + "1", "", "", true);
+		synergy = synergy.Replace("\\n", "\n");
+		string description = LeanLocalization.GetTranslationText(key + "2", "", "", true);
+		description = description.Replace("\\n", "\n");
+		string small = LeanLocalization.GetTranslationText(key + "3", "", "", true);
+		small = small.Replace("\\n", "\n");
+		this.SetUp(title, synergy, description, small, 0f);
 	}
 
 	public void SetUpUsingKeyRaw(string key, float extraSize = 0f)
 	{
-		string translationText = LeanLocalization.GetTranslationText(key, "", "", true);
-		translationText = translationText.Replace("\\n", "\n");
-		string translationText2 = LeanLocalization.GetTranslationText(key + "1", "", "", true);
-		translationText2 = translationText2.Replace("\\n", "\n");
-		string translationText3 = LeanLocalization.GetTranslationText(key + "2", "", "", true);
-		translationText3 = translationText3.Replace("\\n", "\n");
-		string translationText4 = LeanLocalization.GetTranslationText(key + "3", "", "", true);
-		translationText4 = translationText4.Replace("\\n", "\n");
-		this.SetUp(translationText, translationText2, translationText3, translationText4, extraSize);
+		string title = LeanLocalization.GetTranslationText(key, "", "", true);
+		title = title.Replace("\\n", "\n");
+		string synergy = LeanLocalization.GetTranslationText(key + "1", "", "", true);
+		synergy = synergy.Replace("\\n", "\n");
+		string description = LeanLocalization.GetTranslationText(key + "2", "", "", true);
+		description = description.Replace("\\n", "\n");
+		string small = LeanLocalization.GetTranslationText(key + "3", "", "", true);
+		small = small.Replace("\\n", "\n");
+		this.SetUp(title, synergy, description, small, extraSize);
 	}
 
 	private ValueTuple<string, string> ShiftKeySetUp(string key, string keyAdvanced)
@@ -447,17 +447,17 @@ public class TooltipManager : MonoBehaviour
 	public void SetUpRerollCost(string key, int cost)
 	{
 		key = key.Replace(" ", "").ToLower();
-		string translationText = LeanLocalization.GetTranslationText(key, "", "", true);
-		translationText = translationText.Replace("\\n", "\n");
-		string translationText2 = LeanLocalization.GetTranslationText(key + "1", "", "", true);
+		string title = LeanLocalization.GetTranslationText(key, "", "", true);
+		title = title.Replace("\\n", "\n");
+		string synergy = LeanLocalization.GetTranslationText(key + "1", "", "", true);
 		// Every "1" character in the synergy text is replaced by the cost. For example, "Costs 1"
 		// becomes "Costs 3" for a cost of 3.
-		translationText2 = translationText2.Replace("\\n", "\n").Replace("1", cost.ToString());
-		string translationText3 = LeanLocalization.GetTranslationText(key + "2", "", "", true);
-		translationText3 = translationText3.Replace("\\n", "\n");
-		string translationText4 = LeanLocalization.GetTranslationText(key + "3", "", "", true);
-		translationText4 = translationText4.Replace("\\n", "\n");
-		this.SetUp(translationText, translationText2, translationText3, translationText4, 0f);
+		synergy = synergy.Replace("\\n", "\n").Replace("1", cost.ToString());
+		string description = LeanLocalization.GetTranslationText(key + "2", "", "", true);
+		description = description.Replace("\\n", "\n");
+		string small = LeanLocalization.GetTranslationText(key + "3", "", "", true);
+		small = small.Replace("\\n", "\n");
+		this.SetUp(title, synergy, description, small, 0f);
 	}
 
 	public void SetHeroRework(HeroDataRework heroData, AttributeController _att = null, bool isShop = false)
