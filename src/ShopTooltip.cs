@@ -36,7 +36,7 @@ public class ShopTooltip : MonoBehaviour
         // A second copy destroys itself so Instance keeps pointing at the first one created.
         if (Instance)
         {
-            UnityEngine.Object.Destroy(gameObject);
+            Destroy(gameObject);
             return;
         }
 
@@ -79,7 +79,7 @@ public class ShopTooltip : MonoBehaviour
 
         var synergiesText = "";
         foreach (var syn in hero.HeroSynergies)
-            synergiesText += (string)new ColoredText(syn.Name, syn.Color) + " ";
+            synergiesText += new ColoredText(syn.Name, syn.Color) + " ";
 
         this.synergiesText = (synergiesText, synergiesText);
 
@@ -115,7 +115,7 @@ public class ShopTooltip : MonoBehaviour
 
         var synergiesText = synTitle + "\n";
         foreach (var syn in hero.HeroSynergies)
-            synergiesText += (string)new ColoredText(syn.Name, syn.Color) + " ";
+            synergiesText += new ColoredText(syn.Name, syn.Color) + " ";
 
         this.synergiesText = (synergiesText, synergiesText);
 
@@ -244,7 +244,7 @@ public class ShopTooltip : MonoBehaviour
              match.Success;
              match = match.NextMatch())
         {
-            var q = match.Value;
+            var matchText = match.Value;
 
             // Copies the plain text between the previous match and this one before the coloured
             // match is appended.
@@ -254,40 +254,40 @@ public class ShopTooltip : MonoBehaviour
 
             //Title
             string colored;
-            if (q.Contains(":"))
+            if (matchText.Contains(":"))
             {
                 var newColor = colorInfo;
                 // Headers containing "-" are dimmed by 30% and those with "*" by 60%.
-                if (q.Contains("-"))
+                if (matchText.Contains("-"))
                 {
                     newColor = ChangeIntensity(newColor, -0.3f);
                 }
-                else if (q.Contains("*"))
+                else if (matchText.Contains("*"))
                 {
                     newColor = ChangeIntensity(newColor, -0.6f);
                 }
-                colored = (string)new ColoredText(q, newColor);
+                colored = new ColoredText(matchText, newColor);
             }
             //Numbers separated by a /
-            else if (q.Contains("/"))
+            else if (matchText.Contains("/"))
             {
                 // Group 1 holds the bracket contents, so for "(1/2/3)" the pieces are split and
                 // re-wrapped in brackets.
-                var insideQ = match.Groups[1].Value;
+                var bracketContents = match.Groups[1].Value;
 
-                colored = "(" + Highlight(insideQ, tier, color) + ")";
+                colored = "(" + Highlight(bracketContents, tier, color) + ")";
             }
             else if (colorAnyway)
             {
-                colored = (string)new ColoredText(q, color);
+                colored = new ColoredText(matchText, color);
             }
             else
             {
                 // With colorAnyway false, a locked tier (0 or lower) shows its numbers faded.
                 if (tier > 0)
-                    colored = (string)new ColoredText(q, color);
+                    colored = new ColoredText(matchText, color);
                 else
-                    colored = (string)new ColoredText(q, colorFaded);
+                    colored = new ColoredText(matchText, colorFaded);
             }
 
             newText += colored;
@@ -349,17 +349,17 @@ public class ShopTooltip : MonoBehaviour
         {
             if (number == -1)
             {
-                finalPiece += (string)new ColoredText(splitPiece[i], color);
+                finalPiece += new ColoredText(splitPiece[i], color);
             }
             //Colored
             else if (i == number - 1)
             {
-                finalPiece += (string)new ColoredText(splitPiece[i], color);
+                finalPiece += new ColoredText(splitPiece[i], color);
             }
             //Uncolored
             else
             {
-                finalPiece += (string)new ColoredText(splitPiece[i], colorFaded);
+                finalPiece += new ColoredText(splitPiece[i], colorFaded);
             }
 
             //End

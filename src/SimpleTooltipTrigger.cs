@@ -15,7 +15,7 @@ public class SimpleTooltipTrigger : MonoBehaviour, IDropHandler, IPointerEnterHa
     public void OnPointerEnter(PointerEventData eventData)
     {
         // TextFlavor is dereferenced here without a null fallback, unlike TextMain.
-        TooltipManager.Instance?.SetUp((string)new ColoredText(TextMain ?? "", Color), "", TextBody,
+        TooltipManager.Instance?.SetUp(new ColoredText(TextMain ?? "", Color), "", TextBody,
             TextFlavor.Replace("\\n", "\n"));
     }
 
