@@ -74,9 +74,7 @@ public class SelectionFlowSwapper : MonoBehaviour
         saved.Reverse();
         foreach (var item in saved)
         {
-            var selectable = item.selectable;
-            var navigation = item.original;
-            selectable.navigation = navigation;
+            item.selectable.navigation = item.original;
         }
         saved.Clear();
     }

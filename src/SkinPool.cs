@@ -36,21 +36,21 @@ public class SkinPool : MonoBehaviour
         List<SkinCellPool> heroSkinCells = new List<SkinCellPool>();
 
         // One pass per hero; the cells of that hero are linked to each other only.
-        foreach(var skin in allSkins)
+        foreach(var heroSkins in allSkins)
         {
             // The list is reused per hero, so it must be cleared before the next hero's cells are
             // collected.
             heroSkinCells.Clear();
 
-            int equippedSkinIndex = SkinManager.GetHeroEquippedSkinIndex(skin.Key);
+            int equippedSkinIndex = SkinManager.GetHeroEquippedSkinIndex(heroSkins.Key);
 
             // Starts at 1, so the entry at index 0 of each hero's list never gets a cell.
-            for(int i = 1; i < skin.Value.Count; i++)
+            for(int i = 1; i < heroSkins.Value.Count; i++)
             {
-                if (skin.Value[i].Hide)
+                if (heroSkins.Value[i].Hide)
                     continue;
 
-                var cell = AddSkinCell(skin.Value[i], i == equippedSkinIndex);
+                var cell = AddSkinCell(heroSkins.Value[i], i == equippedSkinIndex);
 
                 heroSkinCells.Add(cell);
 

@@ -119,11 +119,11 @@ public class SlotContainer : MonoBehaviour, IBeginDragHandler, IDragHandler, IDr
 
 
         // Dragging content over the panel
-        var iHeroHolder = eventData.pointerDrag.GetComponent<IHeroHolder>();
-        if (iHeroHolder != null)
+        var heroHolder = eventData.pointerDrag.GetComponent<IHeroHolder>();
+        if (heroHolder != null)
         {
             // Hero to buy
-            if (iHeroHolder is HeroDisplay)
+            if (heroHolder is HeroDisplay)
             {
                 if (HeroData.IsValid())
                 {
@@ -133,15 +133,15 @@ public class SlotContainer : MonoBehaviour, IBeginDragHandler, IDragHandler, IDr
 
                 else
                 {
-                    TooltipManager.Instance.SetUp("", "This slot is empty", string.Format("Buy hero for {0}", new ColoredText(string.Format("{0} gold", ((HeroDisplay)iHeroHolder).MyHero.Cost), Color.yellow)));
+                    TooltipManager.Instance.SetUp("", "This slot is empty", string.Format("Buy hero for {0}", new ColoredText(string.Format("{0} gold", ((HeroDisplay)heroHolder).MyHero.Cost), Color.yellow)));
                     AudioMenuOpener.Play(SoundType.HOVER);
                 }
             }
 
             // Switching this hero for another one in the same panel
-            else if (iHeroHolder is SlotContainer && ((SlotContainer)iHeroHolder) != this)
+            else if (heroHolder is SlotContainer && ((SlotContainer)heroHolder) != this)
             {
-                TooltipManager.Instance.SetUp("", "Swap", this.PositionName + " <-> " + ((SlotContainer)iHeroHolder).PositionName);
+                TooltipManager.Instance.SetUp("", "Swap", this.PositionName + " <-> " + ((SlotContainer)heroHolder).PositionName);
                 AudioMenuOpener.Play(SoundType.HOVER);
             }
 
@@ -284,11 +284,11 @@ public class SlotContainer : MonoBehaviour, IBeginDragHandler, IDragHandler, IDr
 
     private void Fade()
     {
-        Color cor = startingColor;
+        Color fadedColor = startingColor;
         // Half alpha shows that the slot's hero is being picked up.
-        cor.a = 0.5f;
+        fadedColor.a = 0.5f;
 
-        heroImage.color = cor;
+        heroImage.color = fadedColor;
     }
 
     private void DeFade()
