@@ -46,7 +46,7 @@ public class SkinSwapEffect : EffectBase
 
         // Weapon skin
         if (weaponSkinID != "")
-            SkinManager.ApplySkin(graphicsContainer.WeaponSpriteRenderer, heroID, skinIndex, weaponSkinID, target.OriginalTeam != 1);
+            SkinManager.ApplySkin(graphicsContainer.WeaponSpriteRenderer, heroID, skinIndex, weaponSkinID, target.OriginalTeam != EnummNamespace.WinTeam.Lord);
 
         // Hands color
         if (handColor != Color.white)

@@ -6,7 +6,7 @@ public class TeamSpriteChanger : MonoBehaviour {
     private void Start() {
         var controller = gameObject.GetComponentPlugged<EntityController>();
         // Side-1 units and units with no sprite set keep their default body.
-        if (!bodySprite || controller.OriginalTeam == 1) return;
+        if (!bodySprite || controller.OriginalTeam == EnummNamespace.WinTeam.Lord) return;
         controller.GetComponent<GraphicsContainer>().BodySpriteRenderer.sprite = bodySprite;
     }
 }
