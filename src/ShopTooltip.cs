@@ -153,19 +153,19 @@ public class ShopTooltip : MonoBehaviour
             nextBracketStatus = " (MAX)";
         }
 
-        var syn = synergy.GetComponent<SynergyBonusBase>().GetCurrentTier(amount);
+        var tier = synergy.GetComponent<SynergyBonusBase>().GetCurrentTier(amount);
         // Tier 0 or lower is shown as locked.
-        var tierDisplay = syn > 0 ? "Tier " + syn : "(Tier Locked <sprite=10>)";
+        var tierDisplay = tier > 0 ? "Tier " + tier : "(Tier Locked <sprite=10>)";
         var synergiesText = tierDisplay + nextBracketStatus;
 
         this.synergiesText = (synergiesText, synergiesText);
 
         var descriptionText = ColorManager.Instance.ReplaceColorTags(
-            TooltipManager.Instance.formatter.ColorizeByTier(synergy.EffectDescription, syn, synergy.Color, false));
+            TooltipManager.Instance.formatter.ColorizeByTier(synergy.EffectDescription, tier, synergy.Color, false));
 
         this.descriptionText = (descriptionText,
             ColorManager.Instance.ReplaceColorTags(
-                TooltipManager.Instance.formatter.ColorizeByTier(synergy.EffectDescriptionExtended, syn, synergy.Color,
+                TooltipManager.Instance.formatter.ColorizeByTier(synergy.EffectDescriptionExtended, tier, synergy.Color,
                     false)));
 
         var smallText = "(Hold shift for more information)";
