@@ -9,16 +9,16 @@ public class OnlyHitOnceEffect : EffectBase
     [SerializeField]
     private List<EffectBase> effects = new List<EffectBase>();
 
-    private List<EntityController> knownEnities = new List<EntityController>();
+    private List<EntityController> knownEntities = new List<EntityController>();
 
     public override void Activate(EntityController target, EntityController owner, GameObject activator = null)
     {
-        if (!target || knownEnities.Contains(target))
+        if (!target || knownEntities.Contains(target))
         {
             return;
         }
 
-        knownEnities.Add(target);
+        knownEntities.Add(target);
 
         effects.ForEach(x => x.Activate(target, owner, activator));
     }
@@ -42,6 +42,6 @@ public class OnlyHitOnceEffect : EffectBase
 
     private void ClearList()
     {
-        knownEnities.Clear();
+        knownEntities.Clear();
     }
 }
