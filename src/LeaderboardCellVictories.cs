@@ -25,7 +25,7 @@ public class LeaderboardCellVictories : MonoBehaviour, IPointerEnterHandler, IPo
             leaderboardCell.PassiveWins.ToString(),
         };
 
-        ParseAux(replaceValues);
+        ShowFilledTooltip(replaceValues);
     }
 
     public void OnPointerDown(PointerEventData eventData) {
@@ -44,7 +44,7 @@ public class LeaderboardCellVictories : MonoBehaviour, IPointerEnterHandler, IPo
             leaderboardCell.PassiveWins.ToString(),
         };
 
-        ParseAux(replaceValues);
+        ShowFilledTooltip(replaceValues);
     }
 
     public void HideTooltip() {
@@ -55,7 +55,7 @@ public class LeaderboardCellVictories : MonoBehaviour, IPointerEnterHandler, IPo
     /// Each "{...}", "(...)" or "(...){...}" token in the translated text is swapped, in order, for
     /// the next value: active wins first, then passive wins.
     /// </summary>
-    private void ParseAux(List<string> replaceValues) {
+    private void ShowFilledTooltip(List<string> replaceValues) {
         string text = LeanLocalization.GetTranslationText(textKey);
         // Carriage returns are removed so Windows line endings do not add extra lines to the
         // tooltip.
@@ -65,8 +65,6 @@ public class LeaderboardCellVictories : MonoBehaviour, IPointerEnterHandler, IPo
         string finalString = "";
         var match = Regex.Match(text, @"\([^(]+\)({[^{]+})+|{[^{]+}|\([^(]+\)", RegexOptions.Multiline);
         while (match.Success) {
-            string auxString = "";
-
             string replaceValue = replaceValues.SafeIndex(replaceCount);
             replaceCount++;
 
@@ -74,9 +72,7 @@ public class LeaderboardCellVictories : MonoBehaviour, IPointerEnterHandler, IPo
             finalString += text[startIdx..match.Index];
             startIdx = match.Index + match.Length;
 
-            auxString += replaceValue;
-
-            finalString += auxString;
+            finalString += replaceValue;
             match = match.NextMatch();
         }
 
